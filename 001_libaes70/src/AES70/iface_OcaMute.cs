@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using OCP1 = ZalvaLix.AES70.OCP1Encoding;
+namespace ZalvaLix.AES70.Controller
+{
+	public class OcaMute: OcaMuteBase, IRemoteObject
+	{
+		public OcaMuteProperties CreateProperties()
+		{
+			return new OcaMuteProperties(this);
+		}
+		public OcaMute(Device device, uint ObjectNumber): base(device, ObjectNumber)
+		{
+		}
+		ObjectPropertiesBase IRemoteObject.CreateProperties()
+		{
+			return CreateProperties();
+		}
+		public async Task <OcaMuteProperties> FetchProperties(HashSet<string> blacklist = null)
+		{
+			var propertyValues = CreateProperties();
+			await Task.WhenAll(propertyValues.SynchronizeAllProperties(blacklist));
+			return propertyValues;
+		}
+		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string> blacklist)
+		{
+			return await FetchProperties(blacklist);
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using OCP1 = ZalvaLix.AES70.OCP1Encoding;
+namespace ZalvaLix.AES70.Controller
+{
+	public class OcaPolarity: OcaPolarityBase, IRemoteObject
+	{
+		public OcaPolarityProperties CreateProperties()
+		{
+			return new OcaPolarityProperties(this);
+		}
+		public OcaPolarity(Device device, uint ObjectNumber): base(device, ObjectNumber)
+		{
+		}
+		ObjectPropertiesBase IRemoteObject.CreateProperties()
+		{
+			return CreateProperties();
+		}
+		public async Task <OcaPolarityProperties> FetchProperties(HashSet<string> blacklist = null)
+		{
+			var propertyValues = CreateProperties();
+			await Task.WhenAll(propertyValues.SynchronizeAllProperties(blacklist));
+			return propertyValues;
+		}
+		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string> blacklist)
+		{
+			return await FetchProperties(blacklist);
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using System.Threading.Tasks;
+using System.Collections.Generic;
+
+namespace ZalvaLix.AES70.Controller
+{
+    public class OcaBasicActuatorPropertiesBase : OcaActuatorPropertiesBase
+    {
+
+
+        public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
+        {
+            var _up0 = base.FetchAllProperties(blacklist);
+            return _up0;
+        }
+
+        public static readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 1 };
+        public static readonly ushort ClassVersion = 2;
+
+
+        public override Dictionary<string, object> GetAllOcaPropertyValues()
+        {
+            var _up0 = base.GetAllOcaPropertyValues();
+            return _up0;
+        }
+
+        public OcaBasicActuatorPropertiesBase(ObjectBase o) : base(o)
+        {
+        }
+    }
+
+    public class OcaBasicActuatorProperties : OcaBasicActuatorPropertiesBase, IRemoteProperties<OcaBasicActuator>
+    {
+        public OcaBasicActuator GetObject()
+        {
+            return (OcaBasicActuator)o;
+        }
+        public OcaBasicActuatorProperties(OcaBasicActuator o) : base(o)
+        {
+        }
+    }
+}

@@ -1,0 +1,128 @@
+using System;
+using System.Threading.Tasks;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZalvaLix.AES70.Controller
+{
+    public class OcaBitstringActuatorPropertiesBase : OcaBasicActuatorPropertiesBase
+    {
+        private BitArray _Bitstring;
+        private event EventHandler<BitArray> _BitstringChanged;
+        private void OnBitstringChanged(BitArray v)
+        {
+            _Bitstring = v;
+            OnPropertyChanged("Bitstring");
+            _BitstringChanged?.Invoke(this, v);
+        }
+        public event EventHandler<BitArray> BitstringChanged
+        {
+            add
+            {
+                lock (EventLock)
+                {
+                    _BitstringChanged += value;
+                }
+                RegisterPropertyChanged();
+            }
+            remove
+            {
+                lock (EventLock)
+                {
+                    _BitstringChanged -= value;
+                }
+                UnregisterPropertyChanged();
+            }
+        }
+
+        public async Task FetchBitstring()
+        {
+            var _up0 = await ((OcaBitstringActuatorBase)o).TryGetBitstring();
+            if (_up0 is OcaStatus)
+            {
+                var _up1 = (OcaStatus)_up0;
+                if (_up1 == OcaStatus.NotImplemented)
+                {
+                    // NotImplemented was explicitly called out by the device
+                    return;
+                }
+                throw new CommandError(_up1);
+            }
+            var args = (BitArray)_up0;
+            OnBitstringChanged(args);
+        }
+        public BitArray Bitstring
+        {
+            set
+            {
+                HandleAsyncError(((OcaBitstringActuatorBase)o).SetBitstring(value));
+            }
+            get
+            {
+                return _Bitstring;
+            }
+        }
+
+        protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
+        {
+            if (ID.DefLevel > 5)
+            {
+                // custom property
+                return;
+            }
+            if (ID.DefLevel < 5)
+            {
+                // some property on a base class
+                base.SynchronizeAllPropertiesHandler(ID, data, type);
+                return;
+            }
+            
+            if(ID.PropertyIndex == 1)
+            {
+                BitArray newvalue;
+                OCP1.DecodeBitstring(data, 0, out newvalue);
+                if(type == OcaPropertyChangeType.CurrentChanged)
+                {
+                    OnBitstringChanged(newvalue);
+                }
+                
+                return;
+            }
+        }
+
+        public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
+        {
+            var _up0 = base.FetchAllProperties(blacklist);
+            if (blacklist == null || !blacklist.Contains("Bitstring"))
+                _up0.Add(FetchBitstring());
+            return _up0;
+        }
+
+        public static readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 1, 13 };
+        public static readonly ushort ClassVersion = 2;
+
+
+        public override Dictionary<string, object> GetAllOcaPropertyValues()
+        {
+            var _up0 = base.GetAllOcaPropertyValues();
+            _up0.Add("Bitstring", Bitstring);
+            return _up0;
+        }
+
+        public OcaBitstringActuatorPropertiesBase(ObjectBase o) : base(o)
+        {
+        }
+    }
+
+    public class OcaBitstringActuatorProperties : OcaBitstringActuatorPropertiesBase, IRemoteProperties<OcaBitstringActuator>
+    {
+        public OcaBitstringActuator GetObject()
+        {
+            return (OcaBitstringActuator)o;
+        }
+        public OcaBitstringActuatorProperties(OcaBitstringActuator o) : base(o)
+        {
+        }
+    }
+}

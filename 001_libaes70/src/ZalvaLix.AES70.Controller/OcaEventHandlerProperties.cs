@@ -1,0 +1,39 @@
+// AUTO GENERATED
+namespace ZalvaLix.AES70.Controller
+{
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using ZalvaLix.AES70.Utilities;
+
+    public class OcaEventHandlerPropertiesBase : OcaAgentPropertiesBase
+    {
+        public override List<Task> FetchAllProperties(HashSet<string>? blacklist=null)
+        {
+            var tasks = base.FetchAllProperties(blacklist);
+            return tasks;
+        }
+        public override Dictionary<string, object?> GetAllOcaPropertyValues()
+        {
+            var values = base.GetAllOcaPropertyValues();
+            return values;
+        }
+        public OcaEventHandlerPropertiesBase(ObjectBase o)
+            : base(o)
+        {
+        }
+        new public static readonly ushort[] ClassID = new ushort[] { 1, 2, 8 };
+        new public static readonly ushort ClassVersion = 2;
+    }
+    public class OcaEventHandlerProperties : OcaEventHandlerPropertiesBase, IRemoteProperties<OcaEventHandler>
+    {
+        public OcaEventHandler GetObject()
+        {
+            return (OcaEventHandler)o;
+        }
+        public OcaEventHandlerProperties(OcaEventHandler o)
+            : base(o)
+        {
+        }
+    }
+}

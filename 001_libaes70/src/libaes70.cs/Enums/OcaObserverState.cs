@@ -1,0 +1,32 @@
+namespace ZalvaLix.AES70
+{
+    public enum OcaObserverState
+    {
+        _Invalid = -1,
+        Disabled = 0,
+        Enabled,
+    }
+
+    public static class EncodersOcaObserverState
+    {
+        public static uint OCP1EncodedLength(OcaObserverState v)
+        {
+            return 1;
+        }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, out OcaObserverState v)
+        {
+            byte raw;
+            pos = OCP1.DecodeUInt8(buffer, pos, out raw);
+            v = OcaObserverState._Invalid;
+            if ((raw >= (byte)OcaObserverState.Disabled && raw <= (byte)OcaObserverState.Enabled))
+                v = (OcaObserverState)raw;
+            return pos;
+        }
+
+        public static uint OCP1Encode(byte[] buffer, uint pos, OcaObserverState v)
+        {
+            return OCP1.EncodeUInt8(buffer, pos, (byte)v);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+namespace ZalvaLix.AES70
+{
+    public enum OcaTimeMode
+    {
+        _Invalid = -1,
+        TAI = 1,
+        Tracking,
+    }
+
+    public static class EncodersOcaTimeMode
+    {
+        public static uint OCP1EncodedLength(OcaTimeMode v)
+        {
+            return 1;
+        }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, out OcaTimeMode v)
+        {
+            byte raw;
+            pos = OCP1.DecodeUInt8(buffer, pos, out raw);
+            v = OcaTimeMode._Invalid;
+            if ((raw >= (byte)OcaTimeMode.TAI && raw <= (byte)OcaTimeMode.Tracking))
+                v = (OcaTimeMode)raw;
+            return pos;
+        }
+
+        public static uint OCP1Encode(byte[] buffer, uint pos, OcaTimeMode v)
+        {
+            return OCP1.EncodeUInt8(buffer, pos, (byte)v);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+#region Using Directives
+
+using System.Collections.Generic;
+
+#endregion
+
+namespace ZalvaLix.AES70.Controller
+{
+    public class OcaSummingPointBase : OcaActuatorBase
+    {
+        public OcaSummingPointBase(Device device, uint ObjectNumber)
+            : base(device, ObjectNumber)
+        {
+        }
+
+        public static new List<string> OcaPropertyNames()
+        {
+            List<string> list = OcaActuatorBase.OcaPropertyNames();
+            return list;
+        }
+
+        public static new readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 22 };
+        public static readonly ushort ClassVersion = 1;
+    }
+}

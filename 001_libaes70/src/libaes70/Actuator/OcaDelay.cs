@@ -1,0 +1,138 @@
+using ZalvaLix.AES70;
+using ZalvaLix.AES70.Codec;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+
+
+namespace ZalvaLix.AES70.Controller {
+	public class OcaDelayBase: OcaActuatorBase {
+        public OcaDelayBase(Device device, uint ObjectNumber): base(device, ObjectNumber) {}
+
+        /// <summary>Returns the current delay time of this device as up to three decoded values, or the command status on failure</summary>
+        public async Task<object> TryGetDelayTime() {
+            var response = await this.device.SendCommandRrq(
+				this.ObjectNumber,
+				new OcaMethodID(4, 1)
+			);
+			if(response.status != OcaStatus.OK) return response.status;
+
+			var parameters = response.parameters;
+			var offset = 0U;
+
+			var numArgs = parameters.count;
+
+			Single DelayTime = 0.0f;
+			Single Arg2 = 0.0f;
+			Single Arg3 = 0.0f;
+
+			//Limit to only NumArgs expected, default if not available
+			if (numArgs > 3) numArgs = 3;
+			if (numArgs == 0) return new Arguments<Single, Single, Single>(numArgs, DelayTime, Arg2, Arg3);
+
+			offset = OCP1.DecodeSingle(parameters.data, offset, out DelayTime);
+
+			if (numArgs == 1) return new Arguments<Single, Single, Single>(numArgs, DelayTime, Arg2, Arg3);
+			offset = OCP1.DecodeSingle(parameters.data, offset, out Arg2);
+
+			if (numArgs == 2) return new Arguments<Single, Single, Single>(numArgs, DelayTime, Arg2, Arg3);
+			offset = OCP1.DecodeSingle(parameters.data, offset, out Arg3);
+
+			return new Arguments<Single, Single, Single>(numArgs, DelayTime, Arg2, Arg3);
+        }
+
+        /// <summary>Returns the current delay time of this device; throws CommandError on failure</summary>
+        public async Task<Arguments<Single, Single, Single>> GetDelayTime() {
+            var res = await this.TryGetDelayTime();
+            if(res is OcaStatus status && status != OcaStatus.OK) throw new CommandError(status);
+            return (Arguments<Single, Single, Single>)res;
+        }
+
+        /// <summary>Sends the SetDelayTime command and returns its status without throwing</summary>
+        public async Task<OcaStatus> TrySetDelayTime(Single delayTime) {
+            var responseArguments = new byte[0 + 4];
+			var respArgsOffset = 0U;
+			respArgsOffset = OCP1.EncodeSingle(responseArguments, respArgsOffset, delayTime);
+			var methodArguments = new Parameters (1, responseArguments);
+            var response = await this.device.SendCommandRrq(
+				this.ObjectNumber,
+				new OcaMethodID(4, 2),
+				methodArguments
+			);
+			return response.status;
+        }
+
+        /// <summary>Sends the SetDelayTime command; throws CommandError on failure</summary>
+        public async Task SetDelayTime(Single delayTime) {
+            var result = await this.TrySetDelayTime(delayTime);
+            if(result != OcaStatus.OK) throw new CommandError(result);
+        }
+		new public static List<String> OcaPropertyNames() {
+			var curBase = OcaActuatorBase.OcaPropertyNames();
+			curBase.Add("DelayTime");
+			return curBase;
+		}
+
+		public override string? GetOcaPropertyName(OcaPropertyID id) {
+			if(id.DefLevel   > OcaDelayBase.ClassID.Length) return null;
+			if(id.DefLevel < OcaDelayBase.ClassID.Length) {
+				// Property lookup from inherited class
+				return base.GetOcaPropertyName(id);
+			} else if(id.PropertyIndex == 1) {
+				return "DelayTime";
+			}
+			return null;
+		}
+
+		public override OcaPropertyID? GetOcaPropertyID(string name) {
+			if(name == "DelayTime") { return new OcaPropertyID(4, 1); }
+			return base.GetOcaPropertyID(name);
+		}
+
+        override public List<String> GetAllOcaPropertyNames() {
+			return OcaPropertyNames();
+		}
+
+		public override async Task<bool> PropertyExists(OcaPropertyID id) {
+			if(id.DefLevel   > OcaDelayBase.ClassID.Length) return false;
+			if(id.DefLevel < OcaDelayBase.ClassID.Length) {
+				// Property lookup from inherited class
+				return await base.PropertyExists(id);
+			}
+
+    		Response resp;
+			Parameters args = new();
+			if (id.PropertyIndex == 1) {
+				resp = await this.device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(4, 1), args);
+			} else {
+				return false; // Indicates nonstandard property
+			}
+			if(resp.status == OcaStatus.OK) return true;
+			if(resp.status == OcaStatus.NotImplemented) return false;
+			throw new CommandError(resp.status);
+		}
+
+		public static readonly ushort[] ClassID = { 1, 1, 1, 7 };
+		public static readonly ushort ClassVersion = 2;
+	}
+
+    public class OcaDelay: OcaDelayBase, IRemoteObject {
+		public OcaDelayProperties CreateProperties() {
+			return new OcaDelayProperties(this);
+		}
+
+        public OcaDelay(Device device, uint ObjectNumber): base(device, ObjectNumber) {}
+
+		ObjectPropertiesBase IRemoteObject.CreateProperties() => CreateProperties(); /// <see cref="IRemoteObject.CreateProperties"/>
+		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string> blacklist) => await FetchProperties(blacklist); /// <see cref="IRemoteObject.FetchProperties"/>
+		/// <summary>
+		/// Gets this object's properties
+		/// </summary>
+		public async Task<OcaDelayProperties> FetchProperties(HashSet<string>? blacklist = null) {
+			var properties = CreateProperties();
+			await Task.WhenAll( properties.SynchronizeAllProperties(blacklist) );
+			return properties;
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace ZalvaLix.AES70.Controller {
+		/// <summary>
+	/// OcaNumericObserverList
+	/// <para />
+	/// This class is the numeric observer list class.
+	/// </summary>
+	public class OcaNumericObserverList : OcaNumericObserverListBase, IRemoteObject {
+		public OcaNumericObserverListProperties CreateProperties() {
+			return new OcaNumericObserverListProperties(this);
+		}
+
+		public OcaNumericObserverList(Device device, UInt32 ObjectNumber) : base(device, ObjectNumber) { }
+
+		ObjectPropertiesBase IRemoteObject.CreateProperties() { return CreateProperties(); }
+
+		/// <summary>
+		/// Fetches all the properties as an asynchronous operation
+		/// </summary>
+		/// <param name="blacklist">Optional set of properties to NOT retrieve</param>
+		public async Task<OcaNumericObserverListProperties> FetchProperties(HashSet<string> blacklist = null) {
+			var props = CreateProperties();
+			await Task.WhenAll(props.SynchronizeAllProperties(blacklist));
+
+			return props;
+		}
+
+		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string> blacklist) {
+			return await FetchProperties(blacklist);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace link70Manager.Services;
+
+public enum ProbeStatusKind
+{
+    Pending,
+    Success,
+    Failure,
+}

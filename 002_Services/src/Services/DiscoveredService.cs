@@ -1,0 +1,7 @@
+namespace link70Manager.Services;
+
+public enum TransportProtocol
+{
+    Tcp,
+    Udp
+}
