@@ -58,7 +58,10 @@ namespace ZalvaLix.AES70
 				uint count = 1;
 				MessageHeader msg;
 
-				if (!queue.TryDequeue(out EncodedPDU pdu)) break;
+				if (!queue.TryPeek(out EncodedPDU pdu)) break;
+				// A further message must fit into the packet, too.
+				if (packet_size > 0 && packet_size + message_size + (uint)pdu.data.Length > packet_limit) break;
+				queue.TryDequeue(out pdu);
 				pdus.Add(pdu);
 				message_size += (uint)pdu.data.Length;
 				type = pdu.type;

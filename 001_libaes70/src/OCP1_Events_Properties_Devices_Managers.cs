@@ -245,6 +245,7 @@ public struct OcaMethodID : OCP1.IDataType
 
 public struct OcaPropertyID : OCP1.IDataType
 {
+    public const uint Size = 4;
     public ushort DefLevel;
     public ushort PropertyIndex;
     public OcaPropertyID(ushort DefLevel, ushort PropertyIndex)
@@ -252,6 +253,7 @@ public struct OcaPropertyID : OCP1.IDataType
         this.DefLevel = DefLevel;
         this.PropertyIndex = PropertyIndex;
     }
+    public OcaPropertyID(int DefLevel, ushort PropertyIndex) : this((ushort)DefLevel, PropertyIndex) { }
 
     public static uint OCP1Decode(byte[] buffer, uint pos, out OcaPropertyID v)
     {
@@ -301,6 +303,7 @@ public struct OcaPropertyID : OCP1.IDataType
 
 public struct OcaEvent : OCP1.IDataType
 {
+    public const uint Size = 8;
     public uint EmitterONo;
     public OcaEventID EventID;
     public OcaEvent(uint EmitterONo, OcaEventID EventID)

@@ -2,8 +2,8 @@
 #pragma warning restore SYSLIB1054
 
 using System.Runtime.CompilerServices;
-using static ZalvaLix.AES70.Controller.EncodersOcaMediaClockType;
-using static ZalvaLix.AES70.Controller.EncodersOcaMediaClockLockState;
+using static ZalvaLix.AES70.EncodersOcaMediaClockType;
+using static ZalvaLix.AES70.EncodersOcaMediaClockLockState;
 
 namespace ZalvaLix.AES70.Controller;
 

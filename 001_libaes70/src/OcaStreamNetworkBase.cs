@@ -2,10 +2,10 @@
 #pragma warning restore SYSLIB1054
 
 using System.Runtime.CompilerServices;
-using static ZalvaLix.AES70.Controller.EncodersOcaNetworkLinkType;
-using static ZalvaLix.AES70.Controller.EncodersOcaNetworkControlProtocol;
-using static ZalvaLix.AES70.Controller.EncodersOcaNetworkMediaProtocol;
-using static ZalvaLix.AES70.Controller.EncodersOcaNetworkStatus;
+using static ZalvaLix.AES70.EncodersOcaNetworkLinkType;
+using static ZalvaLix.AES70.EncodersOcaNetworkControlProtocol;
+using static ZalvaLix.AES70.EncodersOcaNetworkMediaProtocol;
+using static ZalvaLix.AES70.EncodersOcaNetworkStatus;
 
 namespace ZalvaLix.AES70.Controller;
 

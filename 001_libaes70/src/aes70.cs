@@ -1,3 +1,5 @@
+using ZalvaLix.AES70.Controller;
+
 namespace ZalvaLix.AES70
 {
     public static class PDU
@@ -15,6 +17,256 @@ namespace ZalvaLix.AES70
 
         public uint OCP1EncodedLength();
         public uint OCP1Encode(byte[] buffer, uint pos);
+    }
+
+    public enum Sync : byte
+    {
+        OCP1 = 0x3B,
+    }
+
+    public class ProtocolError : Exception
+    {
+        public ProtocolError(string message) : base(message) { }
+    }
+
+    public class CommandError : Exception
+    {
+        public OcaStatus Status { get; }
+
+        public CommandError(OcaStatus status) : base($"Command failed with status {status}.")
+        {
+            Status = status;
+        }
+    }
+
+    /// <summary>
+    /// A command that expects no response: size, handle, target ONo, method ID, parameter count and parameters.
+    /// </summary>
+    public class Command : PDUType
+    {
+        public const byte PDUTypeValue = PDU.CMD;
+        protected const uint HeaderLength = 17;
+
+        public uint handle;
+        public uint target;
+        public OcaMethodID method;
+        public Parameters parameters;
+
+        public Command(uint handle, uint target, OcaMethodID method, Parameters parameters)
+        {
+            this.handle = handle;
+            this.target = target;
+            this.method = method;
+            this.parameters = parameters ?? new Parameters();
+        }
+
+        public virtual byte GetPDUType() { return PDUTypeValue; }
+
+        public uint OCP1EncodedLength() { return HeaderLength + (uint)parameters.data.Length; }
+
+        public uint OCP1Encode(byte[] buffer, uint pos)
+        {
+            pos = OCP1.EncodeUInt32(buffer, pos, OCP1EncodedLength());
+            pos = OCP1.EncodeUInt32(buffer, pos, handle);
+            pos = OCP1.EncodeUInt32(buffer, pos, target);
+            pos = method.OCP1Encode(buffer, pos);
+            pos = OCP1.EncodeUInt8(buffer, pos, parameters.count);
+            return OCP1.EncodeBlobFixedLen(buffer, pos, parameters.data, (uint)parameters.data.Length);
+        }
+
+        protected static uint DecodeFields(byte[] buffer, uint pos, uint end, out uint handle, out uint target, out OcaMethodID method, out Parameters parameters)
+        {
+            uint start = pos;
+            pos = OCP1.DecodeUInt32(buffer, pos, out uint size);
+            if (size < HeaderLength || start + size > end)
+                throw new ProtocolError("Bad command size.");
+            pos = OCP1.DecodeUInt32(buffer, pos, out handle);
+            pos = OCP1.DecodeUInt32(buffer, pos, out target);
+            pos = OcaMethodID.OCP1Decode(buffer, pos, out method);
+            pos = OCP1.DecodeUInt8(buffer, pos, out byte count);
+            pos = OCP1.DecodeBlobFixedLen(buffer, pos, out byte[] data, start + size - pos);
+            parameters = new Parameters(count, data);
+            return pos;
+        }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, uint end, out Command value)
+        {
+            pos = DecodeFields(buffer, pos, end, out uint handle, out uint target, out OcaMethodID method, out Parameters parameters);
+            value = new Command(handle, target, method, parameters);
+            return pos;
+        }
+    }
+
+    /// <summary>
+    /// A command that expects a response with the same handle.
+    /// </summary>
+    public class CommandRrq : Command
+    {
+        public new const byte PDUTypeValue = PDU.CMD_RRQ;
+
+        public CommandRrq(uint handle, uint target, OcaMethodID method, Parameters parameters) : base(handle, target, method, parameters) { }
+
+        public override byte GetPDUType() { return PDUTypeValue; }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, uint end, out CommandRrq value)
+        {
+            pos = DecodeFields(buffer, pos, end, out uint handle, out uint target, out OcaMethodID method, out Parameters parameters);
+            value = new CommandRrq(handle, target, method, parameters);
+            return pos;
+        }
+    }
+
+    /// <summary>
+    /// The response to a CommandRrq: size, handle, status, parameter count and parameters.
+    /// </summary>
+    public class Response : PDUType
+    {
+        public const byte PDUTypeValue = PDU.RSP;
+        private const uint HeaderLength = 10;
+
+        public uint handle;
+        public OcaStatus status;
+        public Parameters parameters = new Parameters();
+
+        public Response() { }
+
+        public Response(uint handle, OcaStatus status, Parameters parameters)
+        {
+            this.handle = handle;
+            this.status = status;
+            this.parameters = parameters ?? new Parameters();
+        }
+
+        public byte GetPDUType() { return PDUTypeValue; }
+
+        public uint OCP1EncodedLength() { return HeaderLength + (uint)parameters.data.Length; }
+
+        public uint OCP1Encode(byte[] buffer, uint pos)
+        {
+            pos = OCP1.EncodeUInt32(buffer, pos, OCP1EncodedLength());
+            pos = OCP1.EncodeUInt32(buffer, pos, handle);
+            pos = OCP1.EncodeUInt8(buffer, pos, (byte)status);
+            pos = OCP1.EncodeUInt8(buffer, pos, parameters.count);
+            return OCP1.EncodeBlobFixedLen(buffer, pos, parameters.data, (uint)parameters.data.Length);
+        }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, uint end, out Response value)
+        {
+            uint start = pos;
+            pos = OCP1.DecodeUInt32(buffer, pos, out uint size);
+            if (size < HeaderLength || start + size > end)
+                throw new ProtocolError("Bad response size.");
+            pos = OCP1.DecodeUInt32(buffer, pos, out uint handle);
+            pos = OCP1.DecodeUInt8(buffer, pos, out byte status);
+            pos = OCP1.DecodeUInt8(buffer, pos, out byte count);
+            pos = OCP1.DecodeBlobFixedLen(buffer, pos, out byte[] data, start + size - pos);
+            value = new Response(handle, (OcaStatus)status, new Parameters(count, data));
+            return pos;
+        }
+    }
+
+    /// <summary>
+    /// An event notification: size, target ONo, method ID, parameter count (2), the context blob, the event and
+    /// the event data. <c>parameters</c> holds the event data only.
+    /// </summary>
+    public class Notification : PDUType
+    {
+        public const byte PDUTypeValue = PDU.NTF;
+        private const uint HeaderLength = 23;
+
+        public uint target;
+        public OcaMethodID method;
+        public byte[] context;
+        public OcaEvent Event;
+        public Parameters parameters;
+
+        public Notification(uint target, OcaMethodID method, byte[] context, OcaEvent Event, Parameters parameters)
+        {
+            this.target = target;
+            this.method = method;
+            this.context = context ?? Array.Empty<byte>();
+            this.Event = Event;
+            this.parameters = parameters ?? new Parameters();
+        }
+
+        public byte GetPDUType() { return PDUTypeValue; }
+
+        public uint OCP1EncodedLength() { return HeaderLength + (uint)context.Length + (uint)parameters.data.Length; }
+
+        public uint OCP1Encode(byte[] buffer, uint pos)
+        {
+            pos = OCP1.EncodeUInt32(buffer, pos, OCP1EncodedLength());
+            pos = OCP1.EncodeUInt32(buffer, pos, target);
+            pos = method.OCP1Encode(buffer, pos);
+            pos = OCP1.EncodeUInt8(buffer, pos, 2);
+            pos = OCP1.EncodeBlob(buffer, pos, context);
+            pos = Event.OCP1Encode(buffer, pos);
+            return OCP1.EncodeBlobFixedLen(buffer, pos, parameters.data, (uint)parameters.data.Length);
+        }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, uint end, out Notification value)
+        {
+            uint start = pos;
+            pos = OCP1.DecodeUInt32(buffer, pos, out uint size);
+            if (size < HeaderLength || start + size > end)
+                throw new ProtocolError("Bad notification size.");
+            pos = OCP1.DecodeUInt32(buffer, pos, out uint target);
+            pos = OcaMethodID.OCP1Decode(buffer, pos, out OcaMethodID method);
+            pos = OCP1.DecodeUInt8(buffer, pos, out byte count);
+            pos = OCP1.DecodeBlob(buffer, pos, out byte[] context);
+            pos = OcaEvent.OCP1Decode(buffer, pos, out OcaEvent ev);
+            if (pos > start + size)
+                throw new ProtocolError("Bad notification size.");
+            pos = OCP1.DecodeBlobFixedLen(buffer, pos, out byte[] data, start + size - pos);
+            value = new Notification(target, method, context, ev, new Parameters((byte)(count > 0 ? count - 1 : 0), data));
+            return pos;
+        }
+    }
+
+    /// <summary>
+    /// A keepalive: the heartbeat time, as uint16 seconds or uint32 milliseconds.
+    /// </summary>
+    public class Keepalive : PDUType
+    {
+        public const byte PDUTypeValue = PDU.KEEPALIVE;
+
+        public uint heartbeat;
+        public bool milliseconds;
+
+        public Keepalive(uint heartbeat, bool milliseconds)
+        {
+            this.heartbeat = heartbeat;
+            this.milliseconds = milliseconds;
+        }
+
+        /// <summary>The heartbeat time in milliseconds.</summary>
+        public uint HeartbeatMs { get { return milliseconds ? heartbeat : heartbeat * 1000; } }
+
+        public byte GetPDUType() { return PDUTypeValue; }
+
+        public uint OCP1EncodedLength() { return milliseconds ? 4u : 2u; }
+
+        public uint OCP1Encode(byte[] buffer, uint pos)
+        {
+            return milliseconds ? OCP1.EncodeUInt32(buffer, pos, heartbeat) : OCP1.EncodeUInt16(buffer, pos, (ushort)heartbeat);
+        }
+
+        public static uint OCP1Decode(byte[] buffer, uint pos, uint end, out Keepalive value)
+        {
+            if (end - pos == 2)
+            {
+                pos = OCP1.DecodeUInt16(buffer, pos, out ushort seconds);
+                value = new Keepalive(seconds, false);
+            }
+            else if (end - pos == 4)
+            {
+                pos = OCP1.DecodeUInt32(buffer, pos, out uint ms);
+                value = new Keepalive(ms, true);
+            }
+            else
+                throw new ProtocolError("Bad keepalive size.");
+            return pos;
+        }
     }
 
     public enum OcaMediaConnectorCommand : byte
@@ -546,5 +798,25 @@ namespace ZalvaLix.AES70
         _Min = 0,
         _Max = 7,
         _Invalid = 255,
+    }
+}
+
+namespace ZalvaLix.AES70.Controller
+{
+    /// <summary>
+    /// The parameters of a command, response or notification: their count and their encoded bytes.
+    /// </summary>
+    public class Parameters
+    {
+        public readonly byte count;
+        public readonly byte[] data;
+
+        public Parameters() : this(0, Array.Empty<byte>()) { }
+
+        public Parameters(byte count, byte[] data)
+        {
+            this.count = count;
+            this.data = data;
+        }
     }
 }

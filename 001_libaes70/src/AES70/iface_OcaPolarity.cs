@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using OCP1 = ZalvaLix.AES70.OCP1Encoding;
 namespace ZalvaLix.AES70.Controller
 {
 	public class OcaPolarity: OcaPolarityBase, IRemoteObject

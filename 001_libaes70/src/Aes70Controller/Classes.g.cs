@@ -28,6 +28,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.
@@ -292,6 +293,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.
@@ -556,6 +558,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.
@@ -820,6 +823,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.
@@ -1084,6 +1088,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.
@@ -1348,6 +1353,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.
@@ -1612,6 +1618,7 @@ namespace ZalvaLix.AES70.Controller
 
 		/// <summary>The OCA class version of this class.</summary>
 		public static readonly ushort ClassVersion = 2;
+		public static readonly ushort DefLevel = 5;
 
 		/// <summary>
 		/// Attempts Get the Sensor's Reading, returning either the result or the returned status.

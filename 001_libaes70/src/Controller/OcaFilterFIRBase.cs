@@ -3,9 +3,6 @@ namespace ZalvaLix.AES70.Controller;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
-using ZalvaLix.AES70.OCA;
-using ZalvaLix.AES70.OCP1;
-using ZalvaLix.AES70.Device;
 
 public class OcaFilterFIRBase : OcaActuatorBase
 {

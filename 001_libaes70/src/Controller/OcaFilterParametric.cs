@@ -3,7 +3,6 @@ namespace ZalvaLix.AES70.Controller;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using ZalvaLix.AES70.OCP1;
 using ZalvaLix.AES70;
 
 [Class( [0, 0, 0, 0, 0, 0, 0, 0], [1, 1, 1, 10], 2)]

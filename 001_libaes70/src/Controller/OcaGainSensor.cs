@@ -83,4 +83,83 @@ namespace ZalvaLix.AES70.Controller {
 		}
 		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string>? blacklist) => await this.FetchProperties(blacklist);
 	}
+
+	/// <see cref="OcaGainSensor"/>
+	public class OcaGainSensorPropertiesBase : OcaSensorPropertiesBase {
+		/// <see cref="OcaGainSensorBase.GetReading"/>
+		private float? _Reading = null;
+		public float? MinReading;
+		public float? MaxReading;
+		/// <summary>
+		/// Raised when <see cref="Reading"/> is changed.
+		/// </summary>
+		public event EventHandler<float>? ReadingChanged {
+			add {
+				lock (EventLock) _ReadingChanged += value;
+				RegisterPropertyChanged();
+			}
+			remove {
+				lock (EventLock) _ReadingChanged -= value;
+				UnregisterPropertyChanged();
+			}
+		}
+		private event EventHandler<float>? _ReadingChanged;
+		private void OnReadingChanged(float v) {
+			_Reading = v; OnPropertyChanged(nameof(Reading)); _ReadingChanged?.Invoke(this, v);
+		}
+		/// <summary>
+		/// Retrieves <see cref="Reading"/> from the remote device and raises <see cref="ReadingChanged"/>.
+		/// </summary>
+		public async Task FetchReading() {
+			var value = await ((OcaGainSensorBase)o).TryGetReading();
+			if (value is OcaStatus stat) {
+				if (stat == OcaStatus.NotImplemented) return;
+				throw new CommandError(stat);
+			}
+			var casted = (Arguments<float, float, float>)value;
+			OnReadingChanged(casted.Item1);
+			if(casted.Count > 1) MinReading = casted.Item2;
+			if(casted.Count > 2) MaxReading = casted.Item3;
+		}
+		/// <summary>
+		/// Gets the internally cached value of the sensor reading. The property must be synchronized beforehand with <see cref="FetchAllProperties(HashSet{string}?)"/> or <see cref="FetchReading"/>; afterwards it is updated by incoming property change notifications.
+		/// </summary>
+		/// <remarks>
+		/// The limits reported by <see cref="FetchReading"/> are stored in <see cref="MinReading"/> and <see cref="MaxReading"/>.
+		/// </remarks>
+		/// <value>view <see cref="Reading"/></value>
+		public float? Reading { get => _Reading; }
+
+		public static new readonly ushort[] ClassID = [1, 1, 2, 10];
+		public static new readonly ushort ClassVersion = 1;
+
+		protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type) {
+			if (ID.DefLevel > 4) return;
+			if (ID.DefLevel < 4) { base.SynchronizeAllPropertiesHandler(ID, data, type); return; }
+			switch (ID.PropertyIndex) {
+				case 1:
+				OCP1.DecodeSingle(data, 0, out float r0_p4);
+				if (type == OcaPropertyChangeType.CurrentChanged) OnReadingChanged(r0_p4);
+				break;
+			}
+		}
+
+		public override List<Task> FetchAllProperties(HashSet<string>? blacklist = null){
+			var returns = base.FetchAllProperties(blacklist);
+			if (blacklist == null || !blacklist.Contains(nameof(Reading))) returns.Add(FetchReading());
+			return returns;
+		}
+
+		public override Dictionary<string, object?> GetAllOcaPropertyValues(){
+			var returns = base.GetAllOcaPropertyValues();
+			returns.Add(nameof(Reading), Reading);
+			return returns;
+		}
+		
+		public OcaGainSensorPropertiesBase(ObjectBase o) : base(o) {}
+	}
+	public class OcaGainSensorProperties : OcaGainSensorPropertiesBase, IRemoteProperties<OcaGainSensor> {
+		public OcaGainSensor GetObject() => (OcaGainSensor)o;
+		public OcaGainSensorProperties(OcaGainSensor o) : base(o) {}
+	}
 }

@@ -31,4 +31,22 @@ namespace ZalvaLix.AES70.Controller
     {
         public T GetObject();
     }
+
+    /// <summary>
+    /// Names the OCA class that a proxy class stands for: the class authority's ID, the class ID and the class version.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ClassAttribute : Attribute
+    {
+        public byte[] AuthorityID { get; }
+        public ushort[] ClassID { get; }
+        public ushort ClassVersion { get; }
+
+        public ClassAttribute(byte[] AuthorityID, ushort[] ClassID, ushort ClassVersion)
+        {
+            this.AuthorityID = AuthorityID;
+            this.ClassID = ClassID;
+            this.ClassVersion = ClassVersion;
+        }
+    }
 }

@@ -5,7 +5,6 @@ namespace ZalvaLix.AES70.Controller
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using ZalvaLix.AES70.Device;
 
     public class OcaNetworkPropertiesBase : OcaAgentPropertiesBase
     {

@@ -259,7 +259,7 @@ namespace ZalvaLix.AES70.Controller
 					break;
 			}
 		}
-		public Task<Response> SendCommandRrq(uint target, OcaMethodID method, Parameters parameters)
+		public Task<Response> SendCommandRrq(uint target, OcaMethodID method, Parameters parameters = null)
 		{
 			var cmd = new CommandRrq(0, target, method, parameters);
 			var call = new PendingCommand(cmd);

@@ -4,7 +4,6 @@ namespace ZalvaLix.AES70.Controller
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using ZalvaLix.AES70.Utilities;
 
     public class OcaEventHandlerPropertiesBase : OcaAgentPropertiesBase
     {

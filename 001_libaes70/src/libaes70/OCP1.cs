@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Buffers.Binary;
+using System.Collections;
+using System.Text;
 
 namespace ZalvaLix.AES70
 {
@@ -1090,6 +1093,271 @@ namespace ZalvaLix.AES70
             return
                 this.SourceProtoPort.GetHashCode() ^
                 this.SinkProtoPort.GetHashCode();
+        }
+    }
+    /// <summary>
+    /// OCP.1 encoding and decoding of the AES70 base and template types.
+    /// Everything is big-endian. Each coder takes the buffer and the position and
+    /// returns the position after the value.
+    /// </summary>
+    public static class OCP1
+    {
+        public interface IDataType
+        {
+            uint OCP1EncodedLength();
+            uint OCP1Encode(byte[] buffer, uint pos);
+        }
+
+        public delegate uint Decoder<T>(byte[] buffer, uint pos, out T value);
+        public delegate uint Encoder<T>(byte[] buffer, uint pos, T value);
+
+        // Integers and floats
+        public static uint DecodeUInt8(byte[] buffer, uint pos, out byte value) { value = buffer[pos]; return pos + 1; }
+        public static uint DecodeInt8(byte[] buffer, uint pos, out sbyte value) { value = (sbyte)buffer[pos]; return pos + 1; }
+        public static uint DecodeUInt16(byte[] buffer, uint pos, out ushort value) { value = BinaryPrimitives.ReadUInt16BigEndian(buffer.AsSpan((int)pos, 2)); return pos + 2; }
+        public static uint DecodeInt16(byte[] buffer, uint pos, out short value) { value = BinaryPrimitives.ReadInt16BigEndian(buffer.AsSpan((int)pos, 2)); return pos + 2; }
+        public static uint DecodeUInt32(byte[] buffer, uint pos, out uint value) { value = BinaryPrimitives.ReadUInt32BigEndian(buffer.AsSpan((int)pos, 4)); return pos + 4; }
+        public static uint DecodeInt32(byte[] buffer, uint pos, out int value) { value = BinaryPrimitives.ReadInt32BigEndian(buffer.AsSpan((int)pos, 4)); return pos + 4; }
+        public static uint DecodeUInt64(byte[] buffer, uint pos, out ulong value) { value = BinaryPrimitives.ReadUInt64BigEndian(buffer.AsSpan((int)pos, 8)); return pos + 8; }
+        public static uint DecodeInt64(byte[] buffer, uint pos, out long value) { value = BinaryPrimitives.ReadInt64BigEndian(buffer.AsSpan((int)pos, 8)); return pos + 8; }
+        public static uint DecodeSingle(byte[] buffer, uint pos, out float value) { value = BinaryPrimitives.ReadSingleBigEndian(buffer.AsSpan((int)pos, 4)); return pos + 4; }
+        public static uint DecodeDouble(byte[] buffer, uint pos, out double value) { value = BinaryPrimitives.ReadDoubleBigEndian(buffer.AsSpan((int)pos, 8)); return pos + 8; }
+        public static uint DecodeBoolean(byte[] buffer, uint pos, out bool value) { value = buffer[pos] != 0; return pos + 1; }
+
+        public static uint EncodeUInt8(byte[] buffer, uint pos, byte value) { buffer[pos] = value; return pos + 1; }
+        public static uint EncodeInt8(byte[] buffer, uint pos, sbyte value) { buffer[pos] = (byte)value; return pos + 1; }
+        public static uint EncodeUInt16(byte[] buffer, uint pos, ushort value) { BinaryPrimitives.WriteUInt16BigEndian(buffer.AsSpan((int)pos, 2), value); return pos + 2; }
+        public static uint EncodeInt16(byte[] buffer, uint pos, short value) { BinaryPrimitives.WriteInt16BigEndian(buffer.AsSpan((int)pos, 2), value); return pos + 2; }
+        public static uint EncodeUInt32(byte[] buffer, uint pos, uint value) { BinaryPrimitives.WriteUInt32BigEndian(buffer.AsSpan((int)pos, 4), value); return pos + 4; }
+        public static uint EncodeInt32(byte[] buffer, uint pos, int value) { BinaryPrimitives.WriteInt32BigEndian(buffer.AsSpan((int)pos, 4), value); return pos + 4; }
+        public static uint EncodeUInt64(byte[] buffer, uint pos, ulong value) { BinaryPrimitives.WriteUInt64BigEndian(buffer.AsSpan((int)pos, 8), value); return pos + 8; }
+        public static uint EncodeInt64(byte[] buffer, uint pos, long value) { BinaryPrimitives.WriteInt64BigEndian(buffer.AsSpan((int)pos, 8), value); return pos + 8; }
+        public static uint EncodeSingle(byte[] buffer, uint pos, float value) { BinaryPrimitives.WriteSingleBigEndian(buffer.AsSpan((int)pos, 4), value); return pos + 4; }
+        public static uint EncodeDouble(byte[] buffer, uint pos, double value) { BinaryPrimitives.WriteDoubleBigEndian(buffer.AsSpan((int)pos, 8), value); return pos + 8; }
+        public static uint EncodeBoolean(byte[] buffer, uint pos, bool value) { buffer[pos] = value ? (byte)1 : (byte)0; return pos + 1; }
+
+        public static uint EncodedLengthUInt16(ushort value) { return 2; }
+        public static uint EncodedLengthUInt32(uint value) { return 4; }
+
+        // Strings: the number of characters (code points), then their UTF-8 bytes.
+        public static uint DecodeString(byte[] buffer, uint pos, out string value)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort count);
+            uint start = pos;
+            for (int i = 0; i < count; i++)
+            {
+                byte lead = buffer[pos];
+                pos += lead < 0x80 ? 1u : lead < 0xE0 ? 2u : lead < 0xF0 ? 3u : 4u;
+            }
+            if (pos > buffer.Length) throw new ArgumentOutOfRangeException(nameof(buffer), "String runs past the end of the data.");
+            value = Encoding.UTF8.GetString(buffer, (int)start, (int)(pos - start));
+            return pos;
+        }
+
+        public static uint EncodeString(byte[] buffer, uint pos, string value)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.EnumerateRunes().Count());
+            return pos + (uint)Encoding.UTF8.GetBytes(value, 0, value.Length, buffer, (int)pos);
+        }
+
+        public static uint EncodedLengthString(string value) { return 2 + (uint)Encoding.UTF8.GetByteCount(value); }
+
+        // Blobs: a uint16 byte count, then the bytes; fixed-length blobs have no count.
+        public static uint DecodeBlob(byte[] buffer, uint pos, out byte[] value)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort length);
+            return DecodeBlobFixedLen(buffer, pos, out value, length);
+        }
+
+        public static uint EncodeBlob(byte[] buffer, uint pos, byte[] value)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.Length);
+            return EncodeBlobFixedLen(buffer, pos, value, (uint)value.Length);
+        }
+
+        public static uint EncodedLengthBlob(byte[] value) { return 2 + (uint)value.Length; }
+
+        public static uint DecodeBlobFixedLen(byte[] buffer, uint pos, out byte[] value, uint length)
+        {
+            value = buffer.AsSpan((int)pos, (int)length).ToArray();
+            return pos + length;
+        }
+
+        public static uint EncodeBlobFixedLen(byte[] buffer, uint pos, byte[] value, uint length)
+        {
+            if (value.Length != length) throw new ArgumentException($"Blob must be {length} bytes long.", nameof(value));
+            Buffer.BlockCopy(value, 0, buffer, (int)pos, (int)length);
+            return pos + length;
+        }
+
+        public static uint EncodedLengthBlobFixedLen(byte[] value, uint length) { return length; }
+
+        // Bitstrings: a uint16 bit count, then the bits, most significant bit of each byte first.
+        public static uint DecodeBitstring(byte[] buffer, uint pos, out BitArray value)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort bits);
+            value = new BitArray(bits);
+            for (int i = 0; i < bits; i++)
+                value[i] = (buffer[pos + i / 8] & (0x80 >> (i % 8))) != 0;
+            return pos + (uint)(bits + 7) / 8;
+        }
+
+        public static uint EncodeBitstring(byte[] buffer, uint pos, BitArray value)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.Length);
+            uint bytes = (uint)(value.Length + 7) / 8;
+            Array.Clear(buffer, (int)pos, (int)bytes);
+            for (int i = 0; i < value.Length; i++)
+                if (value[i]) buffer[pos + i / 8] |= (byte)(0x80 >> (i % 8));
+            return pos + bytes;
+        }
+
+        public static uint EncodedLengthBitstring(BitArray value) { return 2 + (uint)(value.Length + 7) / 8; }
+
+        // Bitsets
+        public static uint DecodeBitSet16<T>(byte[] buffer, uint pos, out T value) where T : OcaBitSet16, new()
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort bits);
+            value = new T();
+            value.set(bits);
+            return pos;
+        }
+
+        public static uint EncodeBitSet16<T>(byte[] buffer, uint pos, T value) where T : OcaBitSet16
+        {
+            return EncodeUInt16(buffer, pos, (ushort)value);
+        }
+
+        public static uint EncodedLengthBitSet16(OcaBitSet16 value) { return 2; }
+
+        // Lists: a uint16 count, then the elements.
+        public static uint DecodeArray<T>(byte[] buffer, uint pos, out T[] value, Decoder<T> decoder)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort count);
+            return DecodeArrayFixedLen(buffer, pos, out value, count, decoder);
+        }
+
+        public static uint EncodeArray<T>(byte[] buffer, uint pos, T[] value, Encoder<T> encoder)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.Length);
+            return EncodeArrayFixedLen(buffer, pos, value, (uint)value.Length, encoder);
+        }
+
+        public static uint EncodedLengthArray<T>(T[] value, Func<T, uint> length)
+        {
+            uint bytes = 2;
+            foreach (var item in value) bytes += length(item);
+            return bytes;
+        }
+
+        public static uint DecodeArrayFixedLen<T>(byte[] buffer, uint pos, out T[] value, uint count, Decoder<T> decoder)
+        {
+            value = new T[count];
+            for (uint i = 0; i < count; i++)
+                pos = decoder(buffer, pos, out value[i]);
+            return pos;
+        }
+
+        public static uint EncodeArrayFixedLen<T>(byte[] buffer, uint pos, T[] value, uint count, Encoder<T> encoder)
+        {
+            if (value.Length != count) throw new ArgumentException($"List must have {count} elements.", nameof(value));
+            foreach (var item in value)
+                pos = encoder(buffer, pos, item);
+            return pos;
+        }
+
+        public static Decoder<T[]> DecoderArray<T>(Decoder<T> decoder)
+        {
+            return (byte[] buffer, uint pos, out T[] value) => DecodeArray(buffer, pos, out value, decoder);
+        }
+
+        // Maps: a uint16 count, then key and value pairs. A multimap may repeat a key.
+        public static uint DecodeMap<K, V>(byte[] buffer, uint pos, out Dictionary<K, V> value, Decoder<K> key, Decoder<V> val)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort count);
+            value = new Dictionary<K, V>(count);
+            for (int i = 0; i < count; i++)
+            {
+                pos = key(buffer, pos, out K k);
+                pos = val(buffer, pos, out V v);
+                value[k] = v;
+            }
+            return pos;
+        }
+
+        public static uint EncodeMap<K, V>(byte[] buffer, uint pos, Dictionary<K, V> value, Encoder<K> key, Encoder<V> val)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.Count);
+            foreach (var pair in value)
+            {
+                pos = key(buffer, pos, pair.Key);
+                pos = val(buffer, pos, pair.Value);
+            }
+            return pos;
+        }
+
+        public static uint DecodeMultiMap<K, V>(byte[] buffer, uint pos, out Dictionary<K, List<V>> value, Decoder<K> key, Decoder<V> val)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort count);
+            value = new Dictionary<K, List<V>>();
+            for (int i = 0; i < count; i++)
+            {
+                pos = key(buffer, pos, out K k);
+                pos = val(buffer, pos, out V v);
+                if (!value.TryGetValue(k, out var list)) value[k] = list = new List<V>();
+                list.Add(v);
+            }
+            return pos;
+        }
+
+        public static uint EncodeMultiMap<K, V>(byte[] buffer, uint pos, Dictionary<K, List<V>> value, Encoder<K> key, Encoder<V> val)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.Values.Sum(list => list.Count));
+            foreach (var pair in value)
+                foreach (var v in pair.Value)
+                {
+                    pos = key(buffer, pos, pair.Key);
+                    pos = val(buffer, pos, v);
+                }
+            return pos;
+        }
+
+        public static uint EncodedLengthMultiMap<K, V>(Dictionary<K, List<V>> value, Func<K, uint> key, Func<V, uint> val)
+        {
+            uint bytes = 2;
+            foreach (var pair in value)
+                foreach (var v in pair.Value)
+                    bytes += key(pair.Key) + val(v);
+            return bytes;
+        }
+
+        // Matrices: a uint16 count of X, a uint16 count of Y, then the elements, X outermost.
+        public static uint DecodeMatrix<T>(byte[] buffer, uint pos, out T[,] value, Decoder<T> decoder)
+        {
+            pos = DecodeUInt16(buffer, pos, out ushort x);
+            pos = DecodeUInt16(buffer, pos, out ushort y);
+            value = new T[x, y];
+            for (int i = 0; i < x; i++)
+                for (int j = 0; j < y; j++)
+                    pos = decoder(buffer, pos, out value[i, j]);
+            return pos;
+        }
+
+        public static uint EncodeMatrix<T>(byte[] buffer, uint pos, T[,] value, Encoder<T> encoder)
+        {
+            pos = EncodeUInt16(buffer, pos, (ushort)value.GetLength(0));
+            pos = EncodeUInt16(buffer, pos, (ushort)value.GetLength(1));
+            for (int i = 0; i < value.GetLength(0); i++)
+                for (int j = 0; j < value.GetLength(1); j++)
+                    pos = encoder(buffer, pos, value[i, j]);
+            return pos;
+        }
+
+        public static uint EncodedLengthMatrix<T>(T[,] value, Func<T, uint> length)
+        {
+            uint bytes = 4;
+            foreach (var item in value) bytes += length(item);
+            return bytes;
         }
     }
 }

@@ -5,6 +5,7 @@ namespace ZalvaLix.AES70.Controller;
 public class OcaBitstringSensorBase : OcaBasicSensorBase {
     public static readonly UInt16[] ClassID = [ 1, 1, 2, 1, 13 ];
     public static readonly UInt16 ClassVersion = 2;
+    public static readonly UInt16 DefLevel = 5;
 
     public OcaBitstringSensorBase(Device device, UInt32 ObjectNumber)
         : base(device, ObjectNumber) { }

@@ -3,6 +3,7 @@ namespace ZalvaLix.AES70.Controller;
 public class OcaStringSensorBase : OcaBasicSensorBase {
     public static readonly UInt16[] ClassID = [ 1, 1, 2, 1, 12 ];
     public static readonly UInt16 ClassVersion = 2;
+    public static readonly UInt16 DefLevel = 5;
 
     public OcaStringSensorBase(Device device, UInt32 ObjectNumber)
         : base(device, ObjectNumber) { }

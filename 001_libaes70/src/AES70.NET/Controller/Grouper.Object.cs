@@ -16,7 +16,7 @@ namespace ZalvaLix.AES70.Controller
             return CreateProperties();
         }
 
-        public OcaGrouper(Device.Device device, OcaONo ObjectNumber): base(device, ObjectNumber)
+        public OcaGrouper(Device device, OcaONo ObjectNumber): base(device, ObjectNumber)
         {
         }
 

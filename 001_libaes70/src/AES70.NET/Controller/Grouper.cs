@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
-using ZalvaLix.AES70.Device;
-using ZalvaLix.AES70.OCP1;
 using System.Threading.Tasks;
 
 namespace ZalvaLix.AES70.Controller
 {
     public class OcaGrouperBase: OcaAgentBase
     {
-        public OcaGrouperBase(Device.Device device, OcaONo ObjectNumber): base(device, ObjectNumber)
+        public OcaGrouperBase(Device device, OcaONo ObjectNumber): base(device, ObjectNumber)
         {
         }
 
@@ -30,7 +28,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeString(cmdData, idx, Name);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 1), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -82,7 +80,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeUInt16(cmdData, idx, Index);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 2), cmdParams)).status;
         }
@@ -102,7 +100,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetGroupCount()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 3), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -136,7 +134,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetGroupList()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 4), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -172,7 +170,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = Citizen.OCP1Encode(cmdData, idx);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 5), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -212,7 +210,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeUInt16(cmdData, idx, Index);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 6), cmdParams)).status;
         }
@@ -232,7 +230,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetCitizenCount()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 7), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -263,7 +261,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetCitizenList()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 8), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -299,7 +297,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = Enrollment.OCP1Encode(cmdData, idx);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 9), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -337,7 +335,7 @@ namespace ZalvaLix.AES70.Controller
             OcaUint32 idx = 0;
             idx = Enrollment.OCP1Encode(cmdData, idx);
             idx = OCP1.EncodeBoolean(cmdData, idx, IsMember);
-            var cmdParams = new Device.Parameters(2, cmdData);
+            var cmdParams = new Parameters(2, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 10), cmdParams)).status;
         }
@@ -359,7 +357,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeUInt16(cmdData, idx, Index);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 11), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -390,7 +388,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetActuatorOrSensor()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 12), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -429,7 +427,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeBoolean(cmdData, idx, ActuatorOrSensor);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 13), cmdParams)).status;
         }
@@ -449,7 +447,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetMode()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 14), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -489,7 +487,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = EncodersOcaGrouperMode.OCP1Encode(cmdData, idx, Mode);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 15), cmdParams)).status;
         }
@@ -504,7 +502,7 @@ namespace ZalvaLix.AES70.Controller
         }
 
         private event EventHandler<Tuple<OcaUint16, OcaUint16, OcaGrouperStatusChangeType>> _StatusChange;
-        private void _StatusChangeHandler(Object sender, Device.Parameters p)
+        private void _StatusChangeHandler(Object sender, Parameters p)
         {
             var Event = _StatusChange;
             if (Event == null)
@@ -623,8 +621,8 @@ namespace ZalvaLix.AES70.Controller
             {
                 return await base.PropertyExists(id); // Use the base class;
             }
-            Device.Response resp;
-            var cmdParams = new Device.Parameters();
+            Response resp;
+            var cmdParams = new Parameters();
             switch(id.PropertyIndex)
             {
                 case 1:

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
-using ZalvaLix.AES70.Device;
-using ZalvaLix.AES70.OCP1;
 using System.Threading.Tasks;
 
 namespace ZalvaLix.AES70.Controller
 {
     public class OcaRamperBase: OcaAgentBase
     {
-        public OcaRamperBase(Device.Device device, OcaONo ObjectNumber): base(device, ObjectNumber)
+        public OcaRamperBase(Device device, OcaONo ObjectNumber): base(device, ObjectNumber)
         {
         }
 
@@ -30,7 +28,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = EncodersOcaRamperCommand.OCP1Encode(cmdData, idx, Command);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 1), cmdParams)).status;
         }
@@ -51,7 +49,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetState()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 2), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -85,7 +83,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetRampedProperty()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 3), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -124,7 +122,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = property.OCP1Encode(cmdData, idx);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 4), cmdParams)).status;
         }
@@ -144,7 +142,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetTimeMode()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 5), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -183,7 +181,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = EncodersOcaTimeMode.OCP1Encode(cmdData, idx, TimeMode);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 6), cmdParams)).status;
         }
@@ -203,7 +201,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetStartTime()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 7), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -242,7 +240,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeUInt64(cmdData, idx, TimeMode);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 8), cmdParams)).status;
         }
@@ -262,7 +260,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetDuration()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 9), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -332,7 +330,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeSingle(cmdData, idx, Duration);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 10), cmdParams)).status;
         }
@@ -352,7 +350,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetInterpolationLaw()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 11), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -391,7 +389,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = EncodersOcaRamperInterpolationLaw.OCP1Encode(cmdData, idx, law);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 12), cmdParams)).status;
         }
@@ -411,7 +409,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<Object> TryGetGoal()
         {
             // Marshall OCA command
-            var cmdParams = new Device.Parameters() ;
+            var cmdParams = new Parameters() ;
             // Send command
             var resp = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 13), cmdParams);
             if (resp.status != OcaStatus.OK)
@@ -450,7 +448,7 @@ namespace ZalvaLix.AES70.Controller
             var cmdData = new byte[cmdSize];
             OcaUint32 idx = 0;
             idx = OCP1.EncodeDouble(cmdData, idx, goal);
-            var cmdParams = new Device.Parameters(1, cmdData);
+            var cmdParams = new Parameters(1, cmdData);
             // Send command
             return (await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 14), cmdParams)).status;
         }
@@ -549,8 +547,8 @@ namespace ZalvaLix.AES70.Controller
             {
                 return await base.PropertyExists(id); // Use the base class;
             }
-            Device.Response resp;
-            var cmdParams = new Device.Parameters();
+            Response resp;
+            var cmdParams = new Parameters();
             switch(id.PropertyIndex)
             {
                 case 1:

@@ -7,6 +7,7 @@ namespace ZalvaLix.AES70
 	/// </summary>
 	public struct OcaMethod : OCP1.IDataType
 	{
+		public const uint Size = 8;
 		public uint ONo;
 		public OcaMethodID MethodID;
 

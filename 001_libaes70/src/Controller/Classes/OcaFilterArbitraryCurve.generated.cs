@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ZalvaLix.AES70.OCP1;
 using ZalvaLix.AES70.Controller;
 using Arguments = System.Collections.Generic.List<object>;
 namespace ZalvaLix.AES70.Controller

@@ -5,9 +5,6 @@ namespace ZalvaLix.AES70.Controller
     using System.Collections.Generic;
 
     using ZalvaLix.AES70;
-    using ZalvaLix.AES70.Manager.Descriptor;
-    using ZalvaLix.AES70.Controller.Helper;
-    using static ZalvaLix.AES70.Protocol;
 
     /// <summary>
     ///  <para>OcaDelayExtended extends OcaDelay by providing support for long
@@ -64,8 +61,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 5, methodIndex: 1),
+                this.ObjectNumber,
+                new OcaMethodID(5, 1),
                 parameters: parameters
             );
 
@@ -107,7 +104,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<OcaDelayValue, OcaDelayValue, OcaDelayValue>(
-                (UInt32)parameterCount,
+                (byte)parameterCount,
                 Value,
                 MinValue,
                 MaxValue
@@ -148,16 +145,16 @@ namespace ZalvaLix.AES70.Controller
                 + 5];
             UInt32 index = 0;
 
-            index = Value.OCP1Encode(data: bytes, index: index);
+            index = Value.OCP1Encode(bytes, index);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 5, methodIndex: 2),
+                this.ObjectNumber,
+                new OcaMethodID(5, 2),
                 parameters: parameters
             );
 
@@ -195,16 +192,16 @@ namespace ZalvaLix.AES70.Controller
                 + 1];
             UInt32 index = 0;
 
-            index = EncodersOcaDelayUnit.OCP1Encode(data: bytes, index: index, UoM);
+            index = EncodersOcaDelayUnit.OCP1Encode(bytes, index, UoM);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 5, methodIndex: 3),
+                this.ObjectNumber,
+                new OcaMethodID(5, 3),
                 parameters: parameters
             );
 
@@ -265,7 +262,7 @@ namespace ZalvaLix.AES70.Controller
             switch (name)
             {
             case "DelayValue":
-                return new OcaPropertyID(definitionLevel: 5, propertyIndex: 1);
+                return new OcaPropertyID(5, 1);
             default:
                 return base.GetOcaPropertyID(name);
             }
@@ -331,8 +328,8 @@ namespace ZalvaLix.AES70.Controller
             {
             case 1:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 5, methodIndex: 1),
+                    ObjectNumber,
+                    new OcaMethodID(5, 1),
                     parameters: new Parameters()
                 );
                 break;

@@ -5,7 +5,6 @@ namespace ZalvaLix.AES70.Controller
     using System.Collections.Generic;
 
     using ZalvaLix.AES70;
-    using ZalvaLix.AES70.Controller.Helper;
 
     /// <summary>
     ///  <para>OcaFilterClassical defines a classical filter, the response

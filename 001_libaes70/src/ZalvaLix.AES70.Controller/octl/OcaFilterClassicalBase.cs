@@ -5,9 +5,6 @@ namespace ZalvaLix.AES70.Controller
     using System.Collections.Generic;
 
     using ZalvaLix.AES70;
-    using ZalvaLix.AES70.Manager.Descriptor;
-    using ZalvaLix.AES70.Controller.Helper;
-    using static ZalvaLix.AES70.Protocol;
 
     /// <summary>
     ///  <para>OcaFilterClassical defines a classical filter, the response
@@ -63,8 +60,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 1),
+                this.ObjectNumber,
+                new OcaMethodID(4, 1),
                 parameters: parameters
             );
 
@@ -106,7 +103,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<float, float, float>(
-                (UInt32)parameterCount,
+                (byte)parameterCount,
                 Frequency,
                 MinFrequency,
                 MaxFrequency
@@ -147,16 +144,16 @@ namespace ZalvaLix.AES70.Controller
                 + 4];
             UInt32 index = 0;
 
-            index = OCP1.EncodeSingle(data: bytes, index: index, frequency);
+            index = OCP1.EncodeSingle(bytes, index, frequency);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 2),
+                this.ObjectNumber,
+                new OcaMethodID(4, 2),
                 parameters: parameters
             );
 
@@ -189,8 +186,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 3),
+                this.ObjectNumber,
+                new OcaMethodID(4, 3),
                 parameters: parameters
             );
 
@@ -199,7 +196,7 @@ namespace ZalvaLix.AES70.Controller
                 return response.status;
             }
 
-            EncodersOcaFilterPassband.OCP1Decode(data: response.parameters!.data !, index: 0, out OcaFilterPassband result);
+            EncodersOcaFilterPassband.OCP1Decode(response.parameters!.data !, 0, out OcaFilterPassband result);
             return result;
         }
 
@@ -237,16 +234,16 @@ namespace ZalvaLix.AES70.Controller
                 + 1];
             UInt32 index = 0;
 
-            index = EncodersOcaFilterPassband.OCP1Encode(data: bytes, index: index, Passband);
+            index = EncodersOcaFilterPassband.OCP1Encode(bytes, index, Passband);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 4),
+                this.ObjectNumber,
+                new OcaMethodID(4, 4),
                 parameters: parameters
             );
 
@@ -279,8 +276,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 5),
+                this.ObjectNumber,
+                new OcaMethodID(4, 5),
                 parameters: parameters
             );
 
@@ -289,7 +286,7 @@ namespace ZalvaLix.AES70.Controller
                 return response.status;
             }
 
-            EncodersOcaClassicalFilterShape.OCP1Decode(data: response.parameters!.data !, index: 0, out OcaClassicalFilterShape result);
+            EncodersOcaClassicalFilterShape.OCP1Decode(response.parameters!.data !, 0, out OcaClassicalFilterShape result);
             return result;
         }
 
@@ -327,16 +324,16 @@ namespace ZalvaLix.AES70.Controller
                 + 1];
             UInt32 index = 0;
 
-            index = EncodersOcaClassicalFilterShape.OCP1Encode(data: bytes, index: index, Shape);
+            index = EncodersOcaClassicalFilterShape.OCP1Encode(bytes, index, Shape);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 6),
+                this.ObjectNumber,
+                new OcaMethodID(4, 6),
                 parameters: parameters
             );
 
@@ -369,8 +366,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 7),
+                this.ObjectNumber,
+                new OcaMethodID(4, 7),
                 parameters: parameters
             );
 
@@ -412,7 +409,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<UInt16, UInt16, UInt16>(
-                (UInt32)parameterCount,
+                (byte)parameterCount,
                 Order,
                 MinOrder,
                 MaxOrder
@@ -453,16 +450,16 @@ namespace ZalvaLix.AES70.Controller
                 + 2];
             UInt32 index = 0;
 
-            index = OCP1.EncodeUInt16(data: bytes, index: index, Order);
+            index = OCP1.EncodeUInt16(bytes, index, Order);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 8),
+                this.ObjectNumber,
+                new OcaMethodID(4, 8),
                 parameters: parameters
             );
 
@@ -495,8 +492,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 9),
+                this.ObjectNumber,
+                new OcaMethodID(4, 9),
                 parameters: parameters
             );
 
@@ -538,7 +535,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<float, float, float>(
-                (UInt32)parameterCount,
+                (byte)parameterCount,
                 Parameter,
                 MinParameter,
                 MaxParameter
@@ -579,16 +576,16 @@ namespace ZalvaLix.AES70.Controller
                 + 4];
             UInt32 index = 0;
 
-            index = OCP1.EncodeSingle(data: bytes, index: index, Parameter);
+            index = OCP1.EncodeSingle(bytes, index, Parameter);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 10),
+                this.ObjectNumber,
+                new OcaMethodID(4, 10),
                 parameters: parameters
             );
 
@@ -636,21 +633,21 @@ namespace ZalvaLix.AES70.Controller
                 + 4];
             UInt32 index = 0;
 
-            index = OCP1.EncodeBitSet16<OcaBitSet16>(data: bytes, index: index, value: Mask);
-            index = OCP1.EncodeSingle(data: bytes, index: index, Frequency);
-            index = EncodersOcaFilterPassband.OCP1Encode(data: bytes, index: index, Passband);
-            index = EncodersOcaClassicalFilterShape.OCP1Encode(data: bytes, index: index, Shape);
-            index = OCP1.EncodeUInt16(data: bytes, index: index, Order);
-            index = OCP1.EncodeSingle(data: bytes, index: index, Parameter);
+            index = OCP1.EncodeBitSet16<OcaBitSet16>(bytes, index, Mask);
+            index = OCP1.EncodeSingle(bytes, index, Frequency);
+            index = EncodersOcaFilterPassband.OCP1Encode(bytes, index, Passband);
+            index = EncodersOcaClassicalFilterShape.OCP1Encode(bytes, index, Shape);
+            index = OCP1.EncodeUInt16(bytes, index, Order);
+            index = OCP1.EncodeSingle(bytes, index, Parameter);
 
             parameters = new Parameters(
                 count: 6,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 11),
+                this.ObjectNumber,
+                new OcaMethodID(4, 11),
                 parameters: parameters
             );
 
@@ -709,15 +706,15 @@ namespace ZalvaLix.AES70.Controller
             switch (name)
             {
             case "Frequency":
-                return new OcaPropertyID(definitionLevel: 4, propertyIndex: 1);
+                return new OcaPropertyID(4, 1);
             case "Passband":
-                return new OcaPropertyID(definitionLevel: 4, propertyIndex: 2);
+                return new OcaPropertyID(4, 2);
             case "Shape":
-                return new OcaPropertyID(definitionLevel: 4, propertyIndex: 3);
+                return new OcaPropertyID(4, 3);
             case "Order":
-                return new OcaPropertyID(definitionLevel: 4, propertyIndex: 4);
+                return new OcaPropertyID(4, 4);
             case "Parameter":
-                return new OcaPropertyID(definitionLevel: 4, propertyIndex: 5);
+                return new OcaPropertyID(4, 5);
             default:
                 return base.GetOcaPropertyID(name);
             }
@@ -791,36 +788,36 @@ namespace ZalvaLix.AES70.Controller
             {
             case 1:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 1),
+                    ObjectNumber,
+                    new OcaMethodID(4, 1),
                     parameters: new Parameters()
                 );
                 break;
             case 2:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 3),
+                    ObjectNumber,
+                    new OcaMethodID(4, 3),
                     parameters: new Parameters()
                 );
                 break;
             case 3:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 5),
+                    ObjectNumber,
+                    new OcaMethodID(4, 5),
                     parameters: new Parameters()
                 );
                 break;
             case 4:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 7),
+                    ObjectNumber,
+                    new OcaMethodID(4, 7),
                     parameters: new Parameters()
                 );
                 break;
             case 5:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 9),
+                    ObjectNumber,
+                    new OcaMethodID(4, 9),
                     parameters: new Parameters()
                 );
                 break;

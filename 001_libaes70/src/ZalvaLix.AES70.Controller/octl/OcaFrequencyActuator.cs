@@ -5,7 +5,6 @@ namespace ZalvaLix.AES70.Controller
     using System.Collections.Generic;
 
     using ZalvaLix.AES70;
-    using ZalvaLix.AES70.Controller.Helper;
 
     /// <summary>
     ///  <para>OcaFrequencyActuator defines a Frequency actuator.  The

@@ -5,9 +5,6 @@ namespace ZalvaLix.AES70.Controller
     using System.Collections.Generic;
 
     using ZalvaLix.AES70;
-    using ZalvaLix.AES70.Manager.Descriptor;
-    using ZalvaLix.AES70.Controller.Helper;
-    using static ZalvaLix.AES70.Protocol;
 
     /// <summary>
     ///  <para>OcaFrequencyActuator defines a Frequency actuator.  The
@@ -64,8 +61,8 @@ namespace ZalvaLix.AES70.Controller
             Parameters parameters = new Parameters();
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 1),
+                this.ObjectNumber,
+                new OcaMethodID(4, 1),
                 parameters: parameters
             );
 
@@ -107,7 +104,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<float, float, float>(
-                (UInt32)parameterCount,
+                (byte)parameterCount,
                 Frequency,
                 MinFrequency,
                 MaxFrequency
@@ -148,16 +145,16 @@ namespace ZalvaLix.AES70.Controller
                 + 4];
             UInt32 index = 0;
 
-            index = OCP1.EncodeSingle(data: bytes, index: index, Frequency);
+            index = OCP1.EncodeSingle(bytes, index, Frequency);
 
             parameters = new Parameters(
                 count: 1,  
-                data: bytes
+                bytes
             );
 
             Response response = await this.device.SendCommandRrq(
-                ObjectNumber: this.ObjectNumber,
-                MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 2),
+                this.ObjectNumber,
+                new OcaMethodID(4, 2),
                 parameters: parameters
             );
 
@@ -207,7 +204,7 @@ namespace ZalvaLix.AES70.Controller
             switch (name)
             {
             case "Frequency":
-                return new OcaPropertyID(definitionLevel: 4, propertyIndex: 1);
+                return new OcaPropertyID(4, 1);
             default:
                 return base.GetOcaPropertyID(name);
             }
@@ -273,8 +270,8 @@ namespace ZalvaLix.AES70.Controller
             {
             case 1:
                 response = await device.SendCommandRrq(
-                    ObjectNumber: ObjectNumber,
-                    MethodID: new OcaMethodID(definitionLevel: 4, methodIndex: 1),
+                    ObjectNumber,
+                    new OcaMethodID(4, 1),
                     parameters: new Parameters()
                 );
                 break;

@@ -5,7 +5,6 @@ using System.ComponentModel; // INotifyPropertyChanged
 using System.Threading.Tasks;
 
 using ZalvaLix.AES70;
-using ZalvaLix.AES70.OcP1.Net;
 
 namespace ZalvaLix.AES70.Controller;
 

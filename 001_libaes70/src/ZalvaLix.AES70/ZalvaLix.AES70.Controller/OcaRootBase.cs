@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using ZalvaLix.AES70;
-using ZalvaLix.AES70.OcP1.Net;
 
 namespace ZalvaLix.AES70.Controller;
 

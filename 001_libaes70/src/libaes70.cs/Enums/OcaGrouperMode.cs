@@ -1,11 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaGrouperMode
-    {
-        _Invalid = -1,
-        Basic = 1,
-        Extended,
-    }
 
     public static class EncodersOcaGrouperMode
     {
@@ -19,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaGrouperMode._Invalid;
-            if ((raw >= (byte)OcaGrouperMode.Basic && raw <= (byte)OcaGrouperMode.Extended))
+            if ((raw >= (byte)OcaGrouperMode._Min && raw <= (byte)OcaGrouperMode._Max))
                 v = (OcaGrouperMode)raw;
             return pos;
         }

@@ -1,13 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaLibAccess
-    {
-        _Invalid = -1,
-        PublicWrite = 0,
-        ProtectedWrite,
-        AuthorWrite,
-        ReadOnly,
-    }
 
     public static class EncodersOcaLibAccess
     {
@@ -21,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaLibAccess._Invalid;
-            if ((raw >= (byte)OcaLibAccess.PublicWrite && raw <= (byte)OcaLibAccess.ReadOnly))
+            if ((raw >= (byte)OcaLibAccess._Min && raw <= (byte)OcaLibAccess._Max))
                 v = (OcaLibAccess)raw;
             return pos;
         }

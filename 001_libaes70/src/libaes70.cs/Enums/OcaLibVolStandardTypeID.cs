@@ -1,13 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaLibVolStandardTypeID
-    {
-        _Invalid = -1,
-        PublicNamespace = 0,
-        PrivateNamespace,
-        Internal,
-        Installation,
-    }
 
     public static class EncodersOcaLibVolStandardTypeID
     {
@@ -21,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaLibVolStandardTypeID._Invalid;
-            if ((raw >= (byte)OcaLibVolStandardTypeID.PublicNamespace && raw <= (byte)OcaLibVolStandardTypeID.Installation))
+            if ((raw >= (byte)OcaLibVolStandardTypeID._Min && raw <= (byte)OcaLibVolStandardTypeID._Max))
                 v = (OcaLibVolStandardTypeID)raw;
             return pos;
         }

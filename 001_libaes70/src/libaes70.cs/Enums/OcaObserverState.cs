@@ -1,11 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaObserverState
-    {
-        _Invalid = -1,
-        Disabled = 0,
-        Enabled,
-    }
 
     public static class EncodersOcaObserverState
     {
@@ -19,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaObserverState._Invalid;
-            if ((raw >= (byte)OcaObserverState.Disabled && raw <= (byte)OcaObserverState.Enabled))
+            if ((raw >= (byte)OcaObserverState._Min && raw <= (byte)OcaObserverState._Max))
                 v = (OcaObserverState)raw;
             return pos;
         }

@@ -1,12 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaPowerSupplyLocation
-    {
-        _Invalid = -1,
-        Device = 1,
-        External,
-        Both,
-    }
 
     public static class EncodersOcaPowerSupplyLocation
     {
@@ -20,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaPowerSupplyLocation._Invalid;
-            if ((raw >= (byte)OcaPowerSupplyLocation.Device && raw <= (byte)OcaPowerSupplyLocation.Both))
+            if ((raw >= (byte)OcaPowerSupplyLocation._Min && raw <= (byte)OcaPowerSupplyLocation._Max))
                 v = (OcaPowerSupplyLocation)raw;
             return pos;
         }

@@ -1,13 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaPowerSupplyState
-    {
-        _Invalid = -1,
-        Unknown = 0,
-        Undetected,
-        Operational,
-        Failed,
-    }
 
     public static class EncodersOcaPowerSupplyState
     {
@@ -21,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaPowerSupplyState._Invalid;
-            if ((raw >= (byte)OcaPowerSupplyState.Unknown && raw <= (byte)OcaPowerSupplyState.Failed))
+            if ((raw >= (byte)OcaPowerSupplyState._Min && raw <= (byte)OcaPowerSupplyState._Max))
                 v = (OcaPowerSupplyState)raw;
             return pos;
         }

@@ -1,14 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaPowerSupplyType
-    {
-        _Invalid = -1,
-        Undefined = 0,
-        Analog,
-        Switching,
-        UPS,
-        PoE,
-    }
 
     public static class EncodersOcaPowerSupplyType
     {
@@ -22,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaPowerSupplyType._Invalid;
-            if ((raw >= (byte)OcaPowerSupplyType.Undefined && raw <= (byte)OcaPowerSupplyType.PoE))
+            if ((raw >= (byte)OcaPowerSupplyType._Min && raw <= (byte)OcaPowerSupplyType._Max))
                 v = (OcaPowerSupplyType)raw;
             return pos;
         }

@@ -1,12 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaRamperCommand
-    {
-        _Invalid = -1,
-        Start = 1,
-        Suspend,
-        Stop,
-    }
 
     public static class EncodersOcaRamperCommand
     {
@@ -20,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaRamperCommand._Invalid;
-            if ((raw >= (byte)OcaRamperCommand.Start && raw <= (byte)OcaRamperCommand.Stop))
+            if ((raw >= (byte)OcaRamperCommand._Min && raw <= (byte)OcaRamperCommand._Max))
                 v = (OcaRamperCommand)raw;
             return pos;
         }

@@ -1,13 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaRamperInterpolationLaw
-    {
-        _Invalid = -1,
-        Linear = 1,
-        Logarithmic,
-        Sinusoidal,
-        ExponentialS,
-    }
 
     public static class EncodersOcaRamperInterpolationLaw
     {
@@ -21,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaRamperInterpolationLaw._Invalid;
-            if ((raw >= (byte)OcaRamperInterpolationLaw.Linear && raw <= (byte)OcaRamperInterpolationLaw.ExponentialS))
+            if ((raw >= (byte)OcaRamperInterpolationLaw._Min && raw <= (byte)OcaRamperInterpolationLaw._Max))
                 v = (OcaRamperInterpolationLaw)raw;
             return pos;
         }

@@ -1,14 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaRamperState
-    {
-        _Invalid = -1,
-        Stopped = 1,
-        Started,
-        Suspended,
-        Skipping,
-        Disabled,
-    }
 
     public static class EncodersOcaRamperState
     {
@@ -22,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaRamperState._Invalid;
-            if ((raw >= (byte)OcaRamperState.Stopped && raw <= (byte)OcaRamperState.Disabled))
+            if ((raw >= (byte)OcaRamperState._Min && raw <= (byte)OcaRamperState._Max))
                 v = (OcaRamperState)raw;
             return pos;
         }

@@ -1,16 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaRelationalOperator
-    {
-        _Invalid = -1,
-        Undefined = 0,
-        Less,
-        LessOrEqual,
-        Equal,
-        GreaterOrEqual,
-        Greater,
-        NotEqual,
-    }
 
     public static class EncodersOcaRelationalOperator
     {
@@ -24,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaRelationalOperator._Invalid;
-            if ((raw >= (byte)OcaRelationalOperator.Undefined && raw <= (byte)OcaRelationalOperator.NotEqual))
+            if ((raw >= (byte)OcaRelationalOperator._Min && raw <= (byte)OcaRelationalOperator._Max))
                 v = (OcaRelationalOperator)raw;
             return pos;
         }

@@ -1,17 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaTaskCommand
-    {
-        _Invalid = -1,
-        None = 0,
-        Start,
-        Stop,
-        Abort,
-        Suspend,
-        Skip,
-        Defer,
-        Ready,
-    }
 
     public static class EncodersOcaTaskCommand
     {
@@ -25,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaTaskCommand._Invalid;
-            if ((raw >= (byte)OcaTaskCommand.None && raw <= (byte)OcaTaskCommand.Ready))
+            if ((raw >= (byte)OcaTaskCommand._Min && raw <= (byte)OcaTaskCommand._Max))
                 v = (OcaTaskCommand)raw;
             return pos;
         }

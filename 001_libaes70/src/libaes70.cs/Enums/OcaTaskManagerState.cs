@@ -1,12 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaTaskManagerState
-    {
-        _Invalid = -1,
-        Running = 0,
-        Suspended,
-        Disabled,
-    }
 
     public static class EncodersOcaTaskManagerState
     {
@@ -20,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaTaskManagerState._Invalid;
-            if ((raw >= (byte)OcaTaskManagerState.Running && raw <= (byte)OcaTaskManagerState.Disabled))
+            if ((raw >= (byte)OcaTaskManagerState._Min && raw <= (byte)OcaTaskManagerState._Max))
                 v = (OcaTaskManagerState)raw;
             return pos;
         }

@@ -1,11 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaTimeMode
-    {
-        _Invalid = -1,
-        TAI = 1,
-        Tracking,
-    }
 
     public static class EncodersOcaTimeMode
     {
@@ -19,7 +13,7 @@ namespace ZalvaLix.AES70
             byte raw;
             pos = OCP1.DecodeUInt8(buffer, pos, out raw);
             v = OcaTimeMode._Invalid;
-            if ((raw >= (byte)OcaTimeMode.TAI && raw <= (byte)OcaTimeMode.Tracking))
+            if ((raw >= (byte)OcaTimeMode._Min && raw <= (byte)OcaTimeMode._Max))
                 v = (OcaTimeMode)raw;
             return pos;
         }

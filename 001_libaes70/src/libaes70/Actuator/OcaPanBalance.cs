@@ -1,5 +1,4 @@
 using ZalvaLix.AES70;
-using ZalvaLix.AES70.Codec;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 #nullable enable
 using ZalvaLix.AES70;
 using ZalvaLix.AES70.Controller;
-using ZalvaLix.AES70.Controller.Components;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,20 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaApplicationNetworkCommand: byte
-    {
-        /// <summary>
-        /// 10.5.27.39 OcaApplicationNetworkCommand
-        /// 
-        /// Application network configuration command
-        /// </summary>
-        _Invalid=255,
-        None=0, //00.01 None
-        Reset=1, //00.02 Reset
-        Restart=2, //00.03 Restart
-        Save=3, //00.04 Save
-        SaveThenRestart=4, //00.05 Save then restart
-        Load=5, //00.06 Load
-    }
     public static class EncodersOcaApplicationNetworkCommand
     {
         public static uint OCP1EncodedLength(OcaApplicationNetworkCommand v)
@@ -25,7 +10,7 @@ namespace ZalvaLix.AES70
         {
                 byte b;
                 pos= OCP1.DecodeUInt8(buffer, pos, out b);
-                if( b>=(byte)OcaApplicationNetworkCommand.None && b<=(byte)OcaApplicationNetworkCommand.Load)
+                if( b>=(byte)OcaApplicationNetworkCommand._Min && b<=(byte)OcaApplicationNetworkCommand._Max)
                 {
                         v = (OcaApplicationNetworkCommand)b;
                 }

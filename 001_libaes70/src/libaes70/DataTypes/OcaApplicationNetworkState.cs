@@ -1,23 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    public enum OcaApplicationNetworkState: byte
-    {
-        /// <summary>
-        /// 10.5.27.38 OcaApplicationNetworkState
-        /// 
-        /// Application network configuration state
-        /// </summary>
-        _Invalid=255,
-        Active=0, //00.01 Active
-        Initializing=1, //00.02 Initializing
-        PendingCommand=2, //00.03 Pending command
-        InitiateReset=3, //00.04 Initiate reset
-        InitiateRestart=4, //00.05 Initiate restart
-        InitiateSave=5, //00.06 Initiate save
-        NetworkResetting=6, //00.07 Network resetting
-        ApplicationResetting=7, //00.08 Application resetting
-        ApplicationRestarting=8, //00.09 Application restarting
-    }
     public static class EncodersOcaApplicationNetworkState
     {
         public static uint OCP1EncodedLength(OcaApplicationNetworkState v)
@@ -28,7 +10,7 @@ namespace ZalvaLix.AES70
         {
                 byte b;
                 pos= OCP1.DecodeUInt8(buffer, pos, out b);
-                if( b>=(byte)OcaApplicationNetworkState.Active && b<=(byte)OcaApplicationNetworkState.ApplicationRestarting)
+                if( b>=(byte)OcaApplicationNetworkState._Min && b<=(byte)OcaApplicationNetworkState._Max)
                 {
                         v = (OcaApplicationNetworkState)b;
                 }

@@ -1,17 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    /// <summary>
-    /// 10.5.27.42 OcaMediaConnectorCommand
-    /// 
-    /// Enum flags for ACN Media Connector implementation
-    /// </summary>
-    public enum OcaMediaConnectorCommand : byte
-    {
-        _Invalid=255,
-        null_command=0, //00.00 No action will be performed
-        request_stream=1, //00.01 Request to a Receiver Media Connector to connect to a stream from a Sender Media Connector
-        release_stream=2, //00.02 Release the connection to a stream from the Sender Media Connector
-    }
     public static class EncodersOcaMediaConnectorCommand
     {
         public static uint OCP1EncodedLength(OcaMediaConnectorCommand v)
@@ -22,7 +10,7 @@ namespace ZalvaLix.AES70
         {
                 byte b;
                 pos= OCP1.DecodeUInt8(buffer, pos, out b);
-                if( b>=(byte)OcaMediaConnectorCommand.null_command && b<=(byte)OcaMediaConnectorCommand.release_stream)
+                if( b>=(byte)OcaMediaConnectorCommand._Min && b<=(byte)OcaMediaConnectorCommand._Max)
                 {
                         v = (OcaMediaConnectorCommand)b;
                 }

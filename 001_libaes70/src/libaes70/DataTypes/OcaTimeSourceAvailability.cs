@@ -1,16 +1,5 @@
 namespace ZalvaLix.AES70
 {
-    /// <summary>
-    /// 10.5.27.47 OcaTimeSourceAvailability
-    /// 
-    /// Availability of the time source (interface is present or absent)
-    /// </summary>
-    public enum OcaTimeSourceAvailability : byte
-    {
-        _Invalid=255,
-        Absent=0, //00.00 Time source is not present
-        Present=1, //00.01 Time source is present
-    }
     public static class EncodersOcaTimeSourceAvailability
     {
         public static uint OCP1EncodedLength(OcaTimeSourceAvailability v)
@@ -21,7 +10,7 @@ namespace ZalvaLix.AES70
                 {
                         byte b;
                         pos= OCP1.DecodeUInt8(buffer, pos, out b);
-                        if( b>=(byte)OcaTimeSourceAvailability.Absent && b<=(byte)OcaTimeSourceAvailability.Present)
+                        if( b>=(byte)OcaTimeSourceAvailability._Min && b<=(byte)OcaTimeSourceAvailability._Max)
                         {
                                 v = (OcaTimeSourceAvailability)b;
                         }

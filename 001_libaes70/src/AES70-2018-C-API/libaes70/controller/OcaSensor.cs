@@ -5,6 +5,443 @@ using System.Threading.Tasks;
 
 namespace ZalvaLix.AES70.Controller
 {
+    public class OcaSensorPropertiesBase : OcaWorkerPropertiesBase
+    {
+        private OcaSensorReadingState? _ReadingState;
+        private EventHandler<OcaSensorReadingState> _ReadingStateChanged;
+        private void OnReadingStateChanged(OcaSensorReadingState v)
+        {
+            _ReadingState = v;
+            OnPropertyChanged(nameof(ReadingState));
+            _ReadingStateChanged?.Invoke(this, v);
+        }
+        
+        public event EventHandler<OcaSensorReadingState> ReadingStateChanged
+        {
+            add
+            {
+                lock (EventLock)
+                {
+                    _ReadingStateChanged += value;
+                }
+                RegisterPropertyChanged();
+            }
+            remove
+            {
+                lock (EventLock)
+                {
+                    _ReadingStateChanged -= value;
+                }
+                UnregisterPropertyChanged();
+            }
+        }
+        
+        public async Task FetchReadingState()
+        {
+            var result = await ((OcaSensorBase)o).TryGetReadingState();
+            if (result is OcaStatus status)
+            {
+                if (status == OcaStatus.NotImplemented) return;
+                throw new CommandError(status);
+            }
+            var v = (OcaSensorReadingState)result;
+            OnReadingStateChanged(v);
+        }
+        
+        /// <summary>
+        /// Required.
+        /// </summary>
+        public OcaSensorReadingState? ReadingState => _ReadingState;
+        
+        protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
+        {
+            // Properties of derived classes are handled by their own properties classes.
+            if (ID.DefLevel > 3) return;
+        
+            // If this isn't one of our properties, forward to base class.
+            if (ID.DefLevel < 3)
+            {
+                base.SynchronizeAllPropertiesHandler(ID, data, type);
+                return;
+            }
+            
+            // These are our properties.
+            switch (ID.PropertyIndex)
+            {
+                case 1:
+                    EncodersOcaSensorReadingState.OCP1Decode(data, 0, out OcaSensorReadingState vReadingState);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnReadingStateChanged(vReadingState);
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
+        {
+            var ret = base.FetchAllProperties(blacklist);
+            if (blacklist == null || !blacklist.Contains(nameof(ReadingState))) ret.Add(FetchReadingState());
+            return ret;
+        }
+
+        public override Dictionary<string, object> GetAllOcaPropertyValues()
+        {
+            var ret = base.GetAllOcaPropertyValues();
+            ret.Add(nameof(ReadingState), ReadingState);
+            return ret;
+        }
+
+        public OcaSensorPropertiesBase(ObjectBase o) : base(o)
+        {
+        }
+        
+        public static readonly ushort[] ClassID = new ushort[] { 1, 1, 2 };
+        public static readonly ushort ClassVersion = 2;
+    }
+    
+    public class OcaSensorProperties : OcaSensorPropertiesBase, IRemoteProperties<OcaSensor>
+    {
+        public OcaSensor GetObject() => (OcaSensor)o;
+
+        public OcaSensorProperties(OcaSensor o) : base(o)
+        {
+        }
+    }
+    
+    public class OcaBooleanSensorPropertiesBase : OcaBasicSensorPropertiesBase
+    {
+        private bool? _Reading;
+        private EventHandler<bool> _ReadingChanged;
+        private void OnReadingChanged(bool v)
+        {
+            _Reading = v;
+            OnPropertyChanged(nameof(Reading));
+            _ReadingChanged?.Invoke(this, v);
+        }
+        
+        public event EventHandler<bool> ReadingChanged
+        {
+            add
+            {
+                lock (EventLock)
+                {
+                    _ReadingChanged += value;
+                }
+                RegisterPropertyChanged();
+            }
+            remove
+            {
+                lock (EventLock)
+                {
+                    _ReadingChanged -= value;
+                }
+                UnregisterPropertyChanged();
+            }
+        }
+        
+        public async Task FetchReading()
+        {
+            var result = await ((OcaBooleanSensorBase)o).TryGetReading();
+            if (result is OcaStatus status)
+            {
+                if (status == OcaStatus.NotImplemented) return;
+                throw new CommandError(status);
+            }
+            var v = (bool)result;
+            OnReadingChanged(v);
+        }
+        
+        /// <summary>
+        /// Required.
+        /// </summary>
+        public bool? Reading => _Reading;
+        
+        protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
+        {
+            // Because this is the (icky) end of the class hierarchy, the properties we are synchronizing are not only
+            //  ours, but all above.
+            if (ID.DefLevel > 5) return;
+        
+            // If this isn't one of our properties, forward to base class.
+            if (ID.DefLevel < 5)
+            {
+                base.SynchronizeAllPropertiesHandler(ID, data, type);
+                return;
+            }
+            
+            // These are our properties.
+            switch (ID.PropertyIndex)
+            {
+                case 1:
+                    OCP1.DecodeBoolean(data, 0, out bool vReading);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnReadingChanged(vReading);
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
+        {
+            var ret = base.FetchAllProperties(blacklist);
+            if (blacklist == null || !blacklist.Contains(nameof(Reading))) ret.Add(FetchReading());
+            return ret;
+        }
+
+        public override Dictionary<string, object> GetAllOcaPropertyValues()
+        {
+            var ret = base.GetAllOcaPropertyValues();
+            ret.Add(nameof(Reading), Reading);
+            return ret;
+        }
+
+        public OcaBooleanSensorPropertiesBase(ObjectBase o) : base(o)
+        {
+        }
+        
+        public static readonly ushort[] ClassID = new ushort[] { 1, 1, 2, 1, 1 };
+        public static readonly ushort ClassVersion = 2;
+    }
+    
+    public class OcaBooleanSensorProperties : OcaBooleanSensorPropertiesBase, IRemoteProperties<OcaBooleanSensor>
+    {
+        public OcaBooleanSensor GetObject() => (OcaBooleanSensor)o;
+
+        public OcaBooleanSensorProperties(OcaBooleanSensor o) : base(o)
+        {
+        }
+    }
+    
+    public class OcaInt8SensorPropertiesBase : OcaBasicSensorPropertiesBase
+    {
+        private sbyte? _Reading;
+        /// <summary>
+        /// Optional.
+        /// </summary>
+        public sbyte? MinReading;
+        /// <summary>
+        /// Optional.
+        /// </summary>
+        public sbyte? MaxReading;
+
+        private EventHandler<sbyte> _ReadingChanged;
+        private void OnReadingChanged(sbyte v)
+        {
+            _Reading = v;
+            OnPropertyChanged(nameof(Reading));
+            _ReadingChanged?.Invoke(this, v);
+        }
+        
+        public event EventHandler<sbyte> ReadingChanged
+        {
+            add
+            {
+                lock (EventLock)
+                {
+                    _ReadingChanged += value;
+                }
+                RegisterPropertyChanged();
+            }
+            remove
+            {
+                lock (EventLock)
+                {
+                    _ReadingChanged -= value;
+                }
+                UnregisterPropertyChanged();
+            }
+        }
+        
+        public async Task FetchReading()
+        {
+            var result = await ((OcaInt8SensorBase)o).TryGetReading();
+            if (result is OcaStatus status)
+            {
+                if (status == OcaStatus.NotImplemented) return;
+                throw new CommandError(status);
+            }
+            var args = (Arguments<sbyte, sbyte, sbyte>)result;
+            OnReadingChanged(args.Item1);
+            if (args.Count > 1) MinReading = args.Item2;
+            if (args.Count > 2) MaxReading = args.Item3;
+        }
+        
+        /// <summary>
+        /// Required.
+        /// </summary>
+        public sbyte? Reading => _Reading;
+        
+        protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
+        {
+            // Because this is the (icky) end of the class hierarchy, the properties we are synchronizing are not only
+            //  ours, but all above.
+            if (ID.DefLevel > 5) return;
+        
+            // If this isn't one of our properties, forward to base class.
+            if (ID.DefLevel < 5)
+            {
+                base.SynchronizeAllPropertiesHandler(ID, data, type);
+                return;
+            }
+            
+            // These are our properties.
+            switch (ID.PropertyIndex)
+            {
+                case 1:
+                    OCP1.DecodeInt8(data, 0, out sbyte vReading);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnReadingChanged(vReading);
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
+        {
+            var ret = base.FetchAllProperties(blacklist);
+            if (blacklist == null || !blacklist.Contains(nameof(Reading))) ret.Add(FetchReading());
+            return ret;
+        }
+
+        public override Dictionary<string, object> GetAllOcaPropertyValues()
+        {
+            var ret = base.GetAllOcaPropertyValues();
+            ret.Add(nameof(Reading), Reading);
+            return ret;
+        }
+
+        public OcaInt8SensorPropertiesBase(ObjectBase o) : base(o)
+        {
+        }
+        
+        public static readonly ushort[] ClassID = new ushort[] { 1, 1, 2, 1, 2 };
+        public static readonly ushort ClassVersion = 2;
+    }
+    
+    public class OcaInt8SensorProperties : OcaInt8SensorPropertiesBase, IRemoteProperties<OcaInt8Sensor>
+    {
+        public OcaInt8Sensor GetObject() => (OcaInt8Sensor)o;
+
+        public OcaInt8SensorProperties(OcaInt8Sensor o) : base(o)
+        {
+        }
+    }
+    
+    public class OcaInt16SensorPropertiesBase : OcaBasicSensorPropertiesBase
+    {
+        private short? _Reading;
+        /// <summary>
+        /// Optional.
+        /// </summary>
+        public short? MinReading;
+        /// <summary>
+        /// Optional.
+        /// </summary>
+        public short? MaxReading;
+
+        private EventHandler<short> _ReadingChanged;
+        private void OnReadingChanged(short v)
+        {
+            _Reading = v;
+            OnPropertyChanged(nameof(Reading));
+            _ReadingChanged?.Invoke(this, v);
+        }
+        
+        public event EventHandler<short> ReadingChanged
+        {
+            add
+            {
+                lock (EventLock)
+                {
+                    _ReadingChanged += value;
+                }
+                RegisterPropertyChanged();
+            }
+            remove
+            {
+                lock (EventLock)
+                {
+                    _ReadingChanged -= value;
+                }
+                UnregisterPropertyChanged();
+            }
+        }
+        
+        public async Task FetchReading()
+        {
+            var result = await ((OcaInt16SensorBase)o).TryGetReading();
+            if (result is OcaStatus status)
+            {
+                if (status == OcaStatus.NotImplemented) return;
+                throw new CommandError(status);
+            }
+            var args = (Arguments<short, short, short>)result;
+            OnReadingChanged(args.Item1);
+            if (args.Count > 1) MinReading = args.Item2;
+            if (args.Count > 2) MaxReading = args.Item3;
+        }
+        
+        /// <summary>
+        /// Required.
+        /// </summary>
+        public short? Reading => _Reading;
+        
+        protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
+        {
+            // Because this is the (icky) end of the class hierarchy, the properties we are synchronizing are not only
+            //  ours, but all above.
+            if (ID.DefLevel > 5) return;
+        
+            // If this isn't one of our properties, forward to base class.
+            if (ID.DefLevel < 5)
+            {
+                base.SynchronizeAllPropertiesHandler(ID, data, type);
+                return;
+            }
+            
+            // These are our properties.
+            switch (ID.PropertyIndex)
+            {
+                case 1:
+                    OCP1.DecodeInt16(data, 0, out short vReading);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnReadingChanged(vReading);
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
+        {
+            var ret = base.FetchAllProperties(blacklist);
+            if (blacklist == null || !blacklist.Contains(nameof(Reading))) ret.Add(FetchReading());
+            return ret;
+        }
+
+        public override Dictionary<string, object> GetAllOcaPropertyValues()
+        {
+            var ret = base.GetAllOcaPropertyValues();
+            ret.Add(nameof(Reading), Reading);
+            return ret;
+        }
+
+        public OcaInt16SensorPropertiesBase(ObjectBase o) : base(o)
+        {
+        }
+        
+        public static readonly ushort[] ClassID = new ushort[] { 1, 1, 2, 1, 3 };
+        public static readonly ushort ClassVersion = 2;
+    }
+    
+    public class OcaInt16SensorProperties : OcaInt16SensorPropertiesBase, IRemoteProperties<OcaInt16Sensor>
+    {
+        public OcaInt16Sensor GetObject() => (OcaInt16Sensor)o;
+
+        public OcaInt16SensorProperties(OcaInt16Sensor o) : base(o)
+        {
+        }
+    }
+    
     public class OcaInt32SensorPropertiesBase : OcaBasicSensorPropertiesBase
     {
         private int? _Reading;

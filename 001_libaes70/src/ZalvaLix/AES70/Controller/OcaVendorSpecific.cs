@@ -1,8 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using ZalvaLix.AES70.Enums;
-using ZalvaLix.AES70.Support;
-using ZalvaLix.AES70.Decoders;
 
 namespace ZalvaLix.AES70.Controller
 {

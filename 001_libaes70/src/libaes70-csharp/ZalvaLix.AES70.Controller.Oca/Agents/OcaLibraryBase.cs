@@ -1,4 +1,3 @@
-using ZalvaLix.AES70.Language.Oca;
 using System.Collections.Generic;
 
 using System.Linq;

@@ -1,4 +1,3 @@
-using ZalvaLix.AES70.Language.Oca;
 using System;
 using System.Collections.Generic;
 

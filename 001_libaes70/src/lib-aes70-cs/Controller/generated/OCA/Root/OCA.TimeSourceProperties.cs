@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using ZalvaLix.Ocp1;
-using static ZalvaLix.Ocp1.OCP1;
 
 
 namespace ZalvaLix.AES70.Controller
