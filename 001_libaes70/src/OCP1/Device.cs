@@ -171,7 +171,7 @@ namespace ZalvaLix.AES70.Controller
 				}
 			}
 			if (subscribe)
-				return SubscriptionManager.AddSubscription(ev, new OcaMethod(OcaManagerDefaultObjectNumbers.DeviceManager, new OcaMethodID(2, 3)), null, OcaNotificationDeliveryMode.Reliable, null);
+				return SubscriptionManager.AddSubscription(ev, new OcaMethod(OcaManagerDefaultObjectNumbers.DeviceManager, new OcaMethodID(2, 3)), Array.Empty<byte>(), OcaNotificationDeliveryMode.Reliable, Array.Empty<byte>());
 			return Task.Run(() => { });
 		}
 
