@@ -23,7 +23,7 @@ readonly record struct Result(OcaStatus Status, byte Count, byte[] Data)
     public static Result Struct(OCP1.IDataType v) => Encode(v.OCP1EncodedLength(), v.OCP1Encode);
 }
 
-/// <summary>An OcaRoot: class identification, role and locks (methods 1.1 to 1.6).</summary>
+/// <summary>An OcaRoot: class identification (method 1.1) and role (1.5).</summary>
 abstract class OcaObject
 {
     public readonly uint ONo;
@@ -31,47 +31,25 @@ abstract class OcaObject
     public readonly string Role;
     public OcaBlockObject Owner;
     protected StandIn Dev;
-    public Session LockedBy;
-    bool lockedTotal;
 
     protected OcaObject(uint ono, ushort[] classID, string role) { ONo = ono; ClassID = classID; Role = role; }
 
-    public virtual bool Lockable => false;
     public OcaObjectIdentification Identification => new(ONo, new OcaClassIdentification(ClassID, 2));
     public void Attach(StandIn dev) => Dev = dev;
 
     public Result Call(Session s, OcaMethodID m, Parameters p)
     {
-        if (LockedBy != null && LockedBy != s && m.DefLevel > 1 && (lockedTotal || IsSetter(m)))
-            return Result.Of(OcaStatus.Locked);
         if (m.DefLevel != 1)
             return Method(s, m, p);
         switch (m.MethodIndex)
         {
             case 1: return Result.Struct(new OcaClassIdentification(ClassID, 2));
-            case 2: return Result.Encode(1, (b, pos) => OCP1.EncodeBoolean(b, pos, Lockable));
-            case 3: return Lock(s, true);
-            case 4:
-                if (LockedBy != null && LockedBy != s) return Result.Of(OcaStatus.Locked);
-                LockedBy = null;
-                return Result.Ok;
             case 5: return Result.String(Role);
-            case 6: return Lock(s, false);
             default: return Result.Of(OcaStatus.NotImplemented);
         }
     }
 
-    Result Lock(Session s, bool total)
-    {
-        if (!Lockable) return Result.Of(OcaStatus.NotImplemented);
-        if (LockedBy != null && LockedBy != s) return Result.Of(OcaStatus.Locked);
-        LockedBy = s;
-        lockedTotal = total;
-        return Result.Ok;
-    }
-
     protected virtual Result Method(Session s, OcaMethodID m, Parameters p) => Result.Of(OcaStatus.NotImplemented);
-    protected virtual bool IsSetter(OcaMethodID m) => false;
 
     protected static bool Is(OcaMethodID m, ushort level, ushort index) => m.DefLevel == level && m.MethodIndex == index;
 }
@@ -83,8 +61,6 @@ sealed class DeviceManagerObject : OcaObject
     public const string Serial = "STANDIN-0001";
 
     public DeviceManagerObject() : base(1, new ushort[] { 1, 3, 1 }, "DeviceManager") { }
-
-    protected override bool IsSetter(OcaMethodID m) => Is(m, 3, 5);
 
     protected override Result Method(Session s, OcaMethodID m, Parameters p)
     {
@@ -185,9 +161,6 @@ sealed class OcaGainObject : OcaObject
         this.gain = gain; this.min = min; this.max = max;
     }
 
-    public override bool Lockable => true;
-    protected override bool IsSetter(OcaMethodID m) => Is(m, 4, 2);
-
     protected override Result Method(Session s, OcaMethodID m, Parameters p)
     {
         if (Is(m, 4, 1))
@@ -219,9 +192,6 @@ sealed class OcaMuteObject : OcaObject
     {
         this.state = state;
     }
-
-    public override bool Lockable => true;
-    protected override bool IsSetter(OcaMethodID m) => Is(m, 4, 2);
 
     protected override Result Method(Session s, OcaMethodID m, Parameters p)
     {

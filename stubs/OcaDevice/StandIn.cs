@@ -79,14 +79,12 @@ sealed class StandIn
 
     public void Open(Session s) { lock (sync) sessions.Add(s); Log($"{s.Name} open"); }
 
-    /// <summary>Ends a connection: its subscriptions go, and so do its locks.</summary>
+    /// <summary>Ends a connection, and its subscriptions with it.</summary>
     public void Close(Session s)
     {
         lock (sync)
         {
             if (!sessions.Remove(s)) return;
-            foreach (var o in objects.Values)
-                if (o.LockedBy == s) o.LockedBy = null;
         }
         s.Close();
         Log($"{s.Name} closed");
