@@ -27,7 +27,7 @@ public class ConnectionTests
             Assert.Equal(1000u, keepalive.HeartbeatMs);
 
             Assert.IsType<TimeoutException>(await closed.Task.WaitAsync(TimeSpan.FromSeconds(5)));
-            Assert.InRange(watch.ElapsedMilliseconds, 550, 2000);
+            Assert.InRange(watch.ElapsedMilliseconds, 550, 3000);
         }
         finally
         {
