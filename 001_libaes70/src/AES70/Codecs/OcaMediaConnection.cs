@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ZalvaLix.AES70
 {
@@ -64,11 +65,11 @@ namespace ZalvaLix.AES70
 				return false;
 			}
 			OcaMediaConnection other = (OcaMediaConnection)o;
-			return this.Secure.Equals(other.Secure) && this.StreamParameters.Equals(other.StreamParameters) && this.StreamCastMode.Equals(other.StreamCastMode) && this.StreamChannelCount.Equals(other.StreamChannelCount);
+			return this.Secure.Equals(other.Secure) && this.StreamParameters.SequenceEqual(other.StreamParameters) && this.StreamCastMode.Equals(other.StreamCastMode) && this.StreamChannelCount.Equals(other.StreamChannelCount);
 		}
 		public override int GetHashCode()
 		{
-			return this.Secure.GetHashCode() ^ this.StreamParameters.GetHashCode() ^ this.StreamCastMode.GetHashCode() ^ this.StreamChannelCount.GetHashCode();
+			return this.Secure.GetHashCode() ^ this.StreamParameters.Length.GetHashCode() ^ this.StreamCastMode.GetHashCode() ^ this.StreamChannelCount.GetHashCode();
 		}
 	}
 }
