@@ -101,9 +101,9 @@ namespace ZalvaLix.AES70
 			return this.IDInternal.Equals(other.IDInternal) &&
 				this.IDExternal.Equals(other.IDExternal) &&
 				this.Connection.Equals(other.Connection) &&
-				this.AvailableCodings.Equals(other.AvailableCodings) &&
+				CodingsEqual(this.AvailableCodings, other.AvailableCodings) &&
 				this.PinCount.Equals(other.PinCount) &&
-				this.ChannelPinMap.Equals(other.ChannelPinMap) &&
+				PinMapsEqual(this.ChannelPinMap, other.ChannelPinMap) &&
 				this.AlignmentLevel.Equals(other.AlignmentLevel) &&
 				this.AlignmentGain.Equals(other.AlignmentGain) &&
 				this.CurrentCoding.Equals(other.CurrentCoding);
@@ -113,12 +113,43 @@ namespace ZalvaLix.AES70
 			return this.IDInternal.GetHashCode() ^
 				this.IDExternal.GetHashCode() ^
 				this.Connection.GetHashCode() ^
-				this.AvailableCodings.GetHashCode() ^
+				this.AvailableCodings.Length.GetHashCode() ^
 				this.PinCount.GetHashCode() ^
-				this.ChannelPinMap.GetHashCode() ^
+				this.ChannelPinMap.Count.GetHashCode() ^
 				this.AlignmentLevel.GetHashCode() ^
 				this.AlignmentGain.GetHashCode() ^
 				this.CurrentCoding.GetHashCode();
+		}
+		private static bool CodingsEqual(OcaMediaCoding[] a, OcaMediaCoding[] b)
+		{
+			if (a == null || b == null) return a == b;
+			if (a.Length != b.Length) return false;
+			for (int i = 0; i < a.Length; i++)
+			{
+				if (!object.Equals(a[i], b[i])) return false;
+			}
+			return true;
+		}
+		private static bool PinMapsEqual(Dictionary<ushort, List<OcaPortID>> a, Dictionary<ushort, List<OcaPortID>> b)
+		{
+			if (a == null || b == null) return a == b;
+			if (a.Count != b.Count) return false;
+			foreach (KeyValuePair<ushort, List<OcaPortID>> kv in a)
+			{
+				List<OcaPortID> l;
+				if (!b.TryGetValue(kv.Key, out l)) return false;
+				if (kv.Value == null || l == null)
+				{
+					if (kv.Value != l) return false;
+					continue;
+				}
+				if (kv.Value.Count != l.Count) return false;
+				for (int i = 0; i < l.Count; i++)
+				{
+					if (!object.Equals(kv.Value[i], l[i])) return false;
+				}
+			}
+			return true;
 		}
 	}
 }
