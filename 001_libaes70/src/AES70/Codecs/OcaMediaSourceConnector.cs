@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZalvaLix.AES70
 {
@@ -95,9 +96,9 @@ namespace ZalvaLix.AES70
 			return this.IDInternal.Equals(other.IDInternal) &&
 				this.IDExternal.Equals(other.IDExternal) &&
 				this.Connection.Equals(other.Connection) &&
-				this.AvailableCodings.Equals(other.AvailableCodings) &&
+				this.AvailableCodings.SequenceEqual(other.AvailableCodings) &&
 				this.PinCount.Equals(other.PinCount) &&
-				this.ChannelPinMap.Equals(other.ChannelPinMap) &&
+				MapEquals(this.ChannelPinMap, other.ChannelPinMap) &&
 				this.AlignmentLevel.Equals(other.AlignmentLevel) &&
 				this.CurrentCoding.Equals(other.CurrentCoding);
 		}
@@ -106,11 +107,27 @@ namespace ZalvaLix.AES70
 			return this.IDInternal.GetHashCode() ^
 				this.IDExternal.GetHashCode() ^
 				this.Connection.GetHashCode() ^
-				this.AvailableCodings.GetHashCode() ^
+				this.AvailableCodings.Length.GetHashCode() ^
 				this.PinCount.GetHashCode() ^
-				this.ChannelPinMap.GetHashCode() ^
+				this.ChannelPinMap.Count.GetHashCode() ^
 				this.AlignmentLevel.GetHashCode() ^
 				this.CurrentCoding.GetHashCode();
+		}
+		private static bool MapEquals(Dictionary<ushort, OcaPortID> a, Dictionary<ushort, OcaPortID> b)
+		{
+			if (a.Count != b.Count)
+			{
+				return false;
+			}
+			foreach (KeyValuePair<ushort, OcaPortID> kv in a)
+			{
+				OcaPortID value;
+				if (!b.TryGetValue(kv.Key, out value) || !object.Equals(kv.Value, value))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 	}
 }
