@@ -119,7 +119,7 @@ namespace ZalvaLix.AES70
 		/// without clearing the queue.
 		/// </summary>
 		/// <param name="stream">The stream to write the messages to.</param>
-		public Task<uint> WriteAsync(Stream stream)
+		public async Task<uint> WriteAsync(Stream stream)
 		{
 			byte_buffer buf;
 			// Take a copy of the buffer and clear the original so that others can create messages.
@@ -127,12 +127,12 @@ namespace ZalvaLix.AES70
 			{
 				buf = buffer;
 				if (buf.GetLength() == 0)
-					return Task.FromResult((uint)0);
+					return 0;
 				buffer = new byte_buffer();
 			}
 			try
 			{
-				return buf.WriteAsync(stream);
+				return await buf.WriteAsync(stream);
 			}
 			catch (Exception)
 			{
@@ -147,7 +147,7 @@ namespace ZalvaLix.AES70
 			}
 		}
 
-		public Task<uint> WriteAsync(UdpClient client)
+		public async Task<uint> WriteAsync(UdpClient client)
 		{
 			byte_buffer buf;
 			// Take a copy of the buffer and clear the original so that others can create messages.
@@ -155,12 +155,12 @@ namespace ZalvaLix.AES70
 			{
 				buf = buffer;
 				if (buf.GetLength() == 0)
-					return Task.FromResult((uint)0);
+					return 0;
 				buffer = new byte_buffer();
 			}
 			try
 			{
-				return buf.WriteAsync(client);
+				return await buf.WriteAsync(client);
 			}
 			catch (Exception)
 			{
