@@ -206,14 +206,21 @@ namespace ZalvaLix.AES70.Controller
 		{
 			OnClose?.Invoke(this, e);
 			Dictionary<uint, PendingCommand> calls;
+			List<PendingCommand> queued;
 			lock (pending_calls) {
 				calls = new Dictionary<uint, PendingCommand>(pending_calls);
 				pending_calls.Clear();
+				queued = new List<PendingCommand>(queued_commands);
+				queued_commands.Clear();
 				if (retry_timer != null) { retry_timer.Dispose(); retry_timer = null; }
 			}
 			foreach (var call in calls)
 			{
 				call.Value.source.SetException(e);
+			}
+			foreach (var call in queued)
+			{
+				call.source.SetException(e);
 			}
 		}
 
