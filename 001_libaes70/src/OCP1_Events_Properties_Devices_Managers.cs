@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Net.Sockets;
 
@@ -56,12 +57,12 @@ public class OcaClassIdentification : OCP1.IDataType
         if (o == null || this.GetType() != o.GetType())
             return false;
         OcaClassIdentification other = (OcaClassIdentification)o;
-        return this.ClassID.Equals(other.ClassID) && this.ClassVersion.Equals(other.ClassVersion);
+        return StructuralComparisons.StructuralEqualityComparer.Equals(this.ClassID, other.ClassID) && this.ClassVersion.Equals(other.ClassVersion);
     }
 
     public override int GetHashCode()
     {
-        return this.ClassID.GetHashCode() ^ this.ClassVersion.GetHashCode();
+        return StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.ClassID) ^ this.ClassVersion.GetHashCode();
     }
 }
 
@@ -117,12 +118,12 @@ public class OcaOPath : OCP1.IDataType
         if (o == null || this.GetType() != o.GetType())
             return false;
         OcaOPath other = (OcaOPath)o;
-        return this.HostID.Equals(other.HostID) && this.ONo.Equals(other.ONo);
+        return StructuralComparisons.StructuralEqualityComparer.Equals(this.HostID, other.HostID) && this.ONo.Equals(other.ONo);
     }
 
     public override int GetHashCode()
     {
-        return this.HostID.GetHashCode() ^ this.ONo.GetHashCode();
+        return StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.HostID) ^ this.ONo.GetHashCode();
     }
 }
 
@@ -619,12 +620,12 @@ public class OcaGlobalTypeIdentifier : OCP1.IDataType
         if (o == null || this.GetType() != o.GetType())
             return false;
         OcaGlobalTypeIdentifier other = (OcaGlobalTypeIdentifier)o;
-        return this.Authority.Equals(other.Authority) && this.ID.Equals(other.ID);
+        return StructuralComparisons.StructuralEqualityComparer.Equals(this.Authority, other.Authority) && this.ID.Equals(other.ID);
     }
 
     public override int GetHashCode()
     {
-        return this.Authority.GetHashCode() ^ this.ID.GetHashCode();
+        return StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.Authority) ^ this.ID.GetHashCode();
     }
 }
 
@@ -735,12 +736,12 @@ public class OcaPositionDescriptor : OCP1.IDataType
         if (o == null || this.GetType() != o.GetType())
             return false;
         OcaPositionDescriptor other = (OcaPositionDescriptor)o;
-        return this.CoordinateSystem.Equals(other.CoordinateSystem) && this.FieldFlags.Equals(other.FieldFlags) && this.Values.Equals(other.Values);
+        return this.CoordinateSystem.Equals(other.CoordinateSystem) && this.FieldFlags.Equals(other.FieldFlags) && StructuralComparisons.StructuralEqualityComparer.Equals(this.Values, other.Values);
     }
 
     public override int GetHashCode()
     {
-        return this.CoordinateSystem.GetHashCode() ^ this.FieldFlags.GetHashCode() ^ this.Values.GetHashCode();
+        return this.CoordinateSystem.GetHashCode() ^ this.FieldFlags.GetHashCode() ^ StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.Values);
     }
 }
 
@@ -806,12 +807,12 @@ public class OcaManagerDescriptor : OCP1.IDataType
         if (o == null || this.GetType() != o.GetType())
             return false;
         OcaManagerDescriptor other = (OcaManagerDescriptor)o;
-        return this.ObjectNumber.Equals(other.ObjectNumber) && this.Name.Equals(other.Name) && this.ClassID.Equals(other.ClassID) && this.ClassVersion.Equals(other.ClassVersion);
+        return this.ObjectNumber.Equals(other.ObjectNumber) && this.Name.Equals(other.Name) && StructuralComparisons.StructuralEqualityComparer.Equals(this.ClassID, other.ClassID) && this.ClassVersion.Equals(other.ClassVersion);
     }
 
     public override int GetHashCode()
     {
-        return this.ObjectNumber.GetHashCode() ^ this.Name.GetHashCode() ^ this.ClassID.GetHashCode() ^ this.ClassVersion.GetHashCode();
+        return this.ObjectNumber.GetHashCode() ^ this.Name.GetHashCode() ^ StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.ClassID) ^ this.ClassVersion.GetHashCode();
     }
 }
 
@@ -961,12 +962,12 @@ public class OcaModelGUID : OCP1.IDataType
         if (o == null || this.GetType() != o.GetType())
             return false;
         OcaModelGUID other = (OcaModelGUID)o;
-        return this.Reserved.Equals(other.Reserved) && this.MfrCode.Equals(other.MfrCode) && this.ModelCode.Equals(other.ModelCode);
+        return StructuralComparisons.StructuralEqualityComparer.Equals(this.Reserved, other.Reserved) && StructuralComparisons.StructuralEqualityComparer.Equals(this.MfrCode, other.MfrCode) && StructuralComparisons.StructuralEqualityComparer.Equals(this.ModelCode, other.ModelCode);
     }
 
     public override int GetHashCode()
     {
-        return this.Reserved.GetHashCode() ^ this.MfrCode.GetHashCode() ^ this.ModelCode.GetHashCode();
+        return StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.Reserved) ^ StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.MfrCode) ^ StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.ModelCode);
     }
 }
 
