@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 
 namespace ZalvaLix.AES70
@@ -76,11 +77,11 @@ namespace ZalvaLix.AES70
 			if (o == null || GetType() != o.GetType())
 				return false;
 			OcaClassAuthorityID other = (OcaClassAuthorityID)o;
-			return (this.Sentinel.Equals(other.Sentinel) && this.Reserved.Equals(other.Reserved) && this.OrganizationID.Equals(other.OrganizationID));
+			return (this.Sentinel.Equals(other.Sentinel) && this.Reserved.Equals(other.Reserved) && this.OrganizationID.SequenceEqual(other.OrganizationID));
 		}
 		public override int GetHashCode()
 		{
-			return (this.Sentinel.GetHashCode() ^ this.Reserved.GetHashCode() ^ this.OrganizationID.GetHashCode());
+			return (this.Sentinel.GetHashCode() ^ this.Reserved.GetHashCode() ^ this.OrganizationID.Aggregate(0, (h, b) => h * 31 + b));
 		}
 	}
 	public static class EncodersOcaComponent
