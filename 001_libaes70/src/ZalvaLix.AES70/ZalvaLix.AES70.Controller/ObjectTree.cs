@@ -41,7 +41,20 @@ public class ObjectTree: IEnumerable<ObjectTree>
         Task<string> t = ((OcaRootBase)it.Item).GetRole();
         tasks.Add(t);
       }
-      await Task.WhenAll(tasks);
+      try
+      {
+        await Task.WhenAll(tasks);
+      }
+      catch (Exception e)
+      {
+        lock(this)
+        {
+          source = _rolemap_source;
+          _rolemap_source = null;
+        }
+        source?.SetException(e);
+        throw;
+      }
       int pos = 0;
       foreach(Task<string> t in tasks)
       {
@@ -107,7 +120,20 @@ public class ObjectTree: IEnumerable<ObjectTree>
     // create it.  In all other cases, we wait for (a copy) of that
     // task to get completed, returning the ObjectPropertiesBase
     if (source != null) return await source.Task;
-    props = await Item.FetchProperties(null);
+    try
+    {
+      props = await Item.FetchProperties(null);
+    }
+    catch (Exception e)
+    {
+      lock(this)
+      {
+        source = _properties_source;
+        _properties_source = null;
+      }
+      source?.SetException(e);
+      throw;
+    }
     lock(this)
     {
       _properties = props;
