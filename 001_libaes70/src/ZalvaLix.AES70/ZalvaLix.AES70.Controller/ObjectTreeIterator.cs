@@ -30,10 +30,11 @@ public class ObjectTreeIterator: IEnumerator<ObjectTree>
     if ((it != null) && it.MoveNext()) return true;
 
     pos++;
+    if (pos == -1) return true;
     if ((start.Children != null) && (pos < start.Children.Count))
     {
       it = start.Children[pos].GetEnumerator();
-      return true;
+      return it.MoveNext();
     }
     return false;
   }
@@ -48,7 +49,7 @@ public class ObjectTreeIterator: IEnumerator<ObjectTree>
   public void Reset()
   {
     it = null;
-    pos = -1;
+    pos = -2;
   }
 
   void IDisposable.Dispose() { }
