@@ -60,7 +60,7 @@ public class UDPConnection : Connection, IDisposable
       uint timeout = 1000
    )
    {
-      UdpClient client = new UdpClient();
+      UdpClient client = new UdpClient(address.AddressFamily);
 
       UDPConnection conn = new UDPConnection(
          client,
