@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 
 namespace ZalvaLix.AES70
 {
@@ -57,7 +58,7 @@ namespace ZalvaLix.AES70
 
             OcaLibVolType obj = (OcaLibVolType)(o);
             return
-            this.Authority .Equals(obj.Authority ) &&
+            StructuralComparisons.StructuralEqualityComparer.Equals(this.Authority, obj.Authority) &&
             this.ID .Equals(obj.ID ) &&
                 true;
         }
@@ -65,7 +66,7 @@ namespace ZalvaLix.AES70
         public override int GetHashCode()
         {
             return
-            this.Authority .GetHashCode() ^
+            StructuralComparisons.StructuralEqualityComparer.GetHashCode(this.Authority) ^
             this.ID .GetHashCode() ^
                 0;
         }
