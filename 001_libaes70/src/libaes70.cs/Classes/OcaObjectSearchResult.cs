@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ZalvaLix.AES70
 {
@@ -77,7 +78,7 @@ namespace ZalvaLix.AES70
             return
             this.ONo .Equals(obj.ONo ) &&
             this.ClassIdentification .Equals(obj.ClassIdentification ) &&
-            this.ContainerPath .Equals(obj.ContainerPath ) &&
+            this.ContainerPath .SequenceEqual(obj.ContainerPath ) &&
             this.Role .Equals(obj.Role ) &&
             this.Label .Equals(obj.Label ) &&
                 true;
@@ -88,7 +89,7 @@ namespace ZalvaLix.AES70
             return
             this.ONo .GetHashCode() ^
             this.ClassIdentification .GetHashCode() ^
-            this.ContainerPath .GetHashCode() ^
+            this.ContainerPath .Length.GetHashCode() ^
             this.Role .GetHashCode() ^
             this.Label .GetHashCode() ^
                 0;
