@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ZalvaLix.AES70
 {
@@ -107,7 +108,7 @@ namespace ZalvaLix.AES70
             this.TimeSourceONo .Equals(obj.TimeSourceONo ) &&
             this.StartTime .Equals(obj.StartTime ) &&
             this.Duration .Equals(obj.Duration ) &&
-            this.ApplicationSpecificParameters .Equals(obj.ApplicationSpecificParameters ) &&
+            this.ApplicationSpecificParameters .SequenceEqual(obj.ApplicationSpecificParameters ) &&
                 true;
         }
 
@@ -122,7 +123,7 @@ namespace ZalvaLix.AES70
             this.TimeSourceONo .GetHashCode() ^
             this.StartTime .GetHashCode() ^
             this.Duration .GetHashCode() ^
-            this.ApplicationSpecificParameters .GetHashCode() ^
+            this.ApplicationSpecificParameters .Length.GetHashCode() ^
                 0;
         }
     }
