@@ -60,11 +60,11 @@ namespace ZalvaLix.AES70
                 return false;
             }
             OcaLibVol my = (OcaLibVol) o;
-            return Metadata.Equals(my.Metadata) && Data.Equals(my.Data);
+            return Metadata.Equals(my.Metadata) && System.Linq.Enumerable.SequenceEqual(Data, my.Data);
         }
         public override int GetHashCode()
         {
-            return Metadata.GetHashCode() ^ Data.GetHashCode();
+            return Metadata.GetHashCode();
         }
     }
 }
