@@ -54,11 +54,11 @@ namespace ZalvaLix.AES70
                 return false;
             }
             OcaLibVolData_ParamSet my = (OcaLibVolData_ParamSet) o;
-            return TargetBlockType.Equals(my.TargetBlockType) && ParData.Equals(my.ParData);
+            return TargetBlockType.Equals(my.TargetBlockType) && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(ParData, my.ParData);
         }
         public override int GetHashCode()
         {
-            return TargetBlockType.GetHashCode() ^ ParData.GetHashCode();
+            return TargetBlockType.GetHashCode() ^ System.Collections.StructuralComparisons.StructuralEqualityComparer.GetHashCode(ParData);
         }
     }
 }
