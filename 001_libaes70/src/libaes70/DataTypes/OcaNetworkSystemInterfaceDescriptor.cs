@@ -54,11 +54,11 @@ namespace ZalvaLix.AES70
                 return false;
             }
             OcaNetworkSystemInterfaceDescriptor my = (OcaNetworkSystemInterfaceDescriptor) o;
-            return SystemInterfaceParameters.Equals(my.SystemInterfaceParameters) && MyNetworkAddress.Equals(my.MyNetworkAddress); 
+            return System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(SystemInterfaceParameters, my.SystemInterfaceParameters) && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(MyNetworkAddress, my.MyNetworkAddress); 
         }
         public override int GetHashCode()
         {
-            return SystemInterfaceParameters.GetHashCode() ^  MyNetworkAddress.GetHashCode();
+            return System.Collections.StructuralComparisons.StructuralEqualityComparer.GetHashCode(SystemInterfaceParameters) ^  System.Collections.StructuralComparisons.StructuralEqualityComparer.GetHashCode(MyNetworkAddress);
         }
     }
 }
