@@ -54,11 +54,11 @@ namespace ZalvaLix.AES70
                 return false;
             }
             OcaNetworkSystemInterfaceID my = (OcaNetworkSystemInterfaceID) o;
-            return SystemInterfaceHandle.Equals(my.SystemInterfaceHandle) && MyNetworkAddress.Equals(my.MyNetworkAddress); 
+            return System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(SystemInterfaceHandle, my.SystemInterfaceHandle) && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(MyNetworkAddress, my.MyNetworkAddress); 
         }
         public override int GetHashCode()
         {
-            return SystemInterfaceHandle.GetHashCode() ^  MyNetworkAddress.GetHashCode();
+            return System.Collections.StructuralComparisons.StructuralEqualityComparer.GetHashCode(SystemInterfaceHandle) ^  System.Collections.StructuralComparisons.StructuralEqualityComparer.GetHashCode(MyNetworkAddress);
         }
     }
 }
