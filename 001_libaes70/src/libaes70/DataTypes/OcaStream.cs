@@ -119,22 +119,22 @@ namespace ZalvaLix.AES70
             }
             OcaStream my = (OcaStream)o;
             return this.ErrorNumber.Equals(my.ErrorNumber)
-                && this.IDAdvertised.Equals(my.IDAdvertised)
+                && (this.IDAdvertised == my.IDAdvertised || (this.IDAdvertised != null && my.IDAdvertised != null && this.IDAdvertised.SequenceEqual(my.IDAdvertised)))
                 && this.Index.Equals(my.Index)
-                && this.Label.Equals(my.Label)
+                && string.Equals(this.Label, my.Label)
                 && this.LocalConnectorONo.Equals(my.LocalConnectorONo)
                 && this.Priority.Equals(my.Priority)
-                && this.RemoteConnectorIdentification.Equals(my.RemoteConnectorIdentification)
+                && object.Equals(this.RemoteConnectorIdentification, my.RemoteConnectorIdentification)
                 && this.Secure.Equals(my.Secure)
                 && this.Status.Equals(my.Status)
-                && this.StreamParameters.Equals(my.StreamParameters)
+                && (this.StreamParameters == my.StreamParameters || (this.StreamParameters != null && my.StreamParameters != null && this.StreamParameters.SequenceEqual(my.StreamParameters)))
                 && this.StreamType.Equals(my.StreamType);
         }
 
         public override int GetHashCode()
         {
             return this.ErrorNumber.GetHashCode()
-                ^ this.IDAdvertised.GetHashCode()
+                ^ (this.IDAdvertised == null ? 0 : this.IDAdvertised.Length)
                 ^ this.Index.GetHashCode()
                 ^ this.Label.GetHashCode()
                 ^ this.LocalConnectorONo.GetHashCode()
@@ -142,7 +142,7 @@ namespace ZalvaLix.AES70
                 ^ this.RemoteConnectorIdentification.GetHashCode()
                 ^ this.Secure.GetHashCode()
                 ^ this.Status.GetHashCode()
-                ^ this.StreamParameters.GetHashCode()
+                ^ (this.StreamParameters == null ? 0 : this.StreamParameters.Length)
                 ^ this.StreamType.GetHashCode();
         }
     }
