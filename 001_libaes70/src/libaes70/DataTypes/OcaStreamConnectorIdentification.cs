@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace ZalvaLix.AES70
 {
     /// <summary>
@@ -65,11 +67,11 @@ namespace ZalvaLix.AES70
                 return false;
             }
             OcaStreamConnectorIdentification my = (OcaStreamConnectorIdentification) o;
-            return HostID.Equals(my.HostID) && NetworkAddress.Equals(my.NetworkAddress) && NodeID.Equals(my.NodeID) && StreamConnectorID.Equals(my.StreamConnectorID); 
+            return HostID.SequenceEqual(my.HostID) && NetworkAddress.SequenceEqual(my.NetworkAddress) && NodeID.SequenceEqual(my.NodeID) && StreamConnectorID.SequenceEqual(my.StreamConnectorID); 
         }
         public override int GetHashCode()
         {
-            return HostID.GetHashCode() ^  NetworkAddress.GetHashCode() ^  NodeID.GetHashCode() ^  StreamConnectorID.GetHashCode();
+            return HostID.Length.GetHashCode() ^  NetworkAddress.Length.GetHashCode() ^  NodeID.Length.GetHashCode() ^  StreamConnectorID.Length.GetHashCode();
         }
     }
 }
