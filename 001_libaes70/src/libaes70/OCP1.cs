@@ -307,17 +307,17 @@ namespace ZalvaLix.AES70
 
             var other = (OcaTransferFunction)o;
             return
-                this.Frequency.Equals(other.Frequency) &&
-                this.Amplitude.Equals(other.Amplitude) &&
-                this.Phase.Equals(other.Phase);
+                this.Frequency.SequenceEqual(other.Frequency) &&
+                this.Amplitude.SequenceEqual(other.Amplitude) &&
+                this.Phase.SequenceEqual(other.Phase);
         }
 
         public override int GetHashCode()
         {
             return
-                this.Frequency.GetHashCode() ^
-                this.Amplitude.GetHashCode() ^
-                this.Phase.GetHashCode(); ;
+                this.Frequency.Length.GetHashCode() ^
+                this.Amplitude.Length.GetHashCode() ^
+                this.Phase.Length.GetHashCode(); ;
         }
     }
 
