@@ -156,12 +156,12 @@ public class MdnsDiscoveryService : IDisposable
         Application.Current.Dispatcher.InvokeAsync(() =>
         {
             var lostName = host.DisplayName;
-            var lostServiceType = host.Id;
+            var lostServiceTypes = host.Services.Keys.ToList();
 
             var idsToRemove = _tcpDevices
                 .Concat(_udpDevices)
                 .Where(kvp => string.Equals(kvp.Value.Name, lostName, StringComparison.OrdinalIgnoreCase)
-                              && string.Equals(kvp.Value.ServiceType, lostServiceType, StringComparison.OrdinalIgnoreCase))
+                              && lostServiceTypes.Contains(kvp.Value.ServiceType, StringComparer.OrdinalIgnoreCase))
                 .Select(kvp => kvp.Key)
                 .ToList();
 
