@@ -61,9 +61,9 @@ public partial class ViewController : NSViewController {
 
         try{
             ocadev = await connect_t;
-        }catch(TimeoutException){
+        }catch(Exception){
             updateLabel("Failed to connect.");
-            throw new Exception("Failed to connect.");
+            return;
         }
 
         Console.WriteLine("Connected!");
@@ -117,6 +117,10 @@ public partial class ViewController : NSViewController {
         updateLabel("Searching for Devices.");
 
         await FindAllDevices().ContinueWith(a => {
+            if(a.Status != TaskStatus.RanToCompletion){
+                updateLabel("Failed to search for devices.");
+                return;
+            }
             KeepGoing(a.Result);
         });
 
