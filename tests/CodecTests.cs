@@ -98,4 +98,16 @@ public class CodecTests
         Assert.Equal(blob, decoded);
         Assert.Throws<ArgumentException>(() => OCP1.EncodeBlobFixedLen(new byte[4], 0, blob, 4));
     }
+
+    [Fact]
+    public void ValuesDecodedTwiceFromTheSameBytesAreEqual()
+    {
+        var id = new OcaObjectIdentification(100, new OcaClassIdentification(new ushort[] { 1, 1, 1, 5 }, 2));
+        var buffer = new byte[id.OCP1EncodedLength()];
+        id.OCP1Encode(buffer, 0);
+        OcaObjectIdentification.OCP1Decode(buffer, 0, out var a);
+        OcaObjectIdentification.OCP1Decode(buffer, 0, out var b);
+        Assert.Equal(a, b);
+        Assert.Equal(a.GetHashCode(), b.GetHashCode());
+    }
 }

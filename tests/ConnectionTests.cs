@@ -36,6 +36,31 @@ public class ConnectionTests
     }
 
     [Fact]
+    public async Task CallsQueuedBehindTheCommandLimitFailWhenTheConnectionCloses()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            var device = await Device.ConnectTCP(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+            using var peer = await listener.AcceptTcpClientAsync();
+            device.EnableRetry(retry_interval: 10000, command_limit: 1);
+
+            _ = device.DeviceManager.GetDeviceName();
+            var queued = device.DeviceManager.GetDeviceName();
+            Assert.Equal(1, device.QueuedCommands);
+            device.Close();
+
+            var error = await Assert.ThrowsAnyAsync<Exception>(() => queued.WaitAsync(TimeSpan.FromSeconds(5)));
+            Assert.IsNotType<TimeoutException>(error);
+        }
+        finally
+        {
+            listener.Stop();
+        }
+    }
+
+    [Fact]
     public async Task CallFailsWithTimeoutAfterItsRetriesWhenTheDeviceNeverAnswers()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);

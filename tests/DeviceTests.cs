@@ -68,6 +68,7 @@ public class DeviceTests : IClassFixture<DeviceTests.StandIn>
         try
         {
             var tree = await device.GetAllObjects();
+            Assert.Same(tree, tree.First()); // pre-order: the start node comes first
             var items = tree.Select(node => node.Item).ToList();
             Assert.Contains(items, item => item is OcaGain);
             Assert.Contains(items, item => item is OcaMute);
@@ -77,6 +78,24 @@ public class DeviceTests : IClassFixture<DeviceTests.StandIn>
             Assert.Equal("Mute", await mute.GetRole());
             Assert.Contains(items, item => item == mute);
             Assert.Null(await tree.FindObject<OcaMute>("No such role"));
+        }
+        finally
+        {
+            device.Close();
+        }
+    }
+
+    [Fact]
+    public async Task AFailedRoleLookupFailsLaterLookupsTooInsteadOfHanging()
+    {
+        var device = await Device.ConnectTCP(IPAddress.Loopback, port);
+        try
+        {
+            var tree = new ObjectTree(device.Root);
+            tree.Children = new List<ObjectTree> { new ObjectTree(new OcaGain(device, 99999), tree) };
+
+            await Assert.ThrowsAsync<CommandError>(() => tree.FindObject<OcaGain>("Gain"));
+            await Assert.ThrowsAsync<CommandError>(() => tree.FindObject<OcaGain>("Gain").WaitAsync(Wait));
         }
         finally
         {

@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using Makaretu.Dns;
 using Xunit;
 
 // The demo runs as its own program on the AppKit stand-in: a line of input is a click, and each label is printed.
@@ -18,6 +21,22 @@ public class MacOSDemoTests
     {
         string output = StandInProcess.RunToEnd(Demo, "\n", TimeSpan.FromSeconds(30));
         Assert.Equal("No devices found", LastLabel(output));
+    }
+
+    [Fact]
+    public void ClickOnADeviceThatRefusesTheConnectionSaysSo()
+    {
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        var port = (ushort)((IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        using var mdns = new MulticastService();
+        using var discovery = new ServiceDiscovery(mdns);
+        discovery.Advertise(new ServiceProfile("Gone", "_oca._tcp", port, new[] { IPAddress.Loopback }));
+        mdns.Start();
+
+        string output = StandInProcess.RunToEnd(Demo, "\n", TimeSpan.FromSeconds(30));
+        Assert.Equal("Failed to connect.", LastLabel(output));
     }
 
     static string LastLabel(string output) =>
