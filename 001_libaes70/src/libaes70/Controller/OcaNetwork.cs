@@ -370,9 +370,9 @@ namespace ZalvaLix.AES70.Controller
             {
                 return response.status;
             }
-            UInt32[] remaining;
-            OCP1.DecodeArray(response.parameters.data, 0, out remaining, OCP1.DecodeUInt32);
-            return remaining;
+            UInt32[] mediaPorts;
+            OCP1.DecodeArray(response.parameters.data, 0, out mediaPorts, OCP1.DecodeUInt32);
+            return mediaPorts;
         }
 
         /// <summary>

@@ -201,9 +201,9 @@ namespace ZalvaLix.AES70.Controller
 			{
 				return response.status;
 			}
-			OcaNetworkMediaSourceOrSink status;
-            EncodersOcaNetworkMediaSourceOrSink.OCP1Decode(response.parameters.data, 0, out status);
-			return status;
+			OcaNetworkMediaSourceOrSink sourceOrSink;
+            EncodersOcaNetworkMediaSourceOrSink.OCP1Decode(response.parameters.data, 0, out sourceOrSink);
+			return sourceOrSink;
 		}
 
         /// <summary>

@@ -391,23 +391,23 @@ namespace ZalvaLix.AES70.Controller
 			parameters = response.parameters;
 			uint offset = 0;
 			byte count = parameters.count;
-			byte _Slope = 0;
-			byte _Slope_1 = 0;
-			byte _Slope_2 = 0;
+			byte _NSegments = 0;
+			byte _MinNSegments = 0;
+			byte _MaxNSegments = 0;
 			if (count > 3)
 				count = 3;
 			if (count != 0)
 			{
-				offset = OCP1.DecodeUInt8(parameters.data, offset, out _Slope);
+				offset = OCP1.DecodeUInt8(parameters.data, offset, out _NSegments);
 				if (count != 1)
 				{
-					offset = OCP1.DecodeUInt8(parameters.data, offset, out _Slope_1);
+					offset = OCP1.DecodeUInt8(parameters.data, offset, out _MinNSegments);
 					if (count != 2)
-						offset = OCP1.DecodeUInt8(parameters.data, offset, out _Slope_2);
+						offset = OCP1.DecodeUInt8(parameters.data, offset, out _MaxNSegments);
 				}
 			}
 
-			return new Arguments<byte ,byte ,byte>(count, _Slope, _Slope_1, _Slope_2);
+			return new Arguments<byte ,byte ,byte>(count, _NSegments, _MinNSegments, _MaxNSegments);
 		}
 
 		public async Task<Arguments<byte ,byte ,byte>> GetNSegments()
@@ -453,8 +453,8 @@ namespace ZalvaLix.AES70.Controller
 			uint offset = 0;
 			byte count = parameters.count;
 			OcaDBr[] _Threshold = null;
-			float _Slope = 0;
-			float _Slope_1 = 0;
+			float _MinThreshold = 0;
+			float _MaxThreshold = 0;
 			if (count > 3)
 				count = 3;
 			if (count != 0)
@@ -462,13 +462,13 @@ namespace ZalvaLix.AES70.Controller
 				offset = OCP1.DecodeArray<OcaDBr>(parameters.data, offset, out _Threshold, OcaDBr.OCP1Decode);
 				if (count != 1)
 				{
-					offset = OCP1.DecodeSingle(parameters.data, offset, out _Slope);
+					offset = OCP1.DecodeSingle(parameters.data, offset, out _MinThreshold);
 					if (count != 2)
-						offset = OCP1.DecodeSingle(parameters.data, offset, out _Slope_1);
+						offset = OCP1.DecodeSingle(parameters.data, offset, out _MaxThreshold);
 				}
 			}
 
-			return new Arguments<OcaDBr[] ,float ,float>(count, _Threshold, _Slope, _Slope_1);
+			return new Arguments<OcaDBr[] ,float ,float>(count, _Threshold, _MinThreshold, _MaxThreshold);
 		}
 
 		public async Task<Arguments<OcaDBr[] ,float ,float>> GetThreshold()
