@@ -94,8 +94,7 @@ namespace ZalvaLix.AES70.Controller
                 base.SynchronizeAllPropertiesHandler(ID, data, type);
                 return;
             }
-            var propDef = ID.PropertyIndex;
-            switch (propDef)
+            switch (ID.PropertyIndex)
             {
                 case 1:
                 {
