@@ -50,10 +50,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetPosition command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetPosition(Single Position) {
-            var responseArguments = new byte[0 + 4];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeSingle(responseArguments, respArgsOffset, Position);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + 4];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeSingle(commandArguments, commandArgumentsOffset, Position);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 2),
@@ -109,10 +109,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetMidpointGain command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetMidpointGain(Single Gain) {
-            var responseArguments = new byte[0 + 4];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeSingle(responseArguments, respArgsOffset, Gain);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + 4];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeSingle(commandArguments, commandArgumentsOffset, Gain);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 4),
@@ -127,10 +127,10 @@ namespace ZalvaLix.AES70.Controller {
             if(result != OcaStatus.OK) throw new CommandError(result);
         }
 		new public static List<String> OcaPropertyNames() {
-			var curBase = OcaActuatorBase.OcaPropertyNames();
-			curBase.Add("Position");
-			curBase.Add("MidpointGain");
-			return curBase;
+			var names = OcaActuatorBase.OcaPropertyNames();
+			names.Add("Position");
+			names.Add("MidpointGain");
+			return names;
 		}
 
 		public override string? GetOcaPropertyName(OcaPropertyID id) {

@@ -50,10 +50,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetPosition command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetPosition(ushort position) {
-            var responseArguments = new byte[0 + 2];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeUInt16(responseArguments, respArgsOffset, position);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + 2];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeUInt16(commandArguments, commandArgumentsOffset, position);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 2),
@@ -70,10 +70,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Returns the name of the position at the given index, or the command status on failure</summary>
         public async Task<object> TryGetPositionName(ushort Index) {
-            var responseArguments = new byte[0 + 2];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeUInt16(responseArguments, respArgsOffset, Index);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + 2];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeUInt16(commandArguments, commandArgumentsOffset, Index);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 3),
@@ -98,11 +98,11 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetPositionName command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetPositionName(ushort Index, String Name) {
-            var responseArguments = new byte[0 + 2 + (int)OCP1.EncodedLengthString(Name)];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeUInt16(responseArguments, respArgsOffset, Index);
-			respArgsOffset = OCP1.EncodeString(responseArguments, respArgsOffset, Name);
-			var methodArguments = new Parameters (2, responseArguments);
+            var commandArguments = new byte[0 + 2 + (int)OCP1.EncodedLengthString(Name)];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeUInt16(commandArguments, commandArgumentsOffset, Index);
+			commandArgumentsOffset = OCP1.EncodeString(commandArguments, commandArgumentsOffset, Name);
+			var methodArguments = new Parameters (2, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 4),
@@ -142,10 +142,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetPositionNames command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetPositionNames(String[] Names) {
-            var responseArguments = new byte[0 + (int)OCP1.EncodedLengthArray<String>(Names, OCP1.EncodedLengthString)];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeArray<String>(responseArguments, respArgsOffset, Names, OCP1.EncodeString);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + (int)OCP1.EncodedLengthArray<String>(Names, OCP1.EncodedLengthString)];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeArray<String>(commandArguments, commandArgumentsOffset, Names, OCP1.EncodeString);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 6),
@@ -162,10 +162,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Tells if the position at the given index is enabled, or returns the command status on failure</summary>
         public async Task<object> TryGetPositionEnabled(ushort Index) {
-            var responseArguments = new byte[0 + 2];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeUInt16(responseArguments, respArgsOffset, Index);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + 2];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeUInt16(commandArguments, commandArgumentsOffset, Index);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 7),
@@ -190,11 +190,11 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetPositionEnabled command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetPositionEnabled(ushort Index, bool enabled) {
-            var responseArguments = new byte[0 + 2 + 1];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeUInt16(responseArguments, respArgsOffset, Index);
-			respArgsOffset = OCP1.EncodeBoolean(responseArguments, respArgsOffset, enabled);
-			var methodArguments = new Parameters (2, responseArguments);
+            var commandArguments = new byte[0 + 2 + 1];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeUInt16(commandArguments, commandArgumentsOffset, Index);
+			commandArgumentsOffset = OCP1.EncodeBoolean(commandArguments, commandArgumentsOffset, enabled);
+			var methodArguments = new Parameters (2, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 8),
@@ -234,10 +234,10 @@ namespace ZalvaLix.AES70.Controller {
 
         /// <summary>Sends the SetPositionEnableds command and returns its status without throwing</summary>
         public async Task<OcaStatus> TrySetPositionEnableds(Boolean[] enableds) {
-            var responseArguments = new byte[0 + (2 + enableds.Length)];
-			var respArgsOffset = 0U;
-			respArgsOffset = OCP1.EncodeArray<Boolean>(responseArguments, respArgsOffset, enableds, OCP1.EncodeBoolean);
-			var methodArguments = new Parameters (1, responseArguments);
+            var commandArguments = new byte[0 + (2 + enableds.Length)];
+			var commandArgumentsOffset = 0U;
+			commandArgumentsOffset = OCP1.EncodeArray<Boolean>(commandArguments, commandArgumentsOffset, enableds, OCP1.EncodeBoolean);
+			var methodArguments = new Parameters (1, commandArguments);
             var response = await this.device.SendCommandRrq(
 				this.ObjectNumber,
 				new OcaMethodID(4, 10),
@@ -252,11 +252,11 @@ namespace ZalvaLix.AES70.Controller {
             if(result != OcaStatus.OK) throw new CommandError(result);
         }
 		new public static List<String> OcaPropertyNames() {
-			var curBase = OcaActuatorBase.OcaPropertyNames();
-			curBase.Add("Position");
-			curBase.Add("PositionNames");
-			curBase.Add("PositionEnableds");
-			return curBase;
+			var names = OcaActuatorBase.OcaPropertyNames();
+			names.Add("Position");
+			names.Add("PositionNames");
+			names.Add("PositionEnableds");
+			return names;
 		}
 
 		public override string? GetOcaPropertyName(OcaPropertyID id) {
