@@ -36,8 +36,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            OcaPowerState Result = (OcaPowerState)result;
-            OnStateChanged(Result);
+            OnStateChanged((OcaPowerState)result);
         }
 
         public OcaPowerState? State
@@ -78,8 +77,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnPowerSuppliesChanged(Result);
+            OnPowerSuppliesChanged((uint[])result);
         }
 
         public uint[] PowerSupplies
@@ -115,8 +113,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnActivePowerSuppliesChanged(Result);
+            OnActivePowerSuppliesChanged((uint[])result);
         }
 
         public uint[] ActivePowerSupplies
@@ -152,8 +149,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            bool Result = (bool)result;
-            OnAutoStateChanged(Result);
+            OnAutoStateChanged((bool)result);
         }
 
         public bool? AutoState
@@ -269,8 +265,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnNetworksChanged(Result);
+            OnNetworksChanged((uint[])result);
         }
 
         public uint[] Networks
@@ -306,8 +301,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnStreamNetworksChanged(Result);
+            OnStreamNetworksChanged((uint[])result);
         }
 
         public uint[] StreamNetworks
@@ -343,8 +337,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnControlNetworksChanged(Result);
+            OnControlNetworksChanged((uint[])result);
         }
 
         public uint[] ControlNetworks
@@ -380,8 +373,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnMediaTransportNetworksChanged(Result);
+            OnMediaTransportNetworksChanged((uint[])result);
         }
 
         public uint[] MediaTransportNetworks
@@ -497,8 +489,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            OcaMediaClockType[] Result = (OcaMediaClockType[])result;
-            OnClockSourceTypesSupportedChanged(Result);
+            OnClockSourceTypesSupportedChanged((OcaMediaClockType[])result);
         }
 
         public OcaMediaClockType[] ClockSourceTypesSupported
@@ -534,8 +525,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnClocksChanged(Result);
+            OnClocksChanged((uint[])result);
         }
 
         public uint[] Clocks
@@ -571,8 +561,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            uint[] Result = (uint[])result;
-            OnClock3sChanged(Result);
+            OnClock3sChanged((uint[])result);
         }
 
         public uint[] Clock3s
@@ -680,8 +669,7 @@ namespace ZalvaLix.AES70.Controller
                     throw new CommandError(ocaStatus);
             }
 
-            OcaLibVolIdentifier Result = (OcaLibVolIdentifier)result;
-            OnCurrentPatchChanged(Result);
+            OnCurrentPatchChanged((OcaLibVolIdentifier)result);
         }
 
         public OcaLibVolIdentifier? CurrentPatch
