@@ -87,8 +87,7 @@ namespace ZalvaLix.AES70.Controller
             Single _ret_SampleRate;
             Single _ret_LowestSampleRate;
             Single _ret_HighestSampleRate;
-            const UInt32 _outOffsetBegin = 0;
-            UInt32 _outOffset = _outOffsetBegin;
+            UInt32 _outOffset = 0;
 
             if (_retCount > 3) _retCount = 3;
 

@@ -736,14 +736,12 @@ namespace ZalvaLix.AES70.Controller
     {
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            List<Task> tasks = base.FetchAllProperties(blacklist);
-            return tasks;
+            return base.FetchAllProperties(blacklist);
         }
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var dictionary = base.GetAllOcaPropertyValues();
-            return dictionary;
+            return base.GetAllOcaPropertyValues();
         }
 
         public OcaAudioProcessingManagerPropertiesBase(ObjectBase o) : base(o)

@@ -15,8 +15,7 @@ namespace ZalvaLix.AES70.Controller
 
         public static new List<string> OcaPropertyNames()
         {
-            List<string> list = OcaActuatorBase.OcaPropertyNames();
-            return list;
+            return OcaActuatorBase.OcaPropertyNames();
         }
 
         public static new readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 18 };
