@@ -628,7 +628,7 @@ namespace ZalvaLix.AES70
             uint length = 0
             + this.MemberObjectIdentification.OCP1EncodedLength()
             + 4;
-            return (uint)length;
+            return length;
         }
 
         public static uint OCP1EncodedLength(OcaBlockMember v)
@@ -710,7 +710,7 @@ namespace ZalvaLix.AES70
             + 4
             + 3
             + OCP1.EncodedLengthString(this.Name);
-            return (uint)length;
+            return length;
         }
 
         public static uint OCP1EncodedLength(OcaPort v)
@@ -988,7 +988,7 @@ namespace ZalvaLix.AES70
             + 4
             + 3
             + OCP1.EncodedLengthString(this.Name);
-            return (uint)length;
+            return length;
         }
 
         public static uint OCP1EncodedLength(OcaProtoPort v)

@@ -59,7 +59,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<OcaStatus> TrySetSetting(UInt32 Setting)
         {
             Parameters parameters = new Parameters();
-            byte[] data = new byte[(int)(0 + 4)];
+            byte[] data = new byte[0 + 4];
             uint pos = 0;
             pos = OCP1.EncodeUInt32(data, pos, Setting);
             parameters = new Parameters(1, data);

@@ -59,7 +59,7 @@ namespace ZalvaLix.AES70.Controller
         public async Task<OcaStatus> TrySetSetting(UInt64 Setting)
         {
             Parameters parameters = new Parameters();
-            byte[] data = new byte[(int)(0 + 8)];
+            byte[] data = new byte[0 + 8];
             uint pos = 0;
             pos = OCP1.EncodeUInt64(data, pos, Setting);
             parameters = new Parameters(1, data);

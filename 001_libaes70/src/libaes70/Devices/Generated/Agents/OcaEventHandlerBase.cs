@@ -20,7 +20,7 @@ namespace ZalvaLix.AES70.Controller {
 		/// </summary>
 		public async Task<OcaStatus> TryOnEvent(byte[] Context, OcaEvent eventData) { // OcaStatus
 			uint ___db_paramSize = 0;
-			___db_paramSize += (uint)OCP1.EncodedLengthBlob(Context);
+			___db_paramSize += OCP1.EncodedLengthBlob(Context);
 			___db_paramSize += 8;
 
 			var ___db_buf = new byte[___db_paramSize];
