@@ -12,7 +12,7 @@ public class OcaBitstringSensorBase : OcaBasicSensorBase {
 
     public async Task<object> TryGetNrBits() {
         var result = await device.SendCommandRrq(ObjectNumber,
-            new OcaMethodID(5, 1), default(Parameters));
+            new OcaMethodID(DefLevel, 1), default(Parameters));
         if (result.status != OcaStatus.OK) return result.status;
         OCP1.DecodeUInt16(result.parameters.data, 0, out ushort value);
         return value;
@@ -34,7 +34,7 @@ public class OcaBitstringSensorBase : OcaBasicSensorBase {
 
         commandParameters = new(1, data);
         var result = await device.SendCommandRrq(ObjectNumber,
-            new OcaMethodID(5, 2), commandParameters);
+            new OcaMethodID(DefLevel, 2), commandParameters);
         if (result.status != OcaStatus.OK) return result.status;
         OCP1.DecodeUInt8(result.parameters.data, 0, out byte value);
         return value;
@@ -50,7 +50,7 @@ public class OcaBitstringSensorBase : OcaBasicSensorBase {
 
     public async Task<object> TryGetBitString() {
         var result = await device.SendCommandRrq(ObjectNumber,
-            new OcaMethodID(5, 3), default(Parameters));
+            new OcaMethodID(DefLevel, 3), default(Parameters));
         if (result.status != OcaStatus.OK) return result.status;
         OCP1.DecodeBitstring(result.parameters.data, 0, out BitArray? value);
         return value;
@@ -71,8 +71,8 @@ public class OcaBitstringSensorBase : OcaBasicSensorBase {
     }
 
     override public string? GetOcaPropertyName(OcaPropertyID id) {
-        if (id.DefLevel > 5) return null;
-        if (id.DefLevel < 5) return base.GetOcaPropertyName(id);
+        if (id.DefLevel > DefLevel) return null;
+        if (id.DefLevel < DefLevel) return base.GetOcaPropertyName(id);
         return id.PropertyIndex switch {
             1 => "BitString",
             _ => null,
@@ -80,22 +80,22 @@ public class OcaBitstringSensorBase : OcaBasicSensorBase {
     }
 
     override public OcaPropertyID? GetOcaPropertyID(string name) {
-        if (name == "BitString") return new OcaPropertyID(5, 1);
+        if (name == "BitString") return new OcaPropertyID(DefLevel, 1);
         return base.GetOcaPropertyID(name);
     }
 
     override public List<string> GetAllOcaPropertyNames() { return OcaPropertyNames(); }
 
     public async override Task<bool> PropertyExists(OcaPropertyID id) {
-        if (id.DefLevel > 5) return false;
-        if (id.DefLevel < 5) return await base.PropertyExists(id);
+        if (id.DefLevel > DefLevel) return false;
+        if (id.DefLevel < DefLevel) return await base.PropertyExists(id);
 
         Response result;
         var commandParameters = default(Parameters);
         switch (id.PropertyIndex) {
             case 1:
                 result = await device.SendCommandRrq(ObjectNumber,
-                    new OcaMethodID(5, 3), commandParameters);
+                    new OcaMethodID(DefLevel, 3), commandParameters);
                 break;
             default:
                 return false;

@@ -10,7 +10,7 @@ public class OcaStringSensorBase : OcaBasicSensorBase {
 
     public async Task<object> TryGetString() {
         var result = await device.SendCommandRrq(ObjectNumber,
-            new OcaMethodID(5, 1), default(Parameters));
+            new OcaMethodID(DefLevel, 1), default(Parameters));
         if (result.status != OcaStatus.OK) return result.status;
         OCP1.DecodeString(result.parameters.data, 0, out string value);
         return value;
@@ -26,7 +26,7 @@ public class OcaStringSensorBase : OcaBasicSensorBase {
 
     public async Task<object> TryGetMaxLen() {
         var result = await device.SendCommandRrq(ObjectNumber,
-            new OcaMethodID(5, 2), default(Parameters));
+            new OcaMethodID(DefLevel, 2), default(Parameters));
         if (result.status != OcaStatus.OK) return result.status;
         OCP1.DecodeUInt16(result.parameters.data, 0, out ushort value);
         return value;
@@ -48,7 +48,7 @@ public class OcaStringSensorBase : OcaBasicSensorBase {
 
         commandParameters = new(1, data);
         var result = await device.SendCommandRrq(ObjectNumber,
-            new OcaMethodID(5, 3), commandParameters);
+            new OcaMethodID(DefLevel, 3), commandParameters);
         return result.status;
     }
 
@@ -65,8 +65,8 @@ public class OcaStringSensorBase : OcaBasicSensorBase {
     }
 
     override public string? GetOcaPropertyName(OcaPropertyID id) {
-        if (id.DefLevel > 5) return null;
-        if (id.DefLevel < 5) return base.GetOcaPropertyName(id);
+        if (id.DefLevel > DefLevel) return null;
+        if (id.DefLevel < DefLevel) return base.GetOcaPropertyName(id);
         return id.PropertyIndex switch {
             1 => "String",
             2 => "MaxLen",
@@ -76,8 +76,8 @@ public class OcaStringSensorBase : OcaBasicSensorBase {
 
     override public OcaPropertyID? GetOcaPropertyID(string name) {
         return name switch {
-            "String" => new OcaPropertyID(5, 1),
-            "MaxLen" => new OcaPropertyID(5, 2),
+            "String" => new OcaPropertyID(DefLevel, 1),
+            "MaxLen" => new OcaPropertyID(DefLevel, 2),
             _ => base.GetOcaPropertyID(name),
         };
     }
@@ -85,19 +85,19 @@ public class OcaStringSensorBase : OcaBasicSensorBase {
     override public List<string> GetAllOcaPropertyNames() { return OcaPropertyNames(); }
 
     public async override Task<bool> PropertyExists(OcaPropertyID id) {
-        if (id.DefLevel > 5) return false;
-        if (id.DefLevel < 5) return await base.PropertyExists(id);
+        if (id.DefLevel > DefLevel) return false;
+        if (id.DefLevel < DefLevel) return await base.PropertyExists(id);
 
         Response result;
         var commandParameters = default(Parameters);
         switch (id.PropertyIndex) {
             case 1:
                 result = await device.SendCommandRrq(ObjectNumber,
-                    new OcaMethodID(5, 1), commandParameters);
+                    new OcaMethodID(DefLevel, 1), commandParameters);
                 break;
             case 2:
                 result = await device.SendCommandRrq(ObjectNumber,
-                    new OcaMethodID(5, 2), commandParameters);
+                    new OcaMethodID(DefLevel, 2), commandParameters);
                 break;
             default:
                 return false;
