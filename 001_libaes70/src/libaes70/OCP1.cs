@@ -133,7 +133,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 1 && tmp <= 2)
+            if (tmp >= (byte)OcaMuteState._Min && tmp <= (byte)OcaMuteState._Max)
                 v = (OcaMuteState)tmp;
             else
                 v = OcaMuteState._Invalid;
@@ -151,7 +151,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 1 && tmp <= 2)
+            if (tmp >= (byte)OcaPolarityState._Min && tmp <= (byte)OcaPolarityState._Max)
                 v = (OcaPolarityState)tmp;
             else
                 v = OcaPolarityState._Invalid;
@@ -169,7 +169,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 1 && tmp <= 8)
+            if (tmp >= (byte)OcaDelayUnit._Min && tmp <= (byte)OcaDelayUnit._Max)
                 v = (OcaDelayUnit)tmp;
             else
                 v = OcaDelayUnit._Invalid;
@@ -329,7 +329,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 1 && tmp <= 4)
+            if (tmp >= (byte)OcaClassicalFilterShape._Min && tmp <= (byte)OcaClassicalFilterShape._Max)
                 v = (OcaClassicalFilterShape)tmp;
             else
                 v = OcaClassicalFilterShape._Invalid;
@@ -347,7 +347,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 1 && tmp <= 5)
+            if (tmp >= (byte)OcaFilterPassband._Min && tmp <= (byte)OcaFilterPassband._Max)
                 v = (OcaFilterPassband)tmp;
             else
                 v = OcaFilterPassband._Invalid;
@@ -365,7 +365,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 12)
+            if (tmp >= (byte)OcaParametricEQShape._Min && tmp <= (byte)OcaParametricEQShape._Max)
                 v = (OcaParametricEQShape)tmp;
             else
                 v = OcaParametricEQShape._Invalid;
@@ -383,7 +383,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 4)
+            if (tmp >= (byte)OcaDynamicsFunction._Min && tmp <= (byte)OcaDynamicsFunction._Max)
                 v = (OcaDynamicsFunction)tmp;
             else
                 v = OcaDynamicsFunction._Invalid;
@@ -475,7 +475,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 7)
+            if (tmp >= (byte)OcaWaveformType._Min && tmp <= (byte)OcaWaveformType._Max)
                 v = (OcaWaveformType)tmp;
             else
                 v = OcaWaveformType._Invalid;
@@ -493,7 +493,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 2)
+            if (tmp >= (byte)OcaSweepType._Min && tmp <= (byte)OcaSweepType._Max)
                 v = (OcaSweepType)tmp;
             else
                 v = OcaSweepType._Invalid;
@@ -511,7 +511,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 5)
+            if (tmp >= (byte)OcaUnitOfMeasure._Min && tmp <= (byte)OcaUnitOfMeasure._Max)
                 v = (OcaUnitOfMeasure)tmp;
             else
                 v = OcaUnitOfMeasure._Invalid;
@@ -529,7 +529,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 2)
+            if (tmp >= (byte)OcaPresentationUnit._Min && tmp <= (byte)OcaPresentationUnit._Max)
                 v = (OcaPresentationUnit)tmp;
             else
                 v = OcaPresentationUnit._Invalid;
@@ -547,7 +547,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 2)
+            if (tmp >= (byte)OcaLevelDetectionLaw._Min && tmp <= (byte)OcaLevelDetectionLaw._Max)
                 v = (OcaLevelDetectionLaw)tmp;
             else
                 v = OcaLevelDetectionLaw._Invalid;
@@ -565,7 +565,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 0 && tmp <= 4)
+            if (tmp >= (byte)OcaSensorReadingState._Min && tmp <= (byte)OcaSensorReadingState._Max)
                 v = (OcaSensorReadingState)tmp;
             else
                 v = OcaSensorReadingState._Invalid;
@@ -583,7 +583,7 @@ namespace ZalvaLix.AES70
         {
             byte tmp;
             pos = OCP1.DecodeUInt8(buffer, pos, out tmp);
-            if (tmp >= 1 && tmp <= 128)
+            if (tmp >= (byte)OcaLevelMeterLaw._Min && tmp <= (byte)OcaLevelMeterLaw._Max)
                 v = (OcaLevelMeterLaw)tmp;
             else
                 v = OcaLevelMeterLaw._Invalid;
