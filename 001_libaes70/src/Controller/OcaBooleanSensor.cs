@@ -60,9 +60,9 @@ namespace ZalvaLix.AES70.Controller {
 		public OcaBooleanSensor(Device device, uint ObjectNumber) : base(device, ObjectNumber) { }
 		ObjectPropertiesBase IRemoteObject.CreateProperties() => this.CreateProperties();
 		public async Task<OcaBooleanSensorProperties> FetchProperties(HashSet<string>? blacklist = null) {
-			var rsp = new OcaBooleanSensorProperties(this);
-			await Task.WhenAll(rsp.SynchronizeAllProperties(blacklist));
-			return rsp;
+			var properties = new OcaBooleanSensorProperties(this);
+			await Task.WhenAll(properties.SynchronizeAllProperties(blacklist));
+			return properties;
 		}
 		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string>? blacklist) => await this.FetchProperties(blacklist);
 	}

@@ -13,7 +13,7 @@ namespace ZalvaLix.AES70.Controller {
 				return rsp.status;
 			}
 			cmd = rsp.parameters;
-			uint zzIndex = 0;
+			uint pos = 0;
 			byte Arg_OCA_count = cmd.count;
 			short Ret_Reading_1 = 0;
 			short Ret_Reading_2 = 0;
@@ -22,11 +22,11 @@ namespace ZalvaLix.AES70.Controller {
 				Arg_OCA_count = 3;
 			}
 			if (Arg_OCA_count != 0) {
-				zzIndex = DecodeInt16(cmd.data, zzIndex, out Ret_Reading_1);
+				pos = DecodeInt16(cmd.data, pos, out Ret_Reading_1);
 				if (Arg_OCA_count != 1) {
-					zzIndex = DecodeInt16(cmd.data, zzIndex, out Ret_Reading_2);
+					pos = DecodeInt16(cmd.data, pos, out Ret_Reading_2);
 					if (Arg_OCA_count != 2) {
-						zzIndex = DecodeInt16(cmd.data, zzIndex, out Ret_Reading_3);
+						pos = DecodeInt16(cmd.data, pos, out Ret_Reading_3);
 					}
 				}
 			}
@@ -77,9 +77,9 @@ namespace ZalvaLix.AES70.Controller {
 		public OcaInt16Sensor(Device device, uint ObjectNumber) : base(device, ObjectNumber) { }
 		ObjectPropertiesBase IRemoteObject.CreateProperties() => this.CreateProperties();
 		public async Task<OcaInt16SensorProperties> FetchProperties(HashSet<string>? blacklist = null) {
-			var rsp = new OcaInt16SensorProperties(this);
-			await Task.WhenAll(rsp.SynchronizeAllProperties(blacklist));
-			return rsp;
+			var properties = new OcaInt16SensorProperties(this);
+			await Task.WhenAll(properties.SynchronizeAllProperties(blacklist));
+			return properties;
 		}
 		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string>? blacklist) => await this.FetchProperties(blacklist);
 	}

@@ -61,9 +61,9 @@ namespace ZalvaLix.AES70.Controller {
 		public OcaSensor(Device device, uint ObjectNumber) : base(device, ObjectNumber) { }
 		ObjectPropertiesBase IRemoteObject.CreateProperties() => this.CreateProperties();
 		public async Task<OcaSensorProperties> FetchProperties(HashSet<string>? blacklist = null) {
-			var rsp = new OcaSensorProperties(this);
-			await Task.WhenAll(rsp.SynchronizeAllProperties(blacklist));
-			return rsp;
+			var properties = new OcaSensorProperties(this);
+			await Task.WhenAll(properties.SynchronizeAllProperties(blacklist));
+			return properties;
 		}
 		async Task<ObjectPropertiesBase> IRemoteObject.FetchProperties(HashSet<string>? blacklist) => await this.FetchProperties(blacklist);
 	}
