@@ -526,19 +526,19 @@ namespace ZalvaLix.AES70.Controller
 			if (id.DefLevel < 2)
 				return base.GetOcaPropertyName(id);
 
-			var methodIndex = id.PropertyIndex;
+			var propertyIndex = id.PropertyIndex;
 
-			if (methodIndex == 1)
+			if (propertyIndex == 1)
 				return "Label";
-			if (methodIndex == 2)
+			if (propertyIndex == 2)
 				return "Owner";
-			if (methodIndex == 3)
+			if (propertyIndex == 3)
 				return "ServiceID";
-			if (methodIndex == 4)
+			if (propertyIndex == 4)
 				return "SystemInterfaces";
-			if (methodIndex == 5)
+			if (propertyIndex == 5)
 				return "State";
-			if (methodIndex == 6)
+			if (propertyIndex == 6)
 				return "ErrorCode";
 
 			return null;

@@ -120,11 +120,11 @@ namespace ZalvaLix.AES70.Controller
 
         protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
         {
-            ushort da = ID.DefLevel;
-            if (da == 3)
+            ushort defLevel = ID.DefLevel;
+            if (defLevel == 3)
             {
-                ushort db = ID.PropertyIndex;
-                if (db == 2)
+                ushort propertyIndex = ID.PropertyIndex;
+                if (propertyIndex == 2)
                 {
                     EncodersOcaLibAccess.OCP1Decode(data, 0, out OcaLibAccess value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -132,7 +132,7 @@ namespace ZalvaLix.AES70.Controller
                         OnAccessChanged(value);
                     }
                 }
-                else if (db == 3)
+                else if (propertyIndex == 3)
                 {
                     OCP1.DecodeMap(data, 0, out Dictionary<uint, OcaLibVol> value, OCP1.DecodeUInt32, OcaLibVol.OCP1Decode);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -141,7 +141,7 @@ namespace ZalvaLix.AES70.Controller
                     }
                 }
             }
-            else if (da < 3)
+            else if (defLevel < 3)
             {
                 base.SynchronizeAllPropertiesHandler(ID, data, type);
             }

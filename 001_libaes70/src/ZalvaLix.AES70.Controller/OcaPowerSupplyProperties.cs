@@ -385,11 +385,11 @@ namespace ZalvaLix.AES70.Controller
 
         protected override void SynchronizeAllPropertiesHandler(OcaPropertyID ID, byte[] data, OcaPropertyChangeType type)
         {
-            ushort da = ID.DefLevel;
-            if (da == 3)
+            ushort defLevel = ID.DefLevel;
+            if (defLevel == 3)
             {
-                ushort db = ID.PropertyIndex;
-                if (db == 1)
+                ushort propertyIndex = ID.PropertyIndex;
+                if (propertyIndex == 1)
                 {
                     EncodersOcaPowerSupplyType.OCP1Decode(data, 0, out OcaPowerSupplyType value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -397,7 +397,7 @@ namespace ZalvaLix.AES70.Controller
                         OnTypeChanged(value);
                     }
                 }
-                else if (db == 2)
+                else if (propertyIndex == 2)
                 {
                     OCP1.DecodeString(data, 0, out string value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -405,7 +405,7 @@ namespace ZalvaLix.AES70.Controller
                         OnModelInfoChanged(value);
                     }
                 }
-                else if (db == 3)
+                else if (propertyIndex == 3)
                 {
                     EncodersOcaPowerSupplyState.OCP1Decode(data, 0, out OcaPowerSupplyState value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -413,7 +413,7 @@ namespace ZalvaLix.AES70.Controller
                         OnStateChanged(value);
                     }
                 }
-                else if (db == 4)
+                else if (propertyIndex == 4)
                 {
                     OCP1.DecodeBoolean(data, 0, out bool value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -421,7 +421,7 @@ namespace ZalvaLix.AES70.Controller
                         OnChargingChanged(value);
                     }
                 }
-                else if (db == 5)
+                else if (propertyIndex == 5)
                 {
                     OCP1.DecodeSingle(data, 0, out float value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -429,7 +429,7 @@ namespace ZalvaLix.AES70.Controller
                         OnLoadFractionAvailableChanged(value);
                     }
                 }
-                else if (db == 6)
+                else if (propertyIndex == 6)
                 {
                     OCP1.DecodeSingle(data, 0, out float value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -437,7 +437,7 @@ namespace ZalvaLix.AES70.Controller
                         OnStorageFractionAvailableChanged(value);
                     }
                 }
-                else if (db == 7)
+                else if (propertyIndex == 7)
                 {
                     EncodersOcaPowerSupplyLocation.OCP1Decode(data, 0, out OcaPowerSupplyLocation value);
                     if (type == OcaPropertyChangeType.CurrentChanged)
@@ -446,7 +446,7 @@ namespace ZalvaLix.AES70.Controller
                     }
                 }
             }
-            else if (da < 3)
+            else if (defLevel < 3)
             {
                 base.SynchronizeAllPropertiesHandler(ID, data, type);
             }
