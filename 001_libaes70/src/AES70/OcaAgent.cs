@@ -69,15 +69,15 @@ namespace ZalvaLix.AES70.Controller
       Response r = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 4), prms);
       if (r.status != OcaStatus.OK) return r.status;
       prms = r.parameters;
-      uint dataPos = 0; byte paramCount = prms.count; string[] ONoPath = default; uint[] CMRoleArray = default;
+      uint dataPos = 0; byte paramCount = prms.count; string[] NamePath = default; uint[] ONoPath = default;
       if (paramCount > 2) paramCount = 2;
       if (paramCount >= 1) {
-        dataPos = OCP1.DecodeArray(prms.data, dataPos, out ONoPath, OCP1.DecodeString);
+        dataPos = OCP1.DecodeArray(prms.data, dataPos, out NamePath, OCP1.DecodeString);
         if (paramCount >= 2) {
-          dataPos = OCP1.DecodeArray(prms.data, dataPos, out CMRoleArray, OCP1.DecodeUInt32);
+          dataPos = OCP1.DecodeArray(prms.data, dataPos, out ONoPath, OCP1.DecodeUInt32);
         }
       }
-      return new Arguments<string[], uint[]>(paramCount, ONoPath, CMRoleArray);
+      return new Arguments<string[], uint[]>(paramCount, NamePath, ONoPath);
     }
     
       
