@@ -37,8 +37,8 @@ namespace ZalvaLix.AES70.Controller
         public async Task <OcaStatus> TrySetState(OcaPolarityState state)
         {
             byte[] tempBuffer____ = new byte[0 + 1];
-            uint byteSize____ = 0;
-            byteSize____ = EncodersOcaPolarityState.OCP1Encode(tempBuffer____, byteSize____, state);
+            uint pos = 0;
+            pos = EncodersOcaPolarityState.OCP1Encode(tempBuffer____, pos, state);
             Parameters parameters____ = new Parameters(1, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(4, 2), parameters____);
             return cmdResponse.status;

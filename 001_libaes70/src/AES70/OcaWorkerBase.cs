@@ -37,8 +37,8 @@ namespace ZalvaLix.AES70.Controller
         public async Task <OcaStatus> TrySetEnabled(bool enabled)
         {
             byte[] tempBuffer____ = new byte[0 + 1];
-            uint byteSize____ = 0;
-            byteSize____ = OCP1.EncodeBoolean(tempBuffer____, byteSize____, enabled);
+            uint pos = 0;
+            pos = OCP1.EncodeBoolean(tempBuffer____, pos, enabled);
             Parameters parameters____ = new Parameters(1, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 2), parameters____);
             return cmdResponse.status;
@@ -54,9 +54,9 @@ namespace ZalvaLix.AES70.Controller
         public async Task <object> TryAddPort(string Label, OcaPortMode Mode)
         {
             byte[] tempBuffer____ = new byte[0 + OCP1.EncodedLengthString(Label) + 1];
-            uint byteSize____ = 0;
-            byteSize____ = OCP1.EncodeString(tempBuffer____, byteSize____, Label);
-            byteSize____ = EncodersOcaPortMode.OCP1Encode(tempBuffer____, byteSize____, Mode);
+            uint pos = 0;
+            pos = OCP1.EncodeString(tempBuffer____, pos, Label);
+            pos = EncodersOcaPortMode.OCP1Encode(tempBuffer____, pos, Mode);
             Parameters parameters____ = new Parameters(2, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 3), parameters____);
             if (cmdResponse.status != OcaStatus.OK)
@@ -83,8 +83,8 @@ namespace ZalvaLix.AES70.Controller
         public async Task <OcaStatus> TryDeletePort(OcaPortID ID)
         {
             byte[] tempBuffer____ = new byte[0 + 3];
-            uint byteSize____ = 0;
-            byteSize____ = ID.OCP1Encode(tempBuffer____, byteSize____);
+            uint pos = 0;
+            pos = ID.OCP1Encode(tempBuffer____, pos);
             Parameters parameters____ = new Parameters(1, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 4), parameters____);
             return cmdResponse.status;
@@ -124,8 +124,8 @@ namespace ZalvaLix.AES70.Controller
         public async Task <object> TryGetPortName(OcaPortID PortID)
         {
             byte[] tempBuffer____ = new byte[0 + 3];
-            uint byteSize____ = 0;
-            byteSize____ = PortID.OCP1Encode(tempBuffer____, byteSize____);
+            uint pos = 0;
+            pos = PortID.OCP1Encode(tempBuffer____, pos);
             Parameters parameters____ = new Parameters(1, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 6), parameters____);
             if (cmdResponse.status != OcaStatus.OK)
@@ -152,9 +152,9 @@ namespace ZalvaLix.AES70.Controller
         public async Task <OcaStatus> TrySetPortName(OcaPortID PortID, string Name)
         {
             byte[] tempBuffer____ = new byte[0 + 3 + OCP1.EncodedLengthString(Name)];
-            uint byteSize____ = 0;
-            byteSize____ = PortID.OCP1Encode(tempBuffer____, byteSize____);
-            byteSize____ = OCP1.EncodeString(tempBuffer____, byteSize____, Name);
+            uint pos = 0;
+            pos = PortID.OCP1Encode(tempBuffer____, pos);
+            pos = OCP1.EncodeString(tempBuffer____, pos, Name);
             Parameters parameters____ = new Parameters(2, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 7), parameters____);
             return cmdResponse.status;
@@ -194,8 +194,8 @@ namespace ZalvaLix.AES70.Controller
         public async Task <OcaStatus> TrySetLabel(string label)
         {
             byte[] tempBuffer____ = new byte[0 + OCP1.EncodedLengthString(label)];
-            uint byteSize____ = 0;
-            byteSize____ = OCP1.EncodeString(tempBuffer____, byteSize____, label);
+            uint pos = 0;
+            pos = OCP1.EncodeString(tempBuffer____, pos, label);
             Parameters parameters____ = new Parameters(1, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 9), parameters____);
             return cmdResponse.status;
@@ -259,8 +259,8 @@ namespace ZalvaLix.AES70.Controller
         public async Task <OcaStatus> TrySetLatency(float latency)
         {
             byte[] tempBuffer____ = new byte[0 + 4];
-            uint byteSize____ = 0;
-            byteSize____ = OCP1.EncodeSingle(tempBuffer____, byteSize____, latency);
+            uint pos = 0;
+            pos = OCP1.EncodeSingle(tempBuffer____, pos, latency);
             Parameters parameters____ = new Parameters(1, tempBuffer____);
             var cmdResponse = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(2, 12), parameters____);
             return cmdResponse.status;
