@@ -262,23 +262,23 @@ namespace ZalvaLix.AES70.Controller
             {
                 /// <see cref="TransferFunction"/> property
                 case 1:
-                    OcaTransferFunction.OCP1Decode(data, 0, out OcaTransferFunction _v44);
-                    if (type == OcaPropertyChangeType.CurrentChanged) OnTransferFunctionChanged(_v44);
+                    OcaTransferFunction.OCP1Decode(data, 0, out OcaTransferFunction transferFunction);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnTransferFunctionChanged(transferFunction);
                     break;
                 /// <see cref="SampleRate"/> property
                 case 2:
-                    OCP1.DecodeSingle(data, 0, out float _v45);
-                    if (type == OcaPropertyChangeType.CurrentChanged) OnSampleRateChanged(_v45);
+                    OCP1.DecodeSingle(data, 0, out float sampleRate);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnSampleRateChanged(sampleRate);
                     break;
                 /// <see cref="TFMinLength"/> property
                 case 3:
-                    OCP1.DecodeUInt16(data, 0, out ushort _v46);
-                    if (type == OcaPropertyChangeType.CurrentChanged) OnTFMinLengthChanged(_v46);
+                    OCP1.DecodeUInt16(data, 0, out ushort tfMinLength);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnTFMinLengthChanged(tfMinLength);
                     break;
                 /// <see cref="TFMaxLength"/> property
                 case 4:
-                    OCP1.DecodeUInt16(data, 0, out ushort _v47);
-                    if (type == OcaPropertyChangeType.CurrentChanged) OnTFMaxLengthChanged(_v47);
+                    OCP1.DecodeUInt16(data, 0, out ushort tfMaxLength);
+                    if (type == OcaPropertyChangeType.CurrentChanged) OnTFMaxLengthChanged(tfMaxLength);
                     break;
                 default:
                     break;
