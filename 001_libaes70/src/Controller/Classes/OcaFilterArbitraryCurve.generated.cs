@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ZalvaLix.AES70.Controller;
-using Arguments = System.Collections.Generic.List<object>;
 namespace ZalvaLix.AES70.Controller
 {
     public class OcaFilterArbitraryCurvePropertiesBase : OcaActuatorPropertiesBase
