@@ -37,18 +37,18 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task FetchLaw()
         {
-            var _up0 = await ((OcaAudioLevelSensorBase)o).TryGetLaw();
-            if (_up0 is OcaStatus)
+            var result = await ((OcaAudioLevelSensorBase)o).TryGetLaw();
+            if (result is OcaStatus)
             {
-                var _up1 = (OcaStatus)_up0;
-                if (_up1 == OcaStatus.NotImplemented)
+                var status = (OcaStatus)result;
+                if (status == OcaStatus.NotImplemented)
                 {
                     // NotImplemented was explicitly called out by the device
                     return;
                 }
-                throw new CommandError(_up1);
+                throw new CommandError(status);
             }
-            var args = (OcaLevelMeterLaw)_up0;
+            var args = (OcaLevelMeterLaw)result;
             OnLawChanged(args);
         }
         public OcaLevelMeterLaw? Law
@@ -94,10 +94,10 @@ namespace ZalvaLix.AES70.Controller
 
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            var _up0 = base.FetchAllProperties(blacklist);
+            var tasks = base.FetchAllProperties(blacklist);
             if (blacklist == null || !blacklist.Contains("Law"))
-                _up0.Add(FetchLaw());
-            return _up0;
+                tasks.Add(FetchLaw());
+            return tasks;
         }
 
         public static readonly ushort[] ClassID = new ushort[] { 1, 1, 2, 2, 1 };
@@ -106,9 +106,9 @@ namespace ZalvaLix.AES70.Controller
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var _up0 = base.GetAllOcaPropertyValues();
-            _up0.Add("Law", Law);
-            return _up0;
+            var values = base.GetAllOcaPropertyValues();
+            values.Add("Law", Law);
+            return values;
         }
 
         public OcaAudioLevelSensorPropertiesBase(ObjectBase o) : base(o)

@@ -38,18 +38,18 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task FetchBitstring()
         {
-            var _up0 = await ((OcaBitstringActuatorBase)o).TryGetBitstring();
-            if (_up0 is OcaStatus)
+            var result = await ((OcaBitstringActuatorBase)o).TryGetBitstring();
+            if (result is OcaStatus)
             {
-                var _up1 = (OcaStatus)_up0;
-                if (_up1 == OcaStatus.NotImplemented)
+                var status = (OcaStatus)result;
+                if (status == OcaStatus.NotImplemented)
                 {
                     // NotImplemented was explicitly called out by the device
                     return;
                 }
-                throw new CommandError(_up1);
+                throw new CommandError(status);
             }
-            var args = (BitArray)_up0;
+            var args = (BitArray)result;
             OnBitstringChanged(args);
         }
         public BitArray Bitstring
@@ -93,10 +93,10 @@ namespace ZalvaLix.AES70.Controller
 
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            var _up0 = base.FetchAllProperties(blacklist);
+            var tasks = base.FetchAllProperties(blacklist);
             if (blacklist == null || !blacklist.Contains("Bitstring"))
-                _up0.Add(FetchBitstring());
-            return _up0;
+                tasks.Add(FetchBitstring());
+            return tasks;
         }
 
         public static readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 1, 13 };
@@ -105,9 +105,9 @@ namespace ZalvaLix.AES70.Controller
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var _up0 = base.GetAllOcaPropertyValues();
-            _up0.Add("Bitstring", Bitstring);
-            return _up0;
+            var values = base.GetAllOcaPropertyValues();
+            values.Add("Bitstring", Bitstring);
+            return values;
         }
 
         public OcaBitstringActuatorPropertiesBase(ObjectBase o) : base(o)

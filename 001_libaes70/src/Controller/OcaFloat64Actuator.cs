@@ -37,18 +37,18 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task FetchSetting()
         {
-            var _up0 = await ((OcaFloat64ActuatorBase)o).TryGetSetting();
-            if (_up0 is OcaStatus)
+            var result = await ((OcaFloat64ActuatorBase)o).TryGetSetting();
+            if (result is OcaStatus)
             {
-                var _up1 = (OcaStatus)_up0;
-                if (_up1 == OcaStatus.NotImplemented)
+                var status = (OcaStatus)result;
+                if (status == OcaStatus.NotImplemented)
                 {
                     // NotImplemented was explicitly called out by the device
                     return;
                 }
-                throw new CommandError(_up1);
+                throw new CommandError(status);
             }
-            var args = (Arguments<double, double, double>)_up0;
+            var args = (Arguments<double, double, double>)result;
             OnSettingChanged(args.Item1);
             if (args.Count > 1) MinSetting = args.Item2;
             if (args.Count > 2) MaxSetting = args.Item3;
@@ -98,10 +98,10 @@ namespace ZalvaLix.AES70.Controller
 
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            var _up0 = base.FetchAllProperties(blacklist);
+            var tasks = base.FetchAllProperties(blacklist);
             if (blacklist == null || !blacklist.Contains("Setting"))
-                _up0.Add(FetchSetting());
-            return _up0;
+                tasks.Add(FetchSetting());
+            return tasks;
         }
 
         public static readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 1, 11 };
@@ -110,9 +110,9 @@ namespace ZalvaLix.AES70.Controller
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var _up0 = base.GetAllOcaPropertyValues();
-            _up0.Add("Setting", Setting);
-            return _up0;
+            var values = base.GetAllOcaPropertyValues();
+            values.Add("Setting", Setting);
+            return values;
         }
 
         public OcaFloat64ActuatorPropertiesBase(ObjectBase o) : base(o)

@@ -37,18 +37,18 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task FetchSetting()
         {
-            var _up0 = await ((OcaStringActuatorBase)o).TryGetSetting();
-            if (_up0 is OcaStatus)
+            var result = await ((OcaStringActuatorBase)o).TryGetSetting();
+            if (result is OcaStatus)
             {
-                var _up1 = (OcaStatus)_up0;
-                if (_up1 == OcaStatus.NotImplemented)
+                var status = (OcaStatus)result;
+                if (status == OcaStatus.NotImplemented)
                 {
                     // NotImplemented was explicitly called out by the device
                     return;
                 }
-                throw new CommandError(_up1);
+                throw new CommandError(status);
             }
-            var args = (string)_up0;
+            var args = (string)result;
             OnSettingChanged(args);
         }
         public string Setting
@@ -92,18 +92,18 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task FetchMaxLen()
         {
-            var _up0 = await ((OcaStringActuatorBase)o).TryGetMaxLen();
-            if (_up0 is OcaStatus)
+            var result = await ((OcaStringActuatorBase)o).TryGetMaxLen();
+            if (result is OcaStatus)
             {
-                var _up1 = (OcaStatus)_up0;
-                if (_up1 == OcaStatus.NotImplemented)
+                var status = (OcaStatus)result;
+                if (status == OcaStatus.NotImplemented)
                 {
                     // NotImplemented was explicitly called out by the device
                     return;
                 }
-                throw new CommandError(_up1);
+                throw new CommandError(status);
             }
-            var args = (ushort)_up0;
+            var args = (ushort)result;
             OnMaxLenChanged(args);
         }
         public ushort? MaxLen
@@ -158,12 +158,12 @@ namespace ZalvaLix.AES70.Controller
 
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            var _up0 = base.FetchAllProperties(blacklist);
+            var tasks = base.FetchAllProperties(blacklist);
             if (blacklist == null || !blacklist.Contains("Setting"))
-                _up0.Add(FetchSetting());
+                tasks.Add(FetchSetting());
             if (blacklist == null || !blacklist.Contains("MaxLen"))
-                _up0.Add(FetchMaxLen());
-            return _up0;
+                tasks.Add(FetchMaxLen());
+            return tasks;
         }
 
         public static readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 1, 12 };
@@ -172,10 +172,10 @@ namespace ZalvaLix.AES70.Controller
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var _up0 = base.GetAllOcaPropertyValues();
-            _up0.Add("Setting", Setting);
-            _up0.Add("MaxLen", MaxLen);
-            return _up0;
+            var values = base.GetAllOcaPropertyValues();
+            values.Add("Setting", Setting);
+            values.Add("MaxLen", MaxLen);
+            return values;
         }
 
         public OcaStringActuatorPropertiesBase(ObjectBase o) : base(o)

@@ -37,18 +37,18 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task FetchReading()
         {
-            var _up0 = await ((OcaTimeIntervalSensorBase)o).TryGetReading();
-            if (_up0 is OcaStatus)
+            var result = await ((OcaTimeIntervalSensorBase)o).TryGetReading();
+            if (result is OcaStatus)
             {
-                var _up1 = (OcaStatus)_up0;
-                if (_up1 == OcaStatus.NotImplemented)
+                var status = (OcaStatus)result;
+                if (status == OcaStatus.NotImplemented)
                 {
                     // NotImplemented was explicitly called out by the device
                     return;
                 }
-                throw new CommandError(_up1);
+                throw new CommandError(status);
             }
-            var args = (Arguments<float, float, float>)_up0;
+            var args = (Arguments<float, float, float>)result;
             OnReadingChanged(args.Item1);
             if (args.Count > 1) MinReading = args.Item2;
             if (args.Count > 2) MaxReading = args.Item3;
@@ -93,10 +93,10 @@ namespace ZalvaLix.AES70.Controller
 
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            var _up0 = base.FetchAllProperties(blacklist);
+            var tasks = base.FetchAllProperties(blacklist);
             if (blacklist == null || !blacklist.Contains("Reading"))
-                _up0.Add(FetchReading());
-            return _up0;
+                tasks.Add(FetchReading());
+            return tasks;
         }
 
         public static readonly ushort[] ClassID = new ushort[] { 1, 1, 2, 3 };
@@ -105,9 +105,9 @@ namespace ZalvaLix.AES70.Controller
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var _up0 = base.GetAllOcaPropertyValues();
-            _up0.Add("Reading", Reading);
-            return _up0;
+            var values = base.GetAllOcaPropertyValues();
+            values.Add("Reading", Reading);
+            return values;
         }
 
         public OcaTimeIntervalSensorPropertiesBase(ObjectBase o) : base(o)
