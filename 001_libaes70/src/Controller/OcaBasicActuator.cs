@@ -9,8 +9,7 @@ namespace ZalvaLix.AES70.Controller
 
         public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
         {
-            var _up0 = base.FetchAllProperties(blacklist);
-            return _up0;
+            return base.FetchAllProperties(blacklist);
         }
 
         public static readonly ushort[] ClassID = new ushort[] { 1, 1, 1, 1 };
@@ -19,8 +18,7 @@ namespace ZalvaLix.AES70.Controller
 
         public override Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            var _up0 = base.GetAllOcaPropertyValues();
-            return _up0;
+            return base.GetAllOcaPropertyValues();
         }
 
         public OcaBasicActuatorPropertiesBase(ObjectBase o) : base(o)

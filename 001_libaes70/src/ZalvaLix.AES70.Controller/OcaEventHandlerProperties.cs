@@ -9,13 +9,11 @@ namespace ZalvaLix.AES70.Controller
     {
         public override List<Task> FetchAllProperties(HashSet<string>? blacklist=null)
         {
-            var tasks = base.FetchAllProperties(blacklist);
-            return tasks;
+            return base.FetchAllProperties(blacklist);
         }
         public override Dictionary<string, object?> GetAllOcaPropertyValues()
         {
-            var values = base.GetAllOcaPropertyValues();
-            return values;
+            return base.GetAllOcaPropertyValues();
         }
         public OcaEventHandlerPropertiesBase(ObjectBase o)
             : base(o)

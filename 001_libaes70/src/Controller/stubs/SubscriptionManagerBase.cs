@@ -265,8 +265,7 @@ namespace ZalvaLix.AES70.Controller
         // Returns a list of names of all regular properties in this class
         public new static List<string> OcaPropertyNames()
         {
-            var result = OcaManagerBase.OcaPropertyNames();
-            return (result);
+            return OcaManagerBase.OcaPropertyNames();
         }
         public override string GetOcaPropertyName(OcaPropertyID id)
         {
