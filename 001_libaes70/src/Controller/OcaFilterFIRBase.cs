@@ -21,19 +21,19 @@ public class OcaFilterFIRBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         uint _dec_0__Length = 0;
-        uint _dec_1__L = 0;
-        uint _dec_2__U = 0;
+        uint min = 0;
+        uint max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeUInt32(_rprms.data, _dec_idx, out _dec_0__Length);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeUInt32(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeUInt32(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeUInt32(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeUInt32(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<uint, uint, uint>(_prmsCount, _dec_0__Length, _dec_1__L, _dec_2__U);
+        return new Arguments<uint, uint, uint>(_prmsCount, _dec_0__Length, min, max);
     }
 
     public async Task<Arguments<uint, uint, uint>> GetLength()
@@ -85,19 +85,19 @@ public class OcaFilterFIRBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         float _dec_0__Rate = 0;
-        float _dec_1__L = 0;
-        float _dec_2__U = 0;
+        float min = 0;
+        float max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_0__Rate);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<float, float, float>(_prmsCount, _dec_0__Rate, _dec_1__L, _dec_2__U);
+        return new Arguments<float, float, float>(_prmsCount, _dec_0__Rate, min, max);
     }
 
     public async Task<Arguments<float, float, float>> GetSampleRate()

@@ -21,19 +21,19 @@ public class OcaFilterParametricBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         float _dec_0__Frequency = 0;
-        float _dec_1__L = 0;
-        float _dec_2__U = 0;
+        float min = 0;
+        float max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_0__Frequency);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<float, float, float>(_prmsCount, _dec_0__Frequency, _dec_1__L, _dec_2__U);
+        return new Arguments<float, float, float>(_prmsCount, _dec_0__Frequency, min, max);
     }
 
     public async Task<Arguments<float, float, float>> GetFrequency()
@@ -102,19 +102,19 @@ public class OcaFilterParametricBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         float _dec_0__WidthParameter = 0;
-        float _dec_1__L = 0;
-        float _dec_2__U = 0;
+        float min = 0;
+        float max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_0__WidthParameter);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<float, float, float>(_prmsCount, _dec_0__WidthParameter, _dec_1__L, _dec_2__U);
+        return new Arguments<float, float, float>(_prmsCount, _dec_0__WidthParameter, min, max);
     }
 
     public async Task<Arguments<float, float, float>> GetWidthParameter()
@@ -150,19 +150,19 @@ public class OcaFilterParametricBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         float _dec_0__InbandGain = 0;
-        float _dec_1__L = 0;
-        float _dec_2__U = 0;
+        float min = 0;
+        float max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_0__InbandGain);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<float, float, float>(_prmsCount, _dec_0__InbandGain, _dec_1__L, _dec_2__U);
+        return new Arguments<float, float, float>(_prmsCount, _dec_0__InbandGain, min, max);
     }
 
     public async Task<Arguments<float, float, float>> GetInbandGain()
@@ -198,19 +198,19 @@ public class OcaFilterParametricBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         float _dec_0__ShapeParameter = 0;
-        float _dec_1__L = 0;
-        float _dec_2__U = 0;
+        float min = 0;
+        float max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_0__ShapeParameter);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<float, float, float>(_prmsCount, _dec_0__ShapeParameter, _dec_1__L, _dec_2__U);
+        return new Arguments<float, float, float>(_prmsCount, _dec_0__ShapeParameter, min, max);
     }
 
     public async Task<Arguments<float, float, float>> GetShapeParameter()

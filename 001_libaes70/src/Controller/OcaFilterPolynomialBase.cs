@@ -66,19 +66,19 @@ public class OcaFilterPolynomialBase : OcaActuatorBase
         uint _dec_idx = 0;
         var _prmsCount = _rprms.count;
         float _dec_0__Rate = 0;
-        float _dec_1__L = 0;
-        float _dec_2__U = 0;
+        float min = 0;
+        float max = 0;
         if (_prmsCount > 3) _prmsCount = 3;
         if (_prmsCount != 0) {
             _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_0__Rate);
             if (_prmsCount != 1) {
-                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_1__L);
+                _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out min);
                 if (_prmsCount != 2) {
-                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out _dec_2__U);
+                    _dec_idx = OCP1.DecodeSingle(_rprms.data, _dec_idx, out max);
                 }
             }
         }
-        return new Arguments<float, float, float>(_prmsCount, _dec_0__Rate, _dec_1__L, _dec_2__U);
+        return new Arguments<float, float, float>(_prmsCount, _dec_0__Rate, min, max);
     }
 
     public async Task<Arguments<float, float, float>> GetSampleRate()
