@@ -104,7 +104,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<OcaDelayValue, OcaDelayValue, OcaDelayValue>(
-                (byte)parameterCount,
+                parameterCount,
                 Value,
                 MinValue,
                 MaxValue

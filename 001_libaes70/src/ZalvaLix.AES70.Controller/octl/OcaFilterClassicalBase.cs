@@ -103,7 +103,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<float, float, float>(
-                (byte)parameterCount,
+                parameterCount,
                 Frequency,
                 MinFrequency,
                 MaxFrequency
@@ -409,7 +409,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<UInt16, UInt16, UInt16>(
-                (byte)parameterCount,
+                parameterCount,
                 Order,
                 MinOrder,
                 MaxOrder
@@ -535,7 +535,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<float, float, float>(
-                (byte)parameterCount,
+                parameterCount,
                 Parameter,
                 MinParameter,
                 MaxParameter

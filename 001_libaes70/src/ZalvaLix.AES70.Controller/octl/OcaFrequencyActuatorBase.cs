@@ -104,7 +104,7 @@ namespace ZalvaLix.AES70.Controller
             }
 
             return new Arguments<float, float, float>(
-                (byte)parameterCount,
+                parameterCount,
                 Frequency,
                 MinFrequency,
                 MaxFrequency
