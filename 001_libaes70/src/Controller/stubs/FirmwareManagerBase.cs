@@ -64,7 +64,7 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)2];
+                                + 2];
 
             UInt32 _index = 0;
             _index = EncodersOcaComponent.OCP1Encode(_buf, _index, component);
@@ -88,7 +88,7 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)4
+                                + 4
                                 + (int)OCP1.EncodedLengthBlob(imageData)];
 
             UInt32 _index = 0;
@@ -154,7 +154,7 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)2
+                                + 2
                                 + (int)OCP1.EncodedLengthBlob(serverAddress)
                                 + (int)OCP1.EncodedLengthString(updateFileName)];
 

@@ -48,7 +48,7 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)1];
+                                + 1];
 
             UInt32 _index = 0;
             _index = EncodersOcaPowerState.OCP1Encode(_buf, _index, State);
@@ -131,9 +131,9 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)4
-                                + (int)4
-                                + (int)1];
+                                + 4
+                                + 4
+                                + 1];
 
             UInt32 _index = 0;
             _index = OCP1.EncodeUInt32(_buf, _index, oldPsu);

@@ -48,7 +48,7 @@ namespace ZalvaLix.AES70.Controller
                                 + (int)OcaEvent.Size
                                 + (int)OcaMethod.Size
                                 + (int)OCP1.EncodedLengthBlob(SubscriberContext)
-                                + (int)1
+                                + 1
                                 + (int)OCP1.EncodedLengthBlob(DestinationInformation)];
 
             UInt32 _index = 0;
@@ -109,11 +109,11 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)4
+                                + 4
                                 + (int)OcaPropertyID.Size
                                 + (int)OcaMethod.Size
                                 + (int)OCP1.EncodedLengthBlob(SubscriberContext)
-                                + (int)1
+                                + 1
                                 + (int)OCP1.EncodedLengthBlob(DestinationInformation)];
 
             UInt32 _index = 0;
@@ -143,7 +143,7 @@ namespace ZalvaLix.AES70.Controller
         {
             Parameters _parameters = new Parameters();
             var _buf = new byte[0
-                                + (int)4
+                                + 4
                                 + (int)OcaPropertyID.Size
                                 + (int)OcaMethod.Size];
 
