@@ -29,7 +29,7 @@ namespace ZalvaLix.AES70
 
 		public uint OCP1EncodedLength()
 		{
-			return 8;
+			return Size;
 		}
 		public static uint OCP1EncodedLength(OcaMethod v)
 		{
