@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x01 && b <= 0x07 ) {
+			if( b >= (byte)OcaGrouperStatusChangeType._Min && b <= (byte)OcaGrouperStatusChangeType._Max ) {
 				v = (OcaGrouperStatusChangeType)b;
 			} else {
 				v = OcaGrouperStatusChangeType._Invalid;

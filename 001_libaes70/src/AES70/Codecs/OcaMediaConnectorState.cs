@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x00 && b <= 0x04 ) {
+			if( b >= (byte)OcaMediaConnectorState._Min && b <= (byte)OcaMediaConnectorState._Max ) {
 				v = (OcaMediaConnectorState)b;
 			} else {
 				v = OcaMediaConnectorState._Invalid;

@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x00 && b <= 0x02 ) {
+			if( b >= (byte)OcaMediaStreamCastMode._Min && b <= (byte)OcaMediaStreamCastMode._Max ) {
 				v = (OcaMediaStreamCastMode)b;
 			} else {
 				v = OcaMediaStreamCastMode._Invalid;

@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x01 && b <= 0x02 ) {
+			if( b >= (byte)OcaNotificationDeliveryMode._Min && b <= (byte)OcaNotificationDeliveryMode._Max ) {
 				v = (OcaNotificationDeliveryMode)b;
 			} else {
 				v = OcaNotificationDeliveryMode._Invalid;

@@ -11,7 +11,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x01 && b <= 0x06 ) {
+			if( b >= (byte)OcaPropertyChangeType._Min && b <= (byte)OcaPropertyChangeType._Max ) {
 				v = (OcaPropertyChangeType)b;
 			} else {
 				v = OcaPropertyChangeType._Invalid;

@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x01 && b <= 0x02 ) {
+			if( b >= (byte)OcaSubscriptionManagerState._Min && b <= (byte)OcaSubscriptionManagerState._Max ) {
 				v = (OcaSubscriptionManagerState)b;
 			} else {
 				v = OcaSubscriptionManagerState._Invalid;

@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 			/* Safe decoding */
 			byte b;
 			pos = OCP1.DecodeUInt8(buffer,pos,out b);
-			if( b >= 0x00 && b <= 0x08 ) {
+			if( b >= (byte)OcaTaskState._Min && b <= (byte)OcaTaskState._Max ) {
 				v = (OcaTaskState)b;
 			} else {
 				v = OcaTaskState._Invalid;
