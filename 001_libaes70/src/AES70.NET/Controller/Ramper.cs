@@ -271,9 +271,9 @@ namespace ZalvaLix.AES70.Controller
             var respParams = resp.parameters;
             var respParamCount = respParams.count;
             OcaUint32 idx = 0;
-            OcaFloat32 ValuePlusTime;
-            OcaFloat32 ValueMinutes;
-            OcaFloat32 ValueSeconds;
+            OcaFloat32 Duration;
+            OcaFloat32 MinDuration;
+            OcaFloat32 MaxDuration;
             if (respParamCount >= 3)
             {
                 respParamCount = 3;
@@ -281,29 +281,29 @@ namespace ZalvaLix.AES70.Controller
             switch(respParamCount)
             {
                 case 0:
-                    ValuePlusTime = 0;
-                    ValueMinutes = 0;
-                    ValueSeconds = 0;
+                    Duration = 0;
+                    MinDuration = 0;
+                    MaxDuration = 0;
                     break;
                 case 1:
-                    idx = OCP1.DecodeSingle(respParams.data, idx, out ValuePlusTime);
-                    ValueMinutes = 0;
-                    ValueSeconds = 0;
+                    idx = OCP1.DecodeSingle(respParams.data, idx, out Duration);
+                    MinDuration = 0;
+                    MaxDuration = 0;
                     break;
                 case 2:
-                    idx = OCP1.DecodeSingle(respParams.data, idx, out ValuePlusTime);
-                    idx = OCP1.DecodeSingle(respParams.data, idx, out ValueMinutes);
-                    ValueSeconds = 0;
+                    idx = OCP1.DecodeSingle(respParams.data, idx, out Duration);
+                    idx = OCP1.DecodeSingle(respParams.data, idx, out MinDuration);
+                    MaxDuration = 0;
                     break;
                 case 3:
-                    idx = OCP1.DecodeSingle(respParams.data, idx, out ValuePlusTime);
-                    idx = OCP1.DecodeSingle(respParams.data, idx, out ValueMinutes);
-                    idx = OCP1.DecodeSingle(respParams.data, idx, out ValueSeconds);
+                    idx = OCP1.DecodeSingle(respParams.data, idx, out Duration);
+                    idx = OCP1.DecodeSingle(respParams.data, idx, out MinDuration);
+                    idx = OCP1.DecodeSingle(respParams.data, idx, out MaxDuration);
                     break;
                 default:
                     throw new System.IO.InvalidDataException();
             }
-            return new Arguments<OcaFloat32, OcaFloat32, OcaFloat32>(respParamCount, ValuePlusTime, ValueMinutes, ValueSeconds);
+            return new Arguments<OcaFloat32, OcaFloat32, OcaFloat32>(respParamCount, Duration, MinDuration, MaxDuration);
         }
 
         /// <summary>
