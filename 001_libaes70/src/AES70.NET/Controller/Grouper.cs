@@ -61,15 +61,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<Arguments<OcaUint16, OcaUint32>> AddGroup(OcaString Name)
         {
-            var status = await TryAddGroup(Name);
-            if (status is OcaStatus st)
+            var result = await TryAddGroup(Name);
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (Arguments<OcaUint16, OcaUint32>)status;
+            return (Arguments<OcaUint16, OcaUint32>)result;
         }
 
         public async Task<OcaStatus> TryDeleteGroup(OcaUint16 Index)
@@ -120,15 +120,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaUint16> GetGroupCount()
         {
-            var status = await TryGetGroupCount();
-            if (status is OcaStatus st)
+            var result = await TryGetGroupCount();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaUint16)status;
+            return (OcaUint16)result;
         }
 
         public async Task<Object> TryGetGroupList()
@@ -151,15 +151,15 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task<OcaGrouperGroup[]> GetGroupList()
         {
-            var status = await TryGetGroupList();
-            if (status is OcaStatus st)
+            var result = await TryGetGroupList();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaGrouperGroup[])status;
+            return (OcaGrouperGroup[])result;
         }
 
         public async Task<Object> TryAddCitizen(OcaGrouperCitizen Citizen)
@@ -191,15 +191,15 @@ namespace ZalvaLix.AES70.Controller
         /// <returns>Index of the citizen.</returns>
         public async Task<OcaUint16> AddCitizen(OcaGrouperCitizen Citizen)
         {
-            var status = await TryAddCitizen(Citizen);
-            if (status is OcaStatus st)
+            var result = await TryAddCitizen(Citizen);
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaUint16)status;
+            return (OcaUint16)result;
         }
 
         public async Task<OcaStatus> TryDeleteCitizen(OcaUint16 Index)
@@ -247,15 +247,15 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task<OcaUint16> GetCitizenCount()
         {
-            var status = await TryGetCitizenCount();
-            if (status is OcaStatus st)
+            var result = await TryGetCitizenCount();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaUint16)status;
+            return (OcaUint16)result;
         }
 
         public async Task<Object> TryGetCitizenList()
@@ -278,15 +278,15 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task<OcaGrouperCitizen[]> GetCitizenList()
         {
-            var status = await TryGetCitizenList();
-            if (status is OcaStatus st)
+            var result = await TryGetCitizenList();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaGrouperCitizen[])status;
+            return (OcaGrouperCitizen[])result;
         }
 
         public async Task<Object> TryGetEnrollment(OcaGrouperEnrollment Enrollment)
@@ -314,15 +314,15 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task<bool> GetEnrollment(OcaGrouperEnrollment Enrollment)
         {
-            var status = await TryGetEnrollment(Enrollment);
-            if (status is OcaStatus st)
+            var result = await TryGetEnrollment(Enrollment);
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (bool)status;
+            return (bool)result;
         }
 
         public async Task<OcaStatus> TrySetEnrollment(OcaGrouperEnrollment Enrollment, OcaBoolean IsMember)
@@ -374,15 +374,15 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task<OcaGrouperCitizen[]> GetGroupMemberList(OcaUint16 Index)
         {
-            var status = await TryGetGroupMemberList(Index);
-            if (status is OcaStatus st)
+            var result = await TryGetGroupMemberList(Index);
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaGrouperCitizen[])status;
+            return (OcaGrouperCitizen[])result;
         }
 
         public async Task<Object> TryGetActuatorOrSensor()
@@ -408,15 +408,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaBoolean> GetActuatorOrSensor()
         {
-            var status = await TryGetActuatorOrSensor();
-            if (status is OcaStatus st)
+            var result = await TryGetActuatorOrSensor();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaBoolean)status;
+            return (OcaBoolean)result;
         }
 
         public async Task<OcaStatus> TrySetActuatorOrSensor(OcaBoolean ActuatorOrSensor)
@@ -468,15 +468,15 @@ namespace ZalvaLix.AES70.Controller
 
         public async Task<OcaGrouperMode> GetMode()
         {
-            var status = await TryGetMode();
-            if (status is OcaStatus st)
+            var result = await TryGetMode();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaGrouperMode)status;
+            return (OcaGrouperMode)result;
         }
 
         public async Task<OcaStatus> TrySetMode(OcaGrouperMode Mode)
@@ -552,12 +552,12 @@ namespace ZalvaLix.AES70.Controller
 
         public static new List<string> OcaPropertyNames()
         {
-            var temp = OcaAgentBase.OcaPropertyNames(); ;
-            temp.Add("ActuatorOrSensor");
-            temp.Add("Groups");
-            temp.Add("Citizens");
-            temp.Add("Mode");
-            return temp;
+            var names = OcaAgentBase.OcaPropertyNames(); ;
+            names.Add("ActuatorOrSensor");
+            names.Add("Groups");
+            names.Add("Citizens");
+            names.Add("Mode");
+            return names;
         }
 
         public override string GetOcaPropertyName(OcaPropertyID id)

@@ -69,15 +69,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaRamperState> GetState()
         {
-            var status = await TryGetState();
-            if (status is OcaStatus st)
+            var result = await TryGetState();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaRamperState)status;
+            return (OcaRamperState)result;
         }
 
         public async Task<Object> TryGetRampedProperty()
@@ -103,15 +103,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaProperty> GetRampedProperty()
         {
-            var status = await TryGetRampedProperty();
-            if (status is OcaStatus st)
+            var result = await TryGetRampedProperty();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaProperty)status;
+            return (OcaProperty)result;
         }
 
         public async Task<OcaStatus> TrySetRampedProperty(OcaProperty property)
@@ -162,15 +162,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaTimeMode> GetTimeMode()
         {
-            var status = await TryGetTimeMode();
-            if (status is OcaStatus st)
+            var result = await TryGetTimeMode();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaTimeMode)status;
+            return (OcaTimeMode)result;
         }
 
         public async Task<OcaStatus> TrySetTimeMode(OcaTimeMode TimeMode)
@@ -221,15 +221,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaUint64> GetStartTime()
         {
-            var status = await TryGetStartTime();
-            if (status is OcaStatus st)
+            var result = await TryGetStartTime();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaUint64)status;
+            return (OcaUint64)result;
         }
 
         public async Task<OcaStatus> TrySetStartTime(OcaUint64 TimeMode)
@@ -311,15 +311,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<Arguments<OcaFloat32, OcaFloat32, OcaFloat32>> GetDuration()
         {
-            var status = await TryGetDuration();
-            if (status is OcaStatus st)
+            var result = await TryGetDuration();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (Arguments<OcaFloat32, OcaFloat32, OcaFloat32>)status;
+            return (Arguments<OcaFloat32, OcaFloat32, OcaFloat32>)result;
         }
 
         public async Task<OcaStatus> TrySetDuration(OcaFloat32 Duration)
@@ -370,15 +370,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaRamperInterpolationLaw> GetInterpolationLaw()
         {
-            var status = await TryGetInterpolationLaw();
-            if (status is OcaStatus st)
+            var result = await TryGetInterpolationLaw();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaRamperInterpolationLaw)status;
+            return (OcaRamperInterpolationLaw)result;
         }
 
         public async Task<OcaStatus> TrySetInterpolationLaw(OcaRamperInterpolationLaw law)
@@ -429,15 +429,15 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public async Task<OcaFloat64> GetGoal()
         {
-            var status = await TryGetGoal();
-            if (status is OcaStatus st)
+            var result = await TryGetGoal();
+            if (result is OcaStatus st)
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)status);
+                    throw new CommandError((OcaStatus)result);
                 }
             }
-            return (OcaFloat64)status;
+            return (OcaFloat64)result;
         }
 
         public async Task<OcaStatus> TrySetGoal(OcaFloat64 goal)
@@ -467,15 +467,15 @@ namespace ZalvaLix.AES70.Controller
 
         public static new List<string> OcaPropertyNames()
         {
-            var temp = OcaAgentBase.OcaPropertyNames(); ;
-            temp.Add("State");
-            temp.Add("RampedProperty");
-            temp.Add("TimeMode");
-            temp.Add("StartTime");
-            temp.Add("Duration");
-            temp.Add("InterpolationLaw");
-            temp.Add("Goal");
-            return temp;
+            var names = OcaAgentBase.OcaPropertyNames(); ;
+            names.Add("State");
+            names.Add("RampedProperty");
+            names.Add("TimeMode");
+            names.Add("StartTime");
+            names.Add("Duration");
+            names.Add("InterpolationLaw");
+            names.Add("Goal");
+            return names;
         }
 
         public override string GetOcaPropertyName(OcaPropertyID id)
