@@ -66,7 +66,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (Arguments<OcaUint16, OcaUint32>)result;
@@ -125,7 +125,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaUint16)result;
@@ -156,7 +156,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaGrouperGroup[])result;
@@ -196,7 +196,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaUint16)result;
@@ -252,7 +252,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaUint16)result;
@@ -283,7 +283,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaGrouperCitizen[])result;
@@ -319,7 +319,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (bool)result;
@@ -379,7 +379,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaGrouperCitizen[])result;
@@ -413,7 +413,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaBoolean)result;
@@ -473,7 +473,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaGrouperMode)result;

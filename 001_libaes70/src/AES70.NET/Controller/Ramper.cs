@@ -74,7 +74,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaRamperState)result;
@@ -108,7 +108,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaProperty)result;
@@ -167,7 +167,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaTimeMode)result;
@@ -226,7 +226,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaUint64)result;
@@ -316,7 +316,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (Arguments<OcaFloat32, OcaFloat32, OcaFloat32>)result;
@@ -375,7 +375,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaRamperInterpolationLaw)result;
@@ -434,7 +434,7 @@ namespace ZalvaLix.AES70.Controller
             {
                 if (st != OcaStatus.OK)
                 {
-                    throw new CommandError((OcaStatus)result);
+                    throw new CommandError(st);
                 }
             }
             return (OcaFloat64)result;
