@@ -519,7 +519,7 @@ p);
         /// <summary>
         /// GetAlignmentLevel
         /// </summary>
-        public async Task<object> TryGetAlignmentLevel() // ( out OcaFloat32 Scope1, out OcaFloat32 Scope2, out OcaFloat32 Scope3)
+        public async Task<object> TryGetAlignmentLevel() // ( out OcaFloat32 Level, out OcaFloat32 MinLevel, out OcaFloat32 MaxLevel)
         {
             Parameters p = new Parameters();
             Response r = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 25),
@@ -528,14 +528,14 @@ p);
             p = r.parameters;
             OcaUint32 OCP1NetLocalDataIndex = 0;
             OcaByte OCP1NetLocalLength = p.count;
-            OcaFloat32 OCP1NetLocalScope1 = default(OcaFloat32);
-            OcaFloat32 OCP1NetLocalScope2 = default(OcaFloat32);
-            OcaFloat32 OCP1NetLocalScope3 = default(OcaFloat32);
+            OcaFloat32 OCP1NetLocalLevel = default(OcaFloat32);
+            OcaFloat32 OCP1NetLocalMinLevel = default(OcaFloat32);
+            OcaFloat32 OCP1NetLocalMaxLevel = default(OcaFloat32);
             if (OCP1NetLocalLength > 3) OCP1NetLocalLength = 3;
-            if (OCP1NetLocalLength >= 1) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalScope1);
-            if (OCP1NetLocalLength >= 2) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalScope2);
-            if (OCP1NetLocalLength >= 3) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalScope3);
-            return new Arguments<OcaFloat32, OcaFloat32, OcaFloat32>(OCP1NetLocalLength, OCP1NetLocalScope1, OCP1NetLocalScope2, OCP1NetLocalScope3);
+            if (OCP1NetLocalLength >= 1) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalLevel);
+            if (OCP1NetLocalLength >= 2) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalMinLevel);
+            if (OCP1NetLocalLength >= 3) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalMaxLevel);
+            return new Arguments<OcaFloat32, OcaFloat32, OcaFloat32>(OCP1NetLocalLength, OCP1NetLocalLevel, OCP1NetLocalMinLevel, OCP1NetLocalMaxLevel);
         }
         public async Task<Arguments<OcaFloat32, OcaFloat32, OcaFloat32>> GetAlignmentLevel()
         {
@@ -547,7 +547,7 @@ p);
         /// <summary>
         /// GetAlignmentGain
         /// </summary>
-        public async Task<object> TryGetAlignmentGain() // ( out OcaFloat32 Scope1, out OcaFloat32 Scope2, out OcaFloat32 Scope3)
+        public async Task<object> TryGetAlignmentGain() // ( out OcaFloat32 Gain, out OcaFloat32 MinGain, out OcaFloat32 MaxGain)
         {
             Parameters p = new Parameters();
             Response r = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 26),
@@ -556,14 +556,14 @@ p);
             p = r.parameters;
             OcaUint32 OCP1NetLocalDataIndex = 0;
             OcaByte OCP1NetLocalLength = p.count;
-            OcaFloat32 OCP1NetLocalScope1 = default(OcaFloat32);
-            OcaFloat32 OCP1NetLocalScope2 = default(OcaFloat32);
-            OcaFloat32 OCP1NetLocalScope3 = default(OcaFloat32);
+            OcaFloat32 OCP1NetLocalGain = default(OcaFloat32);
+            OcaFloat32 OCP1NetLocalMinGain = default(OcaFloat32);
+            OcaFloat32 OCP1NetLocalMaxGain = default(OcaFloat32);
             if (OCP1NetLocalLength > 3) OCP1NetLocalLength = 3;
-            if (OCP1NetLocalLength >= 1) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalScope1);
-            if (OCP1NetLocalLength >= 2) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalScope2);
-            if (OCP1NetLocalLength >= 3) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalScope3);
-            return new Arguments<OcaFloat32, OcaFloat32, OcaFloat32>(OCP1NetLocalLength, OCP1NetLocalScope1, OCP1NetLocalScope2, OCP1NetLocalScope3);
+            if (OCP1NetLocalLength >= 1) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalGain);
+            if (OCP1NetLocalLength >= 2) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalMinGain);
+            if (OCP1NetLocalLength >= 3) OCP1NetLocalDataIndex = OCP1.DecodeSingle(p.data, OCP1NetLocalDataIndex, out OCP1NetLocalMaxGain);
+            return new Arguments<OcaFloat32, OcaFloat32, OcaFloat32>(OCP1NetLocalLength, OCP1NetLocalGain, OCP1NetLocalMinGain, OCP1NetLocalMaxGain);
         }
         public async Task<Arguments<OcaFloat32, OcaFloat32, OcaFloat32>> GetAlignmentGain()
         {
