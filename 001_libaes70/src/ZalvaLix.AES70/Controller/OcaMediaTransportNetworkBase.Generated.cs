@@ -97,7 +97,7 @@ p);
         public async Task SetPortName(OcaPortID PortID, OcaString Name)
         {
             OcaStatus r = await TrySetPortName(PortID, Name);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ p);
         public async Task ControlConnector(OcaUint16 ConnectorID, OcaMediaConnectorCommand Command)
         {
             OcaStatus r = await TryControlConnector(ConnectorID, Command);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ p);
         public async Task SetSourceConnectorPinMap(OcaUint16 ConnectorID, Dictionary<OcaUint16, OcaPortID> ChannelPinMap)
         {
             OcaStatus r = await TrySetSourceConnectorPinMap(ConnectorID, ChannelPinMap);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -414,7 +414,7 @@ p);
         public async Task SetSinkConnectorPinMap(OcaUint16 ConnectorID, Dictionary<OcaUint16, List<OcaPortID>> ChannelPinMap)
         {
             OcaStatus r = await TrySetSinkConnectorPinMap(ConnectorID, ChannelPinMap);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -434,7 +434,7 @@ p);
         public async Task SetConnectorConnection(OcaUint16 ConnectorID, OcaMediaConnection Connection)
         {
             OcaStatus r = await TrySetConnectorConnection(ConnectorID, Connection);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -454,7 +454,7 @@ p);
         public async Task SetConnectorCoding(OcaUint16 ConnectorID, OcaMediaCoding Coding)
         {
             OcaStatus r = await TrySetConnectorCoding(ConnectorID, Coding);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -474,7 +474,7 @@ p);
         public async Task SetConnectorAlignmentLevel(OcaUint16 ConnectorID, OcaFloat32 Level)
         {
             OcaStatus r = await TrySetConnectorAlignmentLevel(ConnectorID, Level);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -494,7 +494,7 @@ p);
         public async Task SetConnectorAlignmentGain(OcaUint16 ConnectorID, OcaFloat32 Gain)
         {
             OcaStatus r = await TrySetConnectorAlignmentGain(ConnectorID, Gain);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
@@ -513,7 +513,7 @@ p);
         public async Task DeleteConnector(OcaUint16 ID)
         {
             OcaStatus r = await TryDeleteConnector(ID);
-            if (r != OcaStatus.OK) throw new CommandError((OcaStatus)r);
+            if (r != OcaStatus.OK) throw new CommandError(r);
         }
 
         /// <summary>
