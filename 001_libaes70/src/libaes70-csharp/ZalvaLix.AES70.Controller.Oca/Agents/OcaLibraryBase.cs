@@ -21,9 +21,9 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<Object> TryAddVolume(OcaLibVol Volume) {
 	        OcaMethodID methodID = new OcaMethodID(3, 1);
-	        uint parameterCount = 0;
-	        parameterCount += Volume.OCP1EncodedLength();
-	        byte[] data = new byte[parameterCount];
+	        uint encodedLength = 0;
+	        encodedLength += Volume.OCP1EncodedLength();
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = Volume.OCP1Encode(data, offset);
 	
@@ -67,10 +67,10 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TryReplaceVolume(UInt32 ID, OcaLibVol Volume) {
 	        OcaMethodID methodID = new OcaMethodID(3, 2);
-	        uint parameterCount = 0;
-	        parameterCount += 4;
-	        parameterCount += Volume.OCP1EncodedLength();
-	        byte[] data = new byte[parameterCount];
+	        uint encodedLength = 0;
+	        encodedLength += 4;
+	        encodedLength += Volume.OCP1EncodedLength();
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = OCP1.EncodeUInt32(data, offset, ID);
 	        offset = Volume.OCP1Encode(data, offset);
@@ -104,9 +104,9 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TryDeleteVolume(UInt32 ID) {
 	        OcaMethodID methodID = new OcaMethodID(3, 3);
-	        uint parameterCount = 0;
-	        parameterCount += 4;
-	        byte[] data = new byte[parameterCount];
+	        uint encodedLength = 0;
+	        encodedLength += 4;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = OCP1.EncodeUInt32(data, offset, ID);
 	
@@ -275,8 +275,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetAccess(OcaLibAccess Access) {
 	        OcaMethodID methodID = new OcaMethodID(3, 8);
-	        const uint parameterCount = 1;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 1;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = EncodersOcaLibAccess.OCP1Encode(data, offset, Access);
 	
@@ -317,13 +317,13 @@ namespace ZalvaLix.AES70.Controller {
 	        }
 	
 	        uint offset = 0;
-	        UInt32 eventsID;
-	        offset = OCP1.DecodeUInt32(p.data, offset, out eventsID);
-	        OcaPropertyChangeType eventParameters;
-	        offset = EncodersOcaPropertyChangeType.OCP1Decode(p.data, offset, out eventParameters);
+	        UInt32 volumeID;
+	        offset = OCP1.DecodeUInt32(p.data, offset, out volumeID);
+	        OcaPropertyChangeType changeType;
+	        offset = EncodersOcaPropertyChangeType.OCP1Decode(p.data, offset, out changeType);
 	
 	
-	        handler(this, new Tuple<UInt32, OcaPropertyChangeType>(eventsID, eventParameters));
+	        handler(this, new Tuple<UInt32, OcaPropertyChangeType>(volumeID, changeType));
 	    }
 	
 	    /// <summary>

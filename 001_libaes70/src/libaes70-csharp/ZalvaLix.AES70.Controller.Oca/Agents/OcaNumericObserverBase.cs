@@ -123,8 +123,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetObservedProperty(OcaProperty property) {
 	        OcaMethodID methodID = new OcaMethodID(3, 4);
-	        const uint parameterCount = 17;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 17;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = property.OCP1Encode(data, offset);
 	
@@ -191,8 +191,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetThreshold(Double Threshold) {
 	        OcaMethodID methodID = new OcaMethodID(3, 6);
-	        const uint parameterCount = 8;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 8;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = OCP1.EncodeDouble(data, offset, Threshold);
 	
@@ -259,8 +259,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetOperator(OcaRelationalOperator _operator) {
 	        OcaMethodID methodID = new OcaMethodID(3, 8);
-	        const uint parameterCount = 1;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 1;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = EncodersOcaRelationalOperator.OCP1Encode(data, offset, _operator);
 	
@@ -327,8 +327,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetTwoWay(Boolean twoWay) {
 	        OcaMethodID methodID = new OcaMethodID(3, 10);
-	        const uint parameterCount = 1;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 1;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = OCP1.EncodeBoolean(data, offset, twoWay);
 	
@@ -395,8 +395,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetHysteresis(Double hysteresis) {
 	        OcaMethodID methodID = new OcaMethodID(3, 12);
-	        const uint parameterCount = 8;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 8;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = OCP1.EncodeDouble(data, offset, hysteresis);
 	
@@ -463,8 +463,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
 	    public async System.Threading.Tasks.Task<OcaStatus> TrySetPeriod(Single period) {
 	        OcaMethodID methodID = new OcaMethodID(3, 14);
-	        const uint parameterCount = 4;
-	        byte[] data = new byte[parameterCount];
+	        const uint encodedLength = 4;
+	        byte[] data = new byte[encodedLength];
 	        uint offset = 0;
 	        offset = OCP1.EncodeSingle(data, offset, period);
 	
@@ -507,11 +507,11 @@ namespace ZalvaLix.AES70.Controller {
 	        uint offset = 0;
 	        OcaEvent _event;
 	        offset = OcaEvent.OCP1Decode(p.data, offset, out _event);
-	        Double eventParmeters;
-	        offset = OCP1.DecodeDouble(p.data, offset, out eventParmeters);
+	        Double reading;
+	        offset = OCP1.DecodeDouble(p.data, offset, out reading);
 	
 	
-	        handler(this, new Tuple<OcaEvent, Double>(_event, eventParmeters));
+	        handler(this, new Tuple<OcaEvent, Double>(_event, reading));
 	    }
 	
 	    /// <summary>
