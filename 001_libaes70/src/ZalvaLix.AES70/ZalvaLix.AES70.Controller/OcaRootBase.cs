@@ -19,8 +19,8 @@ public class OcaRootBase: ObjectBase
     Response rsp = await device.SendCommandRrq(ObjectNumber,
         new OcaMethodID(1, 1)); //[ClassID : ObjectProperties : Root : xOCC]
     if (rsp.status != OcaStatus.OK) return rsp.status;
-    OcaClassIdentification.OCP1Decode(rsp.parameters.data, 0u, out OcaClassIdentification ClassIdentification1);
-    return ClassIdentification1;
+    OcaClassIdentification.OCP1Decode(rsp.parameters.data, 0u, out OcaClassIdentification classIdentification);
+    return classIdentification;
   }
 
   public async Task<OcaClassIdentification> GetClassIdentification()
@@ -35,8 +35,8 @@ public class OcaRootBase: ObjectBase
     Response rsp = await device.SendCommandRrq(ObjectNumber,
         new OcaMethodID(1, 2)); //[Lockable : ObjectProperties : Root : xOCC]
     if (rsp.status != OcaStatus.OK) return rsp.status;
-    OCP1.DecodeBoolean(rsp.parameters.data, 0u, out bool Lockable1);
-    return Lockable1;
+    OCP1.DecodeBoolean(rsp.parameters.data, 0u, out bool lockable);
+    return lockable;
   }
 
   public async Task<bool> GetLockable()
@@ -77,8 +77,8 @@ public class OcaRootBase: ObjectBase
     Response rsp = await device.SendCommandRrq(ObjectNumber,
         new OcaMethodID(1, 5)); //[Role : ObjectProperties : Root : xOCC]
     if (rsp.status != OcaStatus.OK) return rsp.status;
-    OCP1.DecodeString(rsp.parameters.data, 0u, out string Role1);
-    return Role1;
+    OCP1.DecodeString(rsp.parameters.data, 0u, out string role);
+    return role;
   }
 
   public async Task<string> GetRole()
@@ -110,7 +110,7 @@ public class OcaRootBase: ObjectBase
     // Perhaps someone has unregistered us in the meantime
     if (handler is null) return;
     UInt32 pos = 0u;
-    pos = OcaPropertyID.OCP1Decode(p.data, pos, out OcaPropertyID name);
+    pos = OcaPropertyID.OCP1Decode(p.data, pos, out OcaPropertyID propertyID);
     // Need to split up value into binary form and type of change
     int len = p.data.Length-(int)pos-1;
     Byte[] value = new Byte[len];
@@ -118,7 +118,7 @@ public class OcaRootBase: ObjectBase
     pos += (UInt32)len;
     EncodersOcaPropertyChangeType.OCP1Decode(p.data, pos, out OcaPropertyChangeType type);
     // Call all attached event handlers
-    handler(this, new Tuple<OcaPropertyID, Byte[], OcaPropertyChangeType>(name, value, type));
+    handler(this, new Tuple<OcaPropertyID, Byte[], OcaPropertyChangeType>(propertyID, value, type));
   }
 
   // This must be an event of OcaRootBase, not of OcaRoot, because OcaBlock is
