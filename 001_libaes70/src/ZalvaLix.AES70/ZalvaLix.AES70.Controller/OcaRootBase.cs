@@ -50,7 +50,7 @@ public class OcaRootBase: ObjectBase
   {
     Response rsp = await device.SendCommandRrq(ObjectNumber,
         new OcaMethodID(1, 3)); //[LockTotal : ObjectProperties : Root : xOCC]
-    return (OcaStatus)rsp.status;
+    return rsp.status;
   }
 
   public async Task LockTotal()
@@ -63,7 +63,7 @@ public class OcaRootBase: ObjectBase
   {
     Response rsp = await device.SendCommandRrq(ObjectNumber,
         new OcaMethodID(1, 4)); //[Unlock : ObjectProperties : Root : xOCC]
-    return (OcaStatus)rsp.status;
+    return rsp.status;
   }
 
   public async Task Unlock()
@@ -92,7 +92,7 @@ public class OcaRootBase: ObjectBase
   {
     Response rsp = await device.SendCommandRrq(ObjectNumber,
         new OcaMethodID(1, 6)); //[LockReadonly : ObjectProperties : Root : xOCC]
-    return (OcaStatus)rsp.status;
+    return rsp.status;
   }
 
   public async Task LockReadonly()
