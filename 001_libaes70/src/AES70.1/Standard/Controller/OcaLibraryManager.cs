@@ -173,7 +173,7 @@ namespace ZalvaLix.AES70.Controller
         }
 
 
-        // Method returns: object Type (OcaStatus|OcaLibVolIdentifier)
+        // Method returns: object currentPatch (OcaStatus|OcaLibVolIdentifier)
         //
         public async Task<object> TryGetCurrentPatch()
         {
@@ -189,12 +189,12 @@ namespace ZalvaLix.AES70.Controller
                 return rsp.status;
             }
 
-            OcaLibVolIdentifier Type;
+            OcaLibVolIdentifier currentPatch;
             uint index = 0;
 
-            OcaLibVolIdentifier.OCP1Decode(rsp.parameters.data, index, out Type);
+            OcaLibVolIdentifier.OCP1Decode(rsp.parameters.data, index, out currentPatch);
 
-            return Type;
+            return currentPatch;
         }
 
         public async Task<OcaLibVolIdentifier> GetCurrentPatch()
