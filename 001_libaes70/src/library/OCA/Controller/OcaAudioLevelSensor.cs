@@ -58,12 +58,12 @@ namespace ZalvaLix.AES70.Controller
             Parameters par;
             byte[] buf = new byte[0 
                   + 1];
-            uint ctx = 0;
+            uint pos = 0;
 
-            ctx = EncodersOcaLevelMeterLaw.OCP1Encode(buf, ctx, law);
+            pos = EncodersOcaLevelMeterLaw.OCP1Encode(buf, pos, law);
             par = new Parameters(1, buf);
-            var retVal = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 2), par);
-            return retVal.status;
+            var response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 2), par);
+            return response.status;
         }
 
         /// <summary>

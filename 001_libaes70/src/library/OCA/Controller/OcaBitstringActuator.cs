@@ -69,9 +69,9 @@ namespace ZalvaLix.AES70.Controller
             Parameters par;
             byte[] buf = new byte[0 
                   + 2];
-            uint ctx = 0;
+            uint pos = 0;
 
-            ctx = OCP1.EncodeUInt16(buf, ctx, bitNr);
+            pos = OCP1.EncodeUInt16(buf, pos, bitNr);
             par = new Parameters(1, buf);
             var res = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 2), par);
             if (res.status != OcaStatus.OK) return res.status;
@@ -107,13 +107,13 @@ namespace ZalvaLix.AES70.Controller
             byte[] buf = new byte[0 
                   + 2
                   + 1];
-            uint ctx = 0;
+            uint pos = 0;
 
-            ctx = OCP1.EncodeUInt16(buf, ctx, bitNr);
-            ctx = OCP1.EncodeBoolean(buf, ctx, Value);
+            pos = OCP1.EncodeUInt16(buf, pos, bitNr);
+            pos = OCP1.EncodeBoolean(buf, pos, Value);
             par = new Parameters(2, buf);
-            var retVal = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 3), par);
-            return retVal.status;
+            var response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 3), par);
+            return response.status;
         }
 
         /// <summary>
@@ -165,12 +165,12 @@ namespace ZalvaLix.AES70.Controller
             Parameters par;
             byte[] buf = new byte[0 
                   + (int)OCP1.EncodedLengthBitstring(BitString)];
-            uint ctx = 0;
+            uint pos = 0;
 
-            ctx = OCP1.EncodeBitstring(buf, ctx, BitString);
+            pos = OCP1.EncodeBitstring(buf, pos, BitString);
             par = new Parameters(1, buf);
-            var retVal = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 5), par);
-            return retVal.status;
+            var response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 5), par);
+            return response.status;
         }
 
         /// <summary>
