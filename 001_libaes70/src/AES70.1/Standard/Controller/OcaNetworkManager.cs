@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ZalvaLix.AES70.Controller
 {
-    // Network Manager for OCl1 control PDUs (SAs)
+    // Network Manager for OCP.1 control PDUs (SAs)
     //
     public class OcaNetworkManagerBase : OcaManagerBase
     {
