@@ -264,8 +264,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
@@ -529,8 +528,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
@@ -794,8 +792,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
@@ -1059,8 +1056,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
@@ -1324,8 +1320,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
@@ -1589,8 +1584,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
@@ -1854,8 +1848,7 @@ namespace ZalvaLix.AES70.Controller
 
 		async Task<ObjectPropertiesBase>  IRemoteObject.FetchProperties(HashSet<string>? blacklist)
 		{
-			var properties = await this.FetchProperties(blacklist);
-			return properties;
+			return await this.FetchProperties(blacklist);
 		}
 		#nullable disable
 
