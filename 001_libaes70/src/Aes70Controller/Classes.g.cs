@@ -50,7 +50,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -140,10 +140,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -168,7 +168,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -186,17 +186,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
@@ -314,7 +314,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -404,10 +404,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -432,7 +432,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -450,17 +450,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
@@ -578,7 +578,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -668,10 +668,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -696,7 +696,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -714,17 +714,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
@@ -842,7 +842,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -932,10 +932,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -960,7 +960,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -978,17 +978,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
@@ -1106,7 +1106,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -1196,10 +1196,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -1224,7 +1224,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -1242,17 +1242,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
@@ -1370,7 +1370,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -1460,10 +1460,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -1488,7 +1488,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -1506,17 +1506,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
@@ -1634,7 +1634,7 @@ namespace ZalvaLix.AES70.Controller
 		{
 			Parameters parms = new Parameters();
 
-			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 1), parms);
+			var response = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(DefLevel, 1), parms);
 
 			if(response.status != OcaStatus.OK)
 			{
@@ -1724,10 +1724,10 @@ namespace ZalvaLix.AES70.Controller
 		/// </remarks>
 		public override string GetOcaPropertyName(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return null;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return base.GetOcaPropertyName(id);
 
 			switch(id.PropertyIndex)
@@ -1752,7 +1752,7 @@ namespace ZalvaLix.AES70.Controller
 			switch(name)
 			{
 				case "Reading":
-					return new OcaPropertyID(5,1);
+					return new OcaPropertyID(DefLevel,1);
 			}
 			return base.GetOcaPropertyID(name);
 		}
@@ -1770,17 +1770,17 @@ namespace ZalvaLix.AES70.Controller
 		/// <returns><c>true</c> if this object has the specified property, otherwise <c>false</c>.</returns>
 		public override async Task<bool> PropertyExists(OcaPropertyID id)
 		{
-			if(id.DefLevel > 5)
+			if(id.DefLevel > DefLevel)
 				return false;
 
-			if(id.DefLevel < 5)
+			if(id.DefLevel < DefLevel)
 				return await base.PropertyExists(id);
 
 			Response response;
 			switch(id.PropertyIndex)
 			{
 				case 1:
-					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(5, 1), new Parameters());
+					response = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(DefLevel, 1), new Parameters());
 					break;
 				default: return false;
 			}
