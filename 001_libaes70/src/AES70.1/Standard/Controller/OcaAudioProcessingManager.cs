@@ -21,8 +21,7 @@ namespace ZalvaLix.AES70.Controller
 
         public static new List<string> OcaPropertyNames()
         {
-            List<string> list = OcaManagerBase.OcaPropertyNames();
-            return list;
+            return OcaManagerBase.OcaPropertyNames();
         }
 
     }

@@ -91,8 +91,7 @@ namespace ZalvaLix.AES70.Controller
             }
         public static new List<string> OcaPropertyNames()
         {
-            List<string> base_names = OcaManagerBase.OcaPropertyNames();
-            return base_names;
+            return OcaManagerBase.OcaPropertyNames();
         }
         public override string? GetOcaPropertyName(OcaPropertyID id)
         {

@@ -24,8 +24,7 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public static new List<string> OcaPropertyNames()
         {
-            var list = OcaActuatorBase.OcaPropertyNames();
-            return list;
+            return OcaActuatorBase.OcaPropertyNames();
         }
 
         /// <summary>

@@ -51,8 +51,7 @@ namespace ZalvaLix.AES70.Controller
         /// </summary>
         public static new List<string> OcaPropertyNames()
         {
-            var list = OcaSensorBase.OcaPropertyNames();
-            return list;
+            return OcaSensorBase.OcaPropertyNames();
         }
 
         /// <summary>
