@@ -38,8 +38,7 @@ public class ObjectTree: IEnumerable<ObjectTree>
       List<Task<string>> tasks = new();
       foreach (ObjectTree it in Children)
       {
-        Task<string> t = ((OcaRootBase)it.Item).GetRole();
-        tasks.Add(t);
+        tasks.Add(((OcaRootBase)it.Item).GetRole());
       }
       try
       {
@@ -202,8 +201,7 @@ public class ObjectTree: IEnumerable<ObjectTree>
     for (int i = 0; i < items.Length; i++)
     {
       ObjectTree o = Add(items[i]); // Create a ObjectTree with items[i] as Item
-      Task t = o.FetchChildren();
-      tasks.Add(t);
+      tasks.Add(o.FetchChildren());
     }
     await Task.WhenAll(tasks);
   }
