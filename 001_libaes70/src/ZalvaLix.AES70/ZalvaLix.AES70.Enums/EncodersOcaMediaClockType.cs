@@ -10,7 +10,7 @@ public static class EncodersOcaMediaClockType
   {
     byte temp;
     pos = OCP1.DecodeUInt8(buffer, pos, out temp);
-    if ((0x0u <= temp) && (temp <= 0x3u))
+    if ((temp >= (byte)OcaMediaClockType._Min && temp <= (byte)OcaMediaClockType._Max))
       v = (OcaMediaClockType)temp;
     else
       v = OcaMediaClockType._Invalid;

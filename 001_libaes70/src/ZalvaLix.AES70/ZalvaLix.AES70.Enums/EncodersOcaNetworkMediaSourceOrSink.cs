@@ -10,7 +10,7 @@ public static class EncodersOcaNetworkMediaSourceOrSink
   {
     byte temp;
     pos = OCP1.DecodeUInt8(buffer, pos, out temp);
-    if ((0x0u <= temp) && (temp <= 0x2u))
+    if ((temp >= (byte)OcaNetworkMediaSourceOrSink._Min && temp <= (byte)OcaNetworkMediaSourceOrSink._Max))
       v = (OcaNetworkMediaSourceOrSink)temp;
     else
       v = OcaNetworkMediaSourceOrSink._Invalid;

@@ -10,7 +10,7 @@ public static class EncodersOcaNetworkSignalChannelStatus
   {
     byte temp;
     pos = OCP1.DecodeUInt8(buffer, pos, out temp);
-    if ((0x0u <= temp) && (temp <= 0x2u))
+    if ((temp >= (byte)OcaNetworkSignalChannelStatus._Min && temp <= (byte)OcaNetworkSignalChannelStatus._Max))
       v = (OcaNetworkSignalChannelStatus)temp;
     else
       v = OcaNetworkSignalChannelStatus._Invalid;

@@ -10,7 +10,7 @@ public static class EncodersOcaNetworkStatus
   {
     byte temp;
     pos = OCP1.DecodeUInt8(buffer, pos, out temp);
-    if ((0x0u <= temp) && (temp <= 0x3u))
+    if ((temp >= (byte)OcaNetworkStatus._Min && temp <= (byte)OcaNetworkStatus._Max))
       v = (OcaNetworkStatus)temp;
     else
       v = OcaNetworkStatus._Invalid;

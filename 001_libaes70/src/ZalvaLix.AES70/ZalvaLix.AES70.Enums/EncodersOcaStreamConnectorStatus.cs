@@ -10,7 +10,7 @@ public static class EncodersOcaStreamConnectorStatus
   {
     byte temp;
     pos = OCP1.DecodeUInt8(buffer, pos, out temp);
-    if ((0x0u <= temp) && (temp <= 0x3u))
+    if ((temp >= (byte)OcaStreamConnectorStatus._Min && temp <= (byte)OcaStreamConnectorStatus._Max))
       v = (OcaStreamConnectorStatus)temp;
     else
       v = OcaStreamConnectorStatus._Invalid;
