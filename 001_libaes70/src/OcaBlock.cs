@@ -39,9 +39,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             uint Type;
-            OCP1.DecodeUInt32(result.parameters.data, decode_restore, out Type);
+            OCP1.DecodeUInt32(result.parameters.data, pos, out Type);
             return Type;
         }
 
@@ -67,8 +67,8 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[4];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeUInt32(data, encode_restore, FactoryONo);
+            uint pos = 0;
+            pos = OCP1.EncodeUInt32(data, pos, FactoryONo);
             parms = new Parameters(1, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 3), parms);
@@ -76,9 +76,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint readPos = 0;
             uint AddedMemberONo;
-            OCP1.DecodeUInt32(result.parameters.data, decode_restore, out AddedMemberONo);
+            OCP1.DecodeUInt32(result.parameters.data, readPos, out AddedMemberONo);
             return AddedMemberONo;
         }
 
@@ -105,8 +105,8 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[4];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeUInt32(data, encode_restore, ObjectNumber);
+            uint pos = 0;
+            pos = OCP1.EncodeUInt32(data, pos, ObjectNumber);
             parms = new Parameters(1, data);
 
             var result = await device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(3, 4), parms);
@@ -136,9 +136,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             OcaObjectIdentification[] Members;
-            OCP1.DecodeArray<OcaObjectIdentification>(result.parameters.data, decode_restore, out Members, OcaObjectIdentification.OCP1Decode);
+            OCP1.DecodeArray<OcaObjectIdentification>(result.parameters.data, pos, out Members, OcaObjectIdentification.OCP1Decode);
             return Members;
         }
 
@@ -166,9 +166,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             OcaBlockMember[] MemberList;
-            OCP1.DecodeArray<OcaBlockMember>(result.parameters.data, decode_restore, out MemberList, OcaBlockMember.OCP1Decode);
+            OCP1.DecodeArray<OcaBlockMember>(result.parameters.data, pos, out MemberList, OcaBlockMember.OCP1Decode);
             return MemberList;
         }
 
@@ -194,8 +194,8 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[Path.OCP1EncodedLength()];
-            uint encode_restore = 0;
-            encode_restore = Path.OCP1Encode(data, encode_restore);
+            uint pos = 0;
+            pos = Path.OCP1Encode(data, pos);
             parms = new Parameters(1, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 7), parms);
@@ -203,9 +203,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint readPos = 0;
             ushort Index;
-            OCP1.DecodeUInt16(result.parameters.data, decode_restore, out Index);
+            OCP1.DecodeUInt16(result.parameters.data, readPos, out Index);
             return Index;
         }
 
@@ -232,8 +232,8 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[2];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeUInt16(data, encode_restore, Index);
+            uint pos = 0;
+            pos = OCP1.EncodeUInt16(data, pos, Index);
             parms = new Parameters(1, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 8), parms);
@@ -263,9 +263,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             Dictionary<ushort, OcaSignalPath> SignalPaths;
-            OCP1.DecodeMap<ushort, OcaSignalPath>(result.parameters.data, decode_restore, out SignalPaths, OCP1.DecodeUInt16, OcaSignalPath.OCP1Decode);
+            OCP1.DecodeMap<ushort, OcaSignalPath>(result.parameters.data, pos, out SignalPaths, OCP1.DecodeUInt16, OcaSignalPath.OCP1Decode);
             return SignalPaths;
         }
 
@@ -293,9 +293,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             Dictionary<ushort, OcaSignalPath> SignalPaths;
-            OCP1.DecodeMap<ushort, OcaSignalPath>(result.parameters.data, decode_restore, out SignalPaths, OCP1.DecodeUInt16, OcaSignalPath.OCP1Decode);
+            OCP1.DecodeMap<ushort, OcaSignalPath>(result.parameters.data, pos, out SignalPaths, OCP1.DecodeUInt16, OcaSignalPath.OCP1Decode);
             return SignalPaths;
         }
 
@@ -323,9 +323,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             OcaLibVolIdentifier Identifier;
-            OcaLibVolIdentifier.OCP1Decode(result.parameters.data, decode_restore, out Identifier);
+            OcaLibVolIdentifier.OCP1Decode(result.parameters.data, pos, out Identifier);
             return Identifier;
         }
 
@@ -353,9 +353,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             OcaLibVolIdentifier Identifier;
-            OcaLibVolIdentifier.OCP1Decode(result.parameters.data, decode_restore, out Identifier);
+            OcaLibVolIdentifier.OCP1Decode(result.parameters.data, pos, out Identifier);
             return Identifier;
         }
 
@@ -383,9 +383,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             OcaLibVolData_ParamSet ParamSetData;
-            OcaLibVolData_ParamSet.OCP1Decode(result.parameters.data, decode_restore, out ParamSetData);
+            OcaLibVolData_ParamSet.OCP1Decode(result.parameters.data, pos, out ParamSetData);
             return ParamSetData;
         }
 
@@ -412,8 +412,8 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[8];
-            uint encode_restore = 0;
-            encode_restore = LibVolIdentifier.OCP1Encode(data, encode_restore);
+            uint pos = 0;
+            pos = LibVolIdentifier.OCP1Encode(data, pos);
             parms = new Parameters(1, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 14), parms);
@@ -443,9 +443,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             OcaGlobalTypeIdentifier Type;
-            OcaGlobalTypeIdentifier.OCP1Decode(result.parameters.data, decode_restore, out Type);
+            OcaGlobalTypeIdentifier.OCP1Decode(result.parameters.data, pos, out Type);
             return Type;
         }
 
@@ -473,9 +473,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint pos = 0;
             Dictionary<uint, uint> ONoMap;
-            OCP1.DecodeMap<uint, uint>(result.parameters.data, decode_restore, out ONoMap, OCP1.DecodeUInt32, OCP1.DecodeUInt32);
+            OCP1.DecodeMap<uint, uint>(result.parameters.data, pos, out ONoMap, OCP1.DecodeUInt32, OCP1.DecodeUInt32);
             return ONoMap;
         }
 
@@ -504,11 +504,11 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[OCP1.EncodedLengthString(SearchName) + 1u + OCP1.EncodedLengthArray(SearchClassID, OCP1.EncodedLengthUInt16) + OCP1.EncodedLengthBitSet16(ResultFlags)];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeString(data, encode_restore, SearchName);
-            encode_restore = EncodersOcaStringComparisonType.OCP1Encode(data, encode_restore, NameComparisonType);
-            encode_restore = OCP1.EncodeArray(data, encode_restore, SearchClassID, OCP1.EncodeUInt16);
-            encode_restore = OCP1.EncodeBitSet16(data, encode_restore, ResultFlags);
+            uint pos = 0;
+            pos = OCP1.EncodeString(data, pos, SearchName);
+            pos = EncodersOcaStringComparisonType.OCP1Encode(data, pos, NameComparisonType);
+            pos = OCP1.EncodeArray(data, pos, SearchClassID, OCP1.EncodeUInt16);
+            pos = OCP1.EncodeBitSet16(data, pos, ResultFlags);
             parms = new Parameters(4, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 17), parms);
@@ -516,9 +516,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint readPos = 0;
             OcaObjectSearchResult[] Results;
-            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, decode_restore, out Results, OcaObjectSearchResult.OCP1Decode);
+            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, readPos, out Results, OcaObjectSearchResult.OCP1Decode);
             return Results;
         }
 
@@ -551,11 +551,11 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[OCP1.EncodedLengthString(SearchName) + 1u + OCP1.EncodedLengthArray(SearchClassID, OCP1.EncodedLengthUInt16) + OCP1.EncodedLengthBitSet16(ResultFlags)];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeString(data, encode_restore, SearchName);
-            encode_restore = EncodersOcaStringComparisonType.OCP1Encode(data, encode_restore, NameComparisonType);
-            encode_restore = OCP1.EncodeArray(data, encode_restore, SearchClassID, OCP1.EncodeUInt16);
-            encode_restore = OCP1.EncodeBitSet16(data, encode_restore, ResultFlags);
+            uint pos = 0;
+            pos = OCP1.EncodeString(data, pos, SearchName);
+            pos = EncodersOcaStringComparisonType.OCP1Encode(data, pos, NameComparisonType);
+            pos = OCP1.EncodeArray(data, pos, SearchClassID, OCP1.EncodeUInt16);
+            pos = OCP1.EncodeBitSet16(data, pos, ResultFlags);
             parms = new Parameters(4, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 18), parms);
@@ -563,9 +563,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint readPos = 0;
             OcaObjectSearchResult[] Results;
-            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, decode_restore, out Results, OcaObjectSearchResult.OCP1Decode);
+            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, readPos, out Results, OcaObjectSearchResult.OCP1Decode);
             return Results;
         }
 
@@ -596,9 +596,9 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[OCP1.EncodedLengthArray(SearchPath, OCP1.EncodedLengthString) + OCP1.EncodedLengthBitSet16(ResultFlags)];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeArray(data, encode_restore, SearchPath, OCP1.EncodeString);
-            encode_restore = OCP1.EncodeBitSet16(data, encode_restore, ResultFlags);
+            uint pos = 0;
+            pos = OCP1.EncodeArray(data, pos, SearchPath, OCP1.EncodeString);
+            pos = OCP1.EncodeBitSet16(data, pos, ResultFlags);
             parms = new Parameters(2, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 20), parms);
@@ -606,9 +606,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint readPos = 0;
             OcaObjectSearchResult[] Results;
-            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, decode_restore, out Results, OcaObjectSearchResult.OCP1Decode);
+            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, readPos, out Results, OcaObjectSearchResult.OCP1Decode);
             return Results;
         }
 
@@ -639,11 +639,11 @@ namespace ZalvaLix.AES70.Controller
             {
             Parameters parms;
             byte[] data = new byte[OCP1.EncodedLengthString(SearchName) + 1u + OCP1.EncodedLengthArray(SearchClassID, OCP1.EncodedLengthUInt16) + OCP1.EncodedLengthBitSet16(ResultFlags)];
-            uint encode_restore = 0;
-            encode_restore = OCP1.EncodeString(data, encode_restore, SearchName);
-            encode_restore = EncodersOcaStringComparisonType.OCP1Encode(data, encode_restore, NameComparisonType);
-            encode_restore = OCP1.EncodeArray(data, encode_restore, SearchClassID, OCP1.EncodeUInt16);
-            encode_restore = OCP1.EncodeBitSet16(data, encode_restore, ResultFlags);
+            uint pos = 0;
+            pos = OCP1.EncodeString(data, pos, SearchName);
+            pos = EncodersOcaStringComparisonType.OCP1Encode(data, pos, NameComparisonType);
+            pos = OCP1.EncodeArray(data, pos, SearchClassID, OCP1.EncodeUInt16);
+            pos = OCP1.EncodeBitSet16(data, pos, ResultFlags);
             parms = new Parameters(4, data);
 
             var result = await device.SendCommandRrq(ObjectNumber, new OcaMethodID(3, 19), parms);
@@ -651,9 +651,9 @@ namespace ZalvaLix.AES70.Controller
             if (result.status != OcaStatus.OK) 
             return result.status;
 
-            uint decode_restore = 0;
+            uint readPos = 0;
             OcaObjectSearchResult[] Results;
-            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, decode_restore, out Results, OcaObjectSearchResult.OCP1Decode);
+            OCP1.DecodeArray<OcaObjectSearchResult>(result.parameters.data, readPos, out Results, OcaObjectSearchResult.OCP1Decode);
             return Results;
         }
 

@@ -39,8 +39,8 @@ public class OcaBooleanActuatorBase : OcaBasicActuatorBase
 
 		byte[] data = new byte[0
 				+ 1];
-		uint EffectiveCount = 0;
-		EffectiveCount = OCP1.EncodeBoolean	(data, EffectiveCount, Setting)	;
+		uint pos = 0;
+		pos = OCP1.EncodeBoolean	(data, pos, Setting)	;
 		Parameters = new Parameters(1, data);
 		Response Response = await this.device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 2), Parameters);
 

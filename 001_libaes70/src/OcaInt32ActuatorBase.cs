@@ -62,8 +62,8 @@ public class OcaInt32ActuatorBase : OcaBasicActuatorBase
 
 		byte[] data = new byte[0
 				+ 4];
-		uint EffectiveCount = 0;
-		EffectiveCount = OCP1.EncodeInt32			(data, EffectiveCount, Setting)			;
+		uint pos = 0;
+		pos = OCP1.EncodeInt32			(data, pos, Setting)			;
 		Parameters = new Parameters(1, data);
 		Response Response = await this.device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 2), Parameters);
 

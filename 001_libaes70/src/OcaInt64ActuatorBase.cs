@@ -62,8 +62,8 @@ public class OcaInt64ActuatorBase : OcaBasicActuatorBase
 
 		byte[] data = new byte[0
 				+ 8];
-		uint EffectiveCount = 0;
-		EffectiveCount = OCP1.EncodeInt64			(data, EffectiveCount, Value)			;
+		uint pos = 0;
+		pos = OCP1.EncodeInt64			(data, pos, Value)			;
 		Parameters = new Parameters(1, data);
 		Response Response = await this.device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 2), Parameters);
 

@@ -62,8 +62,8 @@ public class OcaUint8ActuatorBase : OcaBasicActuatorBase
 
 		byte[] data = new byte[0
 				+ 1];
-		uint EffectiveCount = 0;
-		EffectiveCount = OCP1.EncodeUInt8	(data, EffectiveCount, Setting)	;
+		uint pos = 0;
+		pos = OCP1.EncodeUInt8	(data, pos, Setting)	;
 		Parameters = new Parameters(1, data);
 		Response Response = await this.device.SendCommandRrq(this.ObjectNumber, new OcaMethodID(5, 2), Parameters);
 
