@@ -149,9 +149,9 @@ namespace ZalvaLix.AES70
 		/// <returns>A list of parsed PDUs or null if the Stream is closed.</returns>
 		public async Task<PDUType[]> ReadAsync(Stream stream)
 		{
-			var tmp = new byte_buffer(new byte[16 * 256], 0, 0);
-			await tmp.ReadAsync(stream);
-			buffer = buffer.Append(tmp);
+			var received = new byte_buffer(new byte[16 * 256], 0, 0);
+			await received.ReadAsync(stream);
+			buffer = buffer.Append(received);
 
 			return Parse();
 		}

@@ -29,10 +29,10 @@ namespace ZalvaLix.AES70
 				throw new Exception("Cannot send empty message.");
 			if (pdus.Length > ushort.MaxValue)
 				throw new Exception("Messages cannot contain more than USHORT_MAX pdus.");
-			byte PDUType = pdus[0].GetPDUType();
+			byte pduType = pdus[0].GetPDUType();
 			foreach (var pdu in pdus)
 			{
-				if (PDUType != pdu.GetPDUType())
+				if (pduType != pdu.GetPDUType())
 					throw new ProtocolError("Messages can only contain one PDU type.");
 				bytes += pdu.OCP1EncodedLength();
 			}
@@ -71,9 +71,9 @@ namespace ZalvaLix.AES70
 		/// <returns>Position after the encoded message in the buffer.</returns>
 		private static uint EncodeMessageTo(byte[] buffer, uint pos, PDUType[] pdus, uint bytes, ushort ProtocolVersion = 1)
 		{
-			byte PDUType = pdus[0].GetPDUType(); // Type of the PDU array is given from the first PDU.
+			byte pduType = pdus[0].GetPDUType(); // Type of the PDU array is given from the first PDU.
 			ushort count = (ushort)pdus.Length;
-			pos = EncodeHeaderTo(buffer, pos, PDUType, count, bytes, ProtocolVersion);
+			pos = EncodeHeaderTo(buffer, pos, pduType, count, bytes, ProtocolVersion);
 			foreach (var pdu in pdus)
 				pos = pdu.OCP1Encode(buffer, pos);
 			return pos;

@@ -277,13 +277,13 @@ namespace ZalvaLix.AES70.Controller
             var handler = _TaskStateChanged;
             if(handler == null) return;
             var Index = (UInt32)0;
-            UInt32 uint32;
-            Index = OCP1.DecodeUInt32(p.data, Index, out uint32);
+            UInt32 taskID;
+            Index = OCP1.DecodeUInt32(p.data, Index, out taskID);
             OcaLibVolIdentifier libVolIdentifier;
             Index = OcaLibVolIdentifier.OCP1Decode(p.data, Index, out libVolIdentifier);
             OcaTaskStatus taskStatus;
             Index = OcaTaskStatus.OCP1Decode(p.data, Index, out taskStatus);
-            handler(this, (new Tuple<UInt32, OcaLibVolIdentifier, OcaTaskStatus>(uint32, libVolIdentifier, taskStatus)));
+            handler(this, (new Tuple<UInt32, OcaLibVolIdentifier, OcaTaskStatus>(taskID, libVolIdentifier, taskStatus)));
             return;
         }
 

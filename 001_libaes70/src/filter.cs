@@ -260,29 +260,29 @@ namespace ZalvaLix.AES70.Controller
             switch (ID.PropertyIndex)
             {
                 case 1: // Frequency
-                    OCP1.DecodeSingle(data, 0U, out float _Frequency);
+                    OCP1.DecodeSingle(data, 0U, out float frequency);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnFrequencyChanged(_Frequency);
+                        OnFrequencyChanged(frequency);
                     break;
                 case 2: // Shape
-                    EncodersOcaParametricEQShape.OCP1Decode(data, 0U, out OcaParametricEQShape _Shape);
+                    EncodersOcaParametricEQShape.OCP1Decode(data, 0U, out OcaParametricEQShape shape);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnShapeChanged(_Shape);
+                        OnShapeChanged(shape);
                     break;
                 case 3: // WidthParameter
-                    OCP1.DecodeSingle(data, 0U, out float _WidthParameter);
+                    OCP1.DecodeSingle(data, 0U, out float widthParameter);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnWidthParameterChanged(_WidthParameter);
+                        OnWidthParameterChanged(widthParameter);
                     break;
                 case 4: // InbandGain
-                    OCP1.DecodeSingle(data, 0U, out float _InbandGain);
+                    OCP1.DecodeSingle(data, 0U, out float inbandGain);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnInbandGainChanged(_InbandGain);
+                        OnInbandGainChanged(inbandGain);
                     break;
                 case 5: // ShapeParameter
-                    OCP1.DecodeSingle(data, 0U, out float _ShapeParameter);
+                    OCP1.DecodeSingle(data, 0U, out float shapeParameter);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnShapeParameterChanged(_ShapeParameter);
+                        OnShapeParameterChanged(shapeParameter);
                     break;
             }
         }
@@ -424,14 +424,14 @@ namespace ZalvaLix.AES70.Controller
             switch (ID.PropertyIndex)
             {
                 case 3: // SampleRate
-                    OCP1.DecodeSingle(data, 0U, out float _SampleRate);
+                    OCP1.DecodeSingle(data, 0U, out float sampleRate);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnSampleRateChanged(_SampleRate);
+                        OnSampleRateChanged(sampleRate);
                     break;
                 case 4: // MaxOrder
-                    OCP1.DecodeUInt8(data, 0U, out byte _MaxOrder);
+                    OCP1.DecodeUInt8(data, 0U, out byte maxOrder);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnMaxOrderChanged(_MaxOrder);
+                        OnMaxOrderChanged(maxOrder);
                     break;
             }
         }
@@ -611,19 +611,19 @@ namespace ZalvaLix.AES70.Controller
             switch (ID.PropertyIndex)
             {
                 case 1: // Length
-                    OCP1.DecodeUInt32(data, 0U, out UInt32 _Length);
+                    OCP1.DecodeUInt32(data, 0U, out UInt32 length);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnLengthChanged(_Length);
+                        OnLengthChanged(length);
                     break;
                 case 2: // Coefficients
-                    OCP1.DecodeArray<float>(data, 0U, out float[] _Coefficients, OCP1.DecodeSingle);
+                    OCP1.DecodeArray<float>(data, 0U, out float[] coefficients, OCP1.DecodeSingle);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnCoefficientsChanged(_Coefficients);
+                        OnCoefficientsChanged(coefficients);
                     break;
                 case 3: // SampleRate
-                    OCP1.DecodeSingle(data, 0U, out float _SampleRate);
+                    OCP1.DecodeSingle(data, 0U, out float sampleRate);
                     if (type == OcaPropertyChangeType.CurrentChanged)
-                        OnSampleRateChanged(_SampleRate);
+                        OnSampleRateChanged(sampleRate);
                     break;
             }
         }

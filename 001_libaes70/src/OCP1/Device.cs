@@ -160,14 +160,14 @@ namespace ZalvaLix.AES70.Controller
 			bool subscribe = false;
 			lock (_event_handlers)
 			{
-				if (!_event_handlers.TryGetValue(idx, out EventHandler<Parameters> handle))
+				if (!_event_handlers.TryGetValue(idx, out EventHandler<Parameters> existing))
 				{
 					subscribe = true;
 					_event_handlers[idx] = handler;
 				}
 				else
 				{
-					_event_handlers[idx] = handle + handler;
+					_event_handlers[idx] = existing + handler;
 				}
 			}
 			if (subscribe)
@@ -181,17 +181,17 @@ namespace ZalvaLix.AES70.Controller
 			bool unsubscribe = false;
 			lock (_event_handlers)
 			{
-				if (_event_handlers.TryGetValue(idx, out EventHandler<Parameters> handle))
+				if (_event_handlers.TryGetValue(idx, out EventHandler<Parameters> existing))
 				{
-					handle -= handler;
-					if (handle == null)
+					existing -= handler;
+					if (existing == null)
 					{
 						unsubscribe = true;
 						_event_handlers.Remove(idx);
 					}
 					else
 					{
-						_event_handlers[idx] = handle;
+						_event_handlers[idx] = existing;
 					}
 				}
 			}
@@ -237,15 +237,15 @@ namespace ZalvaLix.AES70.Controller
 					for (int idx = 0; idx < message.Length; idx++)
 					{
 						var response = (Response)message[idx];
-						PendingCommand handler = null;
+						PendingCommand call = null;
 						lock (pending_calls)
 						{
-							if (pending_calls.TryGetValue(response.handle, out handler))
+							if (pending_calls.TryGetValue(response.handle, out call))
 							{
 								pending_calls.Remove(response.handle);
 							}
 						}
-						handler?.source.SetResult(response);
+						call?.source.SetResult(response);
 					}
 					SendMoreCommands();
 					break;
