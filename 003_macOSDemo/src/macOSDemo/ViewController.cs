@@ -15,7 +15,7 @@ namespace OcaMacOSDemo;
 
 public partial class ViewController : NSViewController {
 
-    Device ocadev;
+    Device device;
 
     protected internal ViewController (NativeHandle handle) : base (handle) {}
     int Count { get; set; }    
@@ -38,7 +38,7 @@ public partial class ViewController : NSViewController {
         });
     }
  
-    private async void KeepGoing(List<Tuple<IPAddress, int, string>> devices){
+    private async void ConnectToFirstDevice(List<Tuple<IPAddress, int, string>> devices){
         if(devices == null || devices.Count == 0){
 
             updateLabel("No devices found");
@@ -60,7 +60,7 @@ public partial class ViewController : NSViewController {
         }
 
         try{
-            ocadev = await connect_t;
+            device = await connect_t;
         }catch(Exception){
             updateLabel("Failed to connect.");
             return;
@@ -68,11 +68,11 @@ public partial class ViewController : NSViewController {
 
         Console.WriteLine("Connected!");
 
-        var devname = await ocadev.DeviceManager.GetDeviceName();
+        var devname = await device.DeviceManager.GetDeviceName();
 
-        var devmod = await ocadev.DeviceManager.GetModelDescription();
-        var manuf = devmod.Manufacturer;
-        var rev = devmod.Version;
+        var model = await device.DeviceManager.GetModelDescription();
+        var manuf = model.Manufacturer;
+        var rev = model.Version;
         updateLabel(String.Format("Device name: {0}, revision {1} from {2}", devname, rev, manuf));
     }
     
@@ -121,7 +121,7 @@ public partial class ViewController : NSViewController {
                 updateLabel("Failed to search for devices.");
                 return;
             }
-            KeepGoing(a.Result);
+            ConnectToFirstDevice(a.Result);
         });
 
 
