@@ -71,9 +71,7 @@ public partial class ViewController : NSViewController {
         var devname = await device.DeviceManager.GetDeviceName();
 
         var model = await device.DeviceManager.GetModelDescription();
-        var manuf = model.Manufacturer;
-        var rev = model.Version;
-        updateLabel(String.Format("Device name: {0}, revision {1} from {2}", devname, rev, manuf));
+        updateLabel(String.Format("Device name: {0}, revision {1} from {2}", devname, model.Version, model.Manufacturer));
     }
     
     public static async Task<IReadOnlyList<IZeroconfHost>> ProbeForOcaDevices()
