@@ -61,7 +61,7 @@ namespace ZalvaLix.AES70.Controller
 			if (response.status != OcaStatus.OK) return response.status;
 			parameters = response.parameters;
 			uint idx = 0;
-			var count = (byte)parameters.count;
+			var count = parameters.count;
 			OcaMediaClockRate Rate = default;
 			uint TimeSourceONo = default;
 			if (count > 2)
