@@ -54,9 +54,8 @@ namespace ZalvaLix.AES70
 			byte[] data = buffer.buffer;
 			uint pos = buffer.pos;
 			uint end = buffer.end;
-			byte sync;
 
-			if ((sync = data[pos++]) != (byte)Sync.OCP1)
+			if (data[pos++] != (byte)Sync.OCP1)
 				throw new ProtocolError("Invalid sync value.");
 
 			/*

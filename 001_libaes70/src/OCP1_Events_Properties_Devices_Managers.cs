@@ -31,8 +31,7 @@ public class OcaClassIdentification : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = OCP1.EncodedLengthArray(ClassID, OCP1.EncodedLengthUInt16) + 2;
-        return result;
+        return OCP1.EncodedLengthArray(ClassID, OCP1.EncodedLengthUInt16) + 2;
     }
 
     public static uint OCP1EncodedLength(OcaClassIdentification v)
@@ -92,8 +91,7 @@ public class OcaOPath : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = OCP1.EncodedLengthBlob(HostID) + 4;
-        return result;
+        return OCP1.EncodedLengthBlob(HostID) + 4;
     }
 
     public static uint OCP1EncodedLength(OcaOPath v)
@@ -153,8 +151,7 @@ public class OcaObjectIdentification : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = 4 + ClassIdentification.OCP1EncodedLength();
-        return result;
+        return 4 + ClassIdentification.OCP1EncodedLength();
     }
 
     public static uint OCP1EncodedLength(OcaObjectIdentification v)
@@ -445,8 +442,7 @@ public struct OcaPropertyDescriptor : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = 4 + 1 + 4 + 4;
-        return result;
+        return 4 + 1 + 4 + 4;
     }
 
     public static uint OCP1EncodedLength(OcaPropertyDescriptor v)
@@ -508,8 +504,7 @@ public class OcaProperty : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = 4 + Descriptor.OCP1EncodedLength();
-        return result;
+        return 4 + Descriptor.OCP1EncodedLength();
     }
 
     public static uint OCP1EncodedLength(OcaProperty v)
@@ -594,8 +589,7 @@ public class OcaGlobalTypeIdentifier : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = OCP1.EncodedLengthBlobFixedLen(Authority, 3) + 4;
-        return result;
+        return OCP1.EncodedLengthBlobFixedLen(Authority, 3) + 4;
     }
 
     public static uint OCP1EncodedLength(OcaGlobalTypeIdentifier v)
@@ -709,8 +703,7 @@ public class OcaPositionDescriptor : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = 3 + 6 * 4;
-        return result;
+        return 3 + 6 * 4;
     }
 
     public static uint OCP1EncodedLength(OcaPositionDescriptor v)
@@ -779,8 +772,7 @@ public class OcaManagerDescriptor : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = 4 + OCP1.EncodedLengthString(Name) + OCP1.EncodedLengthArray(ClassID, OCP1.EncodedLengthUInt16) + 2;
-        return result;
+        return 4 + OCP1.EncodedLengthString(Name) + OCP1.EncodedLengthArray(ClassID, OCP1.EncodedLengthUInt16) + 2;
     }
 
     public static uint OCP1EncodedLength(OcaManagerDescriptor v)
@@ -935,8 +927,7 @@ public class OcaModelGUID : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = OCP1.EncodedLengthBlobFixedLen(Reserved, 1) + OCP1.EncodedLengthBlobFixedLen(MfrCode, 3) + OCP1.EncodedLengthBlobFixedLen(ModelCode, 4);
-        return result;
+        return OCP1.EncodedLengthBlobFixedLen(Reserved, 1) + OCP1.EncodedLengthBlobFixedLen(MfrCode, 3) + OCP1.EncodedLengthBlobFixedLen(ModelCode, 4);
     }
 
     public static uint OCP1EncodedLength(OcaModelGUID v)
@@ -1001,8 +992,7 @@ public class OcaModelDescription : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        uint result = OCP1.EncodedLengthString(Manufacturer) + OCP1.EncodedLengthString(Name) + OCP1.EncodedLengthString(Version);
-        return result;
+        return OCP1.EncodedLengthString(Manufacturer) + OCP1.EncodedLengthString(Name) + OCP1.EncodedLengthString(Version);
     }
 
     public static uint OCP1EncodedLength(OcaModelDescription v)

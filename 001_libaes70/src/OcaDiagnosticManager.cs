@@ -42,8 +42,7 @@ namespace ZalvaLix.AES70.Controller
     #region Property Expansion
         new public static List<string> OcaPropertyNames()
         {
-            var names = OcaManagerBase.OcaPropertyNames();
-            return names;
+            return OcaManagerBase.OcaPropertyNames();
         }
 
     #endregion

@@ -16,8 +16,7 @@ namespace ZalvaLix.AES70.Controller
     #region Property Expansion
         new public static List<string> OcaPropertyNames()
         {
-            var names = OcaRootBase.OcaPropertyNames();
-            return names;
+            return OcaRootBase.OcaPropertyNames();
         }
 
     #endregion

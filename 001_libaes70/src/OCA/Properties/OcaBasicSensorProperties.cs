@@ -13,16 +13,12 @@ namespace ZalvaLix.AES70.Controller
 		public override List<Task> FetchAllProperties(HashSet<string> blacklist = null)
 		{
 
-			List<Task> result = base.FetchAllProperties(blacklist);
-
-			return result;
+			return base.FetchAllProperties(blacklist);
 		}
 
 		public override Dictionary<string, object> GetAllOcaPropertyValues()
 		{
-			Dictionary<string, object> result = base.GetAllOcaPropertyValues();
-
-			return result;
+			return base.GetAllOcaPropertyValues();
 		}
 
 		public OcaBasicSensorPropertiesBase(ObjectBase o) : base(o) { }

@@ -648,14 +648,12 @@ namespace ZalvaLix.AES70.Controller
     {
         public override System.Collections.Generic.List<Task> FetchAllProperties(System.Collections.Generic.HashSet<string> blacklist = null)
         {
-            var l = base.FetchAllProperties(blacklist);
-            return l;
+            return base.FetchAllProperties(blacklist);
         }
         
         public override System.Collections.Generic.Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            System.Collections.Generic.Dictionary<string, object> d = base.GetAllOcaPropertyValues();
-            return d;
+            return base.GetAllOcaPropertyValues();
         }
         
         public static readonly ushort[] ClassID = new ushort[]{1, 1, 1, 18};
@@ -681,14 +679,12 @@ namespace ZalvaLix.AES70.Controller
     {
         public override System.Collections.Generic.List<Task> FetchAllProperties(System.Collections.Generic.HashSet<string> blacklist = null)
         {
-            var l = base.FetchAllProperties(blacklist);
-            return l;
+            return base.FetchAllProperties(blacklist);
         }
         
         public override System.Collections.Generic.Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            System.Collections.Generic.Dictionary<string, object> d = base.GetAllOcaPropertyValues();
-            return d;
+            return base.GetAllOcaPropertyValues();
         }
         
         public static readonly ushort[] ClassID = new ushort[]{1, 1, 1, 19};
@@ -958,14 +954,12 @@ namespace ZalvaLix.AES70.Controller
     {
         public override System.Collections.Generic.List<Task> FetchAllProperties(System.Collections.Generic.HashSet<string> blacklist = null)
         {
-            var l = base.FetchAllProperties(blacklist);
-            return l;
+            return base.FetchAllProperties(blacklist);
         }
         
         public override System.Collections.Generic.Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            System.Collections.Generic.Dictionary<string, object> d = base.GetAllOcaPropertyValues();
-            return d;
+            return base.GetAllOcaPropertyValues();
         }
         
         public static readonly ushort[] ClassID = new ushort[]{1, 1, 1, 22};
@@ -991,14 +985,12 @@ namespace ZalvaLix.AES70.Controller
     {
         public override System.Collections.Generic.List<Task> FetchAllProperties(System.Collections.Generic.HashSet<string> blacklist = null)
         {
-            var l = base.FetchAllProperties(blacklist);
-            return l;
+            return base.FetchAllProperties(blacklist);
         }
         
         public override System.Collections.Generic.Dictionary<string, object> GetAllOcaPropertyValues()
         {
-            System.Collections.Generic.Dictionary<string, object> d = base.GetAllOcaPropertyValues();
-            return d;
+            return base.GetAllOcaPropertyValues();
         }
         
         public static readonly ushort[] ClassID = new ushort[]{1, 1, 1};
