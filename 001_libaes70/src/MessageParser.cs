@@ -48,7 +48,7 @@ namespace ZalvaLix.AES70
 		/// <returns>A list of the parsed PDUs or null if there is not enough data.</returns>
 		public PDUType[] Parse()
 		{
-			if (buffer.GetLength() < 1 + 2 + 4 + 1 + 2)
+			if (buffer.GetLength() < 1 + MSG_HEADER_SIZE)
 				return null;
 
 			byte[] data = buffer.buffer;
@@ -63,7 +63,7 @@ namespace ZalvaLix.AES70
 			 */
 			pos = OCP1.DecodeUInt16(data, pos, out ushort prot_version);
 			pos = OCP1.DecodeUInt32(data, pos, out uint bytes);
-			if (bytes < 9)
+			if (bytes < MSG_HEADER_SIZE)
 				throw new ProtocolError("Message too small.");
 
 			/*
@@ -71,9 +71,9 @@ namespace ZalvaLix.AES70
 			 */
 			pos = OCP1.DecodeUInt8(data, pos, out byte type);
 			pos = OCP1.DecodeUInt16(data, pos, out ushort count);
-			if (end - pos + 9 < bytes)
+			if (end - pos + MSG_HEADER_SIZE < bytes)
 				return null;
-			end = pos + bytes - 9;
+			end = pos + bytes - MSG_HEADER_SIZE;
 			if (count == 0)
 				throw new ProtocolError("Received an empty message.");
 

@@ -265,7 +265,7 @@ public struct OcaPropertyID : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        return 4;
+        return Size;
     }
 
     public static uint OCP1EncodedLength(OcaPropertyID v)
@@ -322,7 +322,7 @@ public struct OcaEvent : OCP1.IDataType
 
     public uint OCP1EncodedLength()
     {
-        return 8;
+        return Size;
     }
 
     public static uint OCP1EncodedLength(OcaEvent v)
@@ -549,7 +549,7 @@ public static class EncodersOcaStatus
     {
         byte raw;
         pos = OCP1.DecodeUInt8(buffer, pos, out raw);
-        if (raw >= 0 && raw <= 14)
+        if (raw >= (byte)OcaStatus._Min && raw <= (byte)OcaStatus._Max)
             v = (OcaStatus)raw;
         else
             v = OcaStatus._Invalid;
@@ -634,7 +634,7 @@ public static class EncodersOcaStringComparisonType
     {
         byte raw;
         pos = OCP1.DecodeUInt8(buffer, pos, out raw);
-        if (raw >= 0 && raw <= 5)
+        if (raw >= (byte)OcaStringComparisonType._Min && raw <= (byte)OcaStringComparisonType._Max)
             v = (OcaStringComparisonType)raw;
         else
             v = OcaStringComparisonType._Invalid;
@@ -659,7 +659,7 @@ public static class EncodersOcaPositionCoordinateSystem
     {
         byte raw;
         pos = OCP1.DecodeUInt8(buffer, pos, out raw);
-        if (raw >= 1 && raw <= 128)
+        if (raw >= (byte)OcaPositionCoordinateSystem._Min && raw <= (byte)OcaPositionCoordinateSystem._Max)
             v = (OcaPositionCoordinateSystem)raw;
         else
             v = OcaPositionCoordinateSystem._Invalid;
@@ -1038,7 +1038,7 @@ public static class EncodersOcaResetCause
     {
         byte raw;
         pos = OCP1.DecodeUInt8(buffer, pos, out raw);
-        if (raw >= 0 && raw <= 3)
+        if (raw >= (byte)OcaResetCause._Min && raw <= (byte)OcaResetCause._Max)
             v = (OcaResetCause)raw;
         else
             v = OcaResetCause._Invalid;
@@ -1063,7 +1063,7 @@ public static class EncodersOcaPowerState
     {
         byte raw;
         pos = OCP1.DecodeUInt8(buffer, pos, out raw);
-        if (raw >= 0 && raw <= 3)
+        if (raw >= (byte)OcaPowerState._Min && raw <= (byte)OcaPowerState._Max)
             v = (OcaPowerState)raw;
         else
             v = OcaPowerState._Invalid;

@@ -14,7 +14,7 @@ namespace ZalvaLix.AES70
 		public static uint OCP1Decode(byte[] buffer, uint pos, out OcaBaseDataType v)
 		{
 			pos = OCP1.DecodeUInt8(buffer, pos, out byte v_alias);
-			if (v_alias >= 0 && v_alias <= 16)
+			if (v_alias >= (byte)OcaBaseDataType._Min && v_alias <= (byte)OcaBaseDataType._Max)
 				v = (OcaBaseDataType)v_alias;
 			else
 				v = OcaBaseDataType._Invalid;
