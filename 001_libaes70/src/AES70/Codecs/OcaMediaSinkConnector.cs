@@ -101,7 +101,7 @@ namespace ZalvaLix.AES70
 			return this.IDInternal.Equals(other.IDInternal) &&
 				this.IDExternal.Equals(other.IDExternal) &&
 				this.Connection.Equals(other.Connection) &&
-				CodingsEqual(this.AvailableCodings, other.AvailableCodings) &&
+				System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(this.AvailableCodings, other.AvailableCodings) &&
 				this.PinCount.Equals(other.PinCount) &&
 				PinMapsEqual(this.ChannelPinMap, other.ChannelPinMap) &&
 				this.AlignmentLevel.Equals(other.AlignmentLevel) &&
@@ -120,16 +120,6 @@ namespace ZalvaLix.AES70
 				this.AlignmentGain.GetHashCode() ^
 				this.CurrentCoding.GetHashCode();
 		}
-		private static bool CodingsEqual(OcaMediaCoding[] a, OcaMediaCoding[] b)
-		{
-			if (a == null || b == null) return a == b;
-			if (a.Length != b.Length) return false;
-			for (int i = 0; i < a.Length; i++)
-			{
-				if (!object.Equals(a[i], b[i])) return false;
-			}
-			return true;
-		}
 		private static bool PinMapsEqual(Dictionary<ushort, List<OcaPortID>> a, Dictionary<ushort, List<OcaPortID>> b)
 		{
 			if (a == null || b == null) return a == b;
@@ -143,11 +133,7 @@ namespace ZalvaLix.AES70
 					if (kv.Value != l) return false;
 					continue;
 				}
-				if (kv.Value.Count != l.Count) return false;
-				for (int i = 0; i < l.Count; i++)
-				{
-					if (!object.Equals(kv.Value[i], l[i])) return false;
-				}
+				if (!kv.Value.SequenceEqual(l)) return false;
 			}
 			return true;
 		}

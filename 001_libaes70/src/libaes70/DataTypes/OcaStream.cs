@@ -119,7 +119,7 @@ namespace ZalvaLix.AES70
             }
             OcaStream my = (OcaStream)o;
             return this.ErrorNumber.Equals(my.ErrorNumber)
-                && (this.IDAdvertised == my.IDAdvertised || (this.IDAdvertised != null && my.IDAdvertised != null && this.IDAdvertised.SequenceEqual(my.IDAdvertised)))
+                && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(this.IDAdvertised, my.IDAdvertised)
                 && this.Index.Equals(my.Index)
                 && string.Equals(this.Label, my.Label)
                 && this.LocalConnectorONo.Equals(my.LocalConnectorONo)
@@ -127,7 +127,7 @@ namespace ZalvaLix.AES70
                 && object.Equals(this.RemoteConnectorIdentification, my.RemoteConnectorIdentification)
                 && this.Secure.Equals(my.Secure)
                 && this.Status.Equals(my.Status)
-                && (this.StreamParameters == my.StreamParameters || (this.StreamParameters != null && my.StreamParameters != null && this.StreamParameters.SequenceEqual(my.StreamParameters)))
+                && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(this.StreamParameters, my.StreamParameters)
                 && this.StreamType.Equals(my.StreamType);
         }
 
