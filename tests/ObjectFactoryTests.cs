@@ -8,7 +8,8 @@ public class ObjectFactoryTests
     class Unconnected : Connection
     {
         protected override Task<byte[]> ReceiveData() => new TaskCompletionSource<byte[]>().Task;
-        protected override Task SendData(byte[] data) => Task.CompletedTask;
+        public readonly TaskCompletionSource<byte[]> Sent = new(TaskCreationOptions.RunContinuationsAsynchronously);
+        protected override Task SendData(byte[] data) { Sent.TrySetResult(data); return Task.CompletedTask; }
         public override void Close() { }
     }
 
@@ -46,5 +47,16 @@ public class ObjectFactoryTests
         Assert.Contains("1.1.1.5", created);   // OcaGain
         Assert.Contains("1.1.2.1.13", created); // OcaBitstringSensor
         Assert.Contains("1.3.4", created);     // OcaSubscriptionManager
+    }
+
+    [Fact]
+    public async Task LibraryGetVolumeSendsTheIDOfTheVolumeItAsksFor()
+    {
+        var connection = new Unconnected();
+        var library = (OcaLibrary)new Device(connection).CreateObject(new ushort[] { 1, 2, 5 }, 1000);
+        _ = library.GetVolume(7);
+        var command = Assert.IsType<CommandRrq>(Assert.Single(new MessageParser().Parse(await connection.Sent.Task.WaitAsync(TimeSpan.FromSeconds(5)))));
+        Assert.Equal((new OcaMethodID(3, 4), (byte)1), (command.method, command.parameters.count));
+        Assert.Equal(new byte[] { 0, 0, 0, 7 }, command.parameters.data);
     }
 }

@@ -134,13 +134,17 @@ namespace ZalvaLix.AES70.Controller {
 	
 	    /// <summary>
 	    /// Invokes the OcaLibraryBase GetVolume method on the remote device. 
+	    /// <param name="ID">The parameter to be sent to the remote device.</param>
 	    /// </summary>
 	    /// <returns>Returns either an OcaStatus if there was an error, or the return value on success.</returns>
-	    public async System.Threading.Tasks.Task<Object> TryGetVolume() {
+	    public async System.Threading.Tasks.Task<Object> TryGetVolume(UInt32 ID) {
 	        OcaMethodID methodID = new OcaMethodID(3, 4);
+	        byte[] data = new byte[4];
+	        OCP1.EncodeUInt32(data, 0, ID);
 	        Response response = await device.SendCommandRrq(
 	            ObjectNumber,
-	            methodID);
+	            methodID,
+	            new Parameters(1, data));
 	
 	        if (response.status != OcaStatus.OK) {
 	            return response.status;
@@ -157,8 +161,8 @@ namespace ZalvaLix.AES70.Controller {
 	    /// </summary>
 	    /// <exception cref="CommandError">If there was an error retrieving the value.</exception>
 	    /// <returns>Returns the value of the method.</returns>
-	    public async System.Threading.Tasks.Task<OcaLibVol> GetVolume() {
-	        Object retVal = await TryGetVolume();
+	    public async System.Threading.Tasks.Task<OcaLibVol> GetVolume(UInt32 ID) {
+	        Object retVal = await TryGetVolume(ID);
 	        if (retVal is OcaStatus && (OcaStatus)retVal != OcaStatus.OK) {
 	            throw new CommandError((OcaStatus)retVal);
 	        }
